@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Net.Http;
+using System.Security.Claims;
+using System.Security.Cryptography;
+using System.Web;
+using ObsaVel.Controllers;
+using Microsoft.AspNetCore.Authorization;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Filters;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.IdentityModel.Tokens;
+
+namespace ObsaVel.Manager
+{
+    public partial class DBMethods
+    {
+
+
+
+        /// <summary>
+        /// Builds one summary row per distinct RefNo and DateCreated pair from the printed
+        /// collection records, with each total rounded up.
+        /// </summary>
+        public List<CollectionController.AreaDetailsVM> ShowArea1()
+        {
+            var d = Collection_PrintedResult().GroupBy(a => new { RefNo = a.RefNo, DateCreated = a.DateCreated }).ToList();
+            // Sums read from this full list and filter on RefNo alone, so two groups with the same
+            // RefNo but different dates get identical totals.
+            var dtr = Collection_PrintedResult().ToList();
+            // An empty result makes dtr[0] throw before any group is processed.
+            var check = dtr.Any(dt => dt.ToString() == Convert.ToDateTime(dtr[0].DateCreated).Date.ToString());
+
+            List<CollectionController.AreaDetailsVM> areaDetailsVMs = new List<CollectionController.AreaDetailsVM>();
+
+            foreach (var group in d)
+            {
+                // Only AdvancePayment skips null here. In the other sums a null field reaches
+                // Double.Parse, which throws. Parsing follows the current culture's number format.
+                var AdvancePayment_total = dtr.Where(a => a.RefNo == group.Key.RefNo && a.AdvancePayment != null && a.AdvancePayment != "").Select(a => Double.Parse(a.AdvancePayment)).Sum();      
+                var TotalCollectible = dtr.Where(a => a.RefNo == group.Key.RefNo && a.ApprovedDailyAmountDue != "").Select(a => Double.Parse(a.ApprovedDailyAmountDue)).Sum();
+                var SavingsCollectible = dtr.Where(a => a.RefNo == group.Key.RefNo && a.Savings != "").Select(a => Double.Parse(a.Savings)).Sum();
+                var TotalBalance = dtr.Where(a => a.RefNo == group.Key.RefNo && a.OutstandingBalance != "").Select(a => Double.Parse(a.OutstandingBalance)).Sum();
+                var AdvancePayment = dtr.Where(a => a.RefNo == group.Key.RefNo && a.ApprovedAdvancePayment != "").Select(a => Double.Parse(a.ApprovedAdvancePayment)).Sum();
+                var TotalLapses = dtr.Where(a => a.RefNo == group.Key.RefNo && a.LapsePayment != "").Select(a => Double.Parse(a.LapsePayment)).Sum();
+                var TotalCollected = dtr.Where(a => a.RefNo == group.Key.RefNo && a.CollectedAmount != "").Select(a => Double.Parse(a.CollectedAmount)).Sum();
+                var FieldExpensesPartial = dtr.Where(a => a.RefNo == group.Key.RefNo && a.FieldExpenses != "").Select(a => Double.Parse(a.FieldExpenses)).Sum();
+
+
+                CollectionController.AreaDetailsVM area_Details = new CollectionController.AreaDetailsVM();
+                // Rounds up to the next whole unit, so 1520.25 becomes 1521 and 1520.00 stays
+                // 1520.
+                area_Details.TotalCollectible = Math.Ceiling(Double.Parse(TotalCollectible.ToString()));
+                area_Details.Total_Balance = Math.Ceiling(Double.Parse(TotalBalance.ToString()));
+                area_Details.Total_savings = Math.Ceiling(Double.Parse(SavingsCollectible.ToString()));
+                area_Details.Total_advance = Math.Ceiling(Double.Parse(AdvancePayment.ToString()));
+                area_Details.Total_lapses = Math.Ceiling(TotalLapses);
+                area_Details.Total_collectedAmount = Math.Ceiling(TotalCollected);
+                area_Details.Collection_RefNo = group.Key.RefNo;
+                area_Details.DateCreated = group.Key.DateCreated;
+                // Counts every printed record, not just this group's, so all rows carry the same
+                // TotalItems.
+                area_Details.TotalItems = dtr.Count.ToString();
+                // Holds the same value as TotalCollectible.
+                area_Details.ExpectedCollection = Math.Ceiling(Double.Parse(TotalCollectible.ToString()));
+                // Sums AdvancePayment, while Total_advance sums ApprovedAdvancePayment.
+                area_Details.AdvancePayment = Math.Ceiling(AdvancePayment_total);
+                areaDetailsVMs.Add(area_Details);
+            }
+
+            var cdb = areaDetailsVMs;
+            return (cdb);
+        }
+
+    }
+
+
+
+}

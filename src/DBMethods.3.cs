@@ -1,0 +1,619 @@
+using Microsoft.AspNetCore.Http;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Security.Cryptography;
+
+
+namespace ObsaVel.Manager
+{
+    public partial class DBMethods
+    {
+
+        /// <summary>
+        /// Builds one entry per group from sp_group. Each entry carries a member list from
+        /// sp_groupdetaillist, and each member gets its child, business, asset, property, bank,
+        /// appliance, file, co-maker and loan lists. It runs several queries per member, so the
+        /// cost grows with groups times members.
+        /// </summary>
+        public List<Controllers.GroupController.GroupVM> GetGroupListMember()
+        {
+            List<Controllers.GroupController.GroupVM> list = new List<Controllers.GroupController.GroupVM>();
+
+            // foreach takes its enumerator from this table once. Reassigning dt inside the loop
+            // does not change which group rows are visited.
+            DataTable dt = db.SelectDb_SP("sp_group").Tables[0];
+
+            foreach (DataRow dr in dt.Rows)
+            {
+                // DBNull.ToString() gives an empty string, so a null date stays empty and is not
+                // passed to Convert.ToDateTime. Any other value must parse as a date or the whole
+                // call throws.
+                var DateUpdated = dr["DateUpdated"].ToString() == "" ? "" : Convert.ToDateTime(dr["DateUpdated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                var DateCreated = dr["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(dr["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+
+
+                Controllers.GroupController.GroupVM item = new();
+
+
+                item.DateCreated = DateCreated;
+                item.DateUpdated = DateUpdated;
+                item.GroupID = dr["GroupID"].ToString();
+                item.GroupName = dr["GroupName"].ToString();
+                item.StatusId = dr["StatusId"].ToString();
+                item.Status = dr["Status"].ToString();
+
+                item.ApplicationStatusId = dr["ApplicationStatusId"].ToString();
+                item.ApplicationStatus = dr["ApplicationStatus"].ToString();
+
+
+                // The group id is spliced into the SQL text. Doubling single quotes keeps a quote
+                // inside the id from closing the string literal.
+                string sql = @"SELECT [Id]
+                                  ,[MemId]
+                                  ,[GroupId]
+                                  ,[DateCreated]
+                                  ,[DateUpdated]
+                              FROM [dbo].[tbl_GroupDetails_Model]
+                            WHERE        (GroupId = '" + dr["GroupID"].ToString().Replace("'", "''") + "')";
+
+
+                DataTable table = db.SelectDb(sql).Tables[0];
+
+                // Only the first detail row's MemId is used. A group with no rows in
+                // tbl_GroupDetails_Model makes Rows[0] throw and ends the whole listing.
+                var MemId = table.Rows[0]["MemId"].ToString();
+
+                SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@MemId", MemId) };
+                // From here dt holds the member rows for that one MemId. The group-level columns
+                // below are read from dr, which still points at the sp_group row.
+                dt = db.SelectDb_SP("[sp_groupdetaillist]", parameters).Tables[0];
+
+
+                List<Controllers.MemberController.GroupModelVM> list2 = new List<Controllers.MemberController.GroupModelVM>();
+
+                foreach (DataRow dr2 in dt.Rows)
+                {
+                    // An empty DateCreated stays empty, and any other value is normalised to
+                    // yyyy-MM-dd HH:mm:ss.
+                    var DateCreated2 = dr2["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(dr2["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+
+                    // The match is an exact, case-sensitive string comparison with "true". Any
+                    // other text, including an empty value, maps to "0".
+                    string BO_Status = dr2["BO_Status"].ToString() == "true" ? "1" : "0";
+
+
+                    Controllers.MemberController.GroupModelVM list3 = new();
+
+
+                    list3.Fullname = dr2["Fullname"].ToString();
+                    list3.Fname = dr2["Fname"].ToString();
+                    list3.Lname = dr2["Lname"].ToString();
+                    list3.Mname = dr2["Mname"].ToString();
+                    list3.Suffix = dr2["Suffix"].ToString();
+                    list3.Age = dr2["Age"].ToString();
+                    list3.Barangay = dr2["Barangay"].ToString();
+                    list3.City = dr2["City"].ToString();
+                    list3.Civil_Status = dr2["Civil_Status"].ToString();
+                    list3.Cno = dr2["Cno"].ToString();
+                    list3.House_Stats = dr2["House_Stats"].ToString();
+                    list3.Country = dr2["Country"].ToString();
+                    list3.DOB = dr2["DOB"].ToString();
+                    list3.EmailAddress = dr2["EmailAddress"].ToString();
+                    list3.Gender = dr2["Gender"].ToString();
+                    list3.HouseNo = dr2["HouseNo"].ToString();
+                    list3.HouseStatusId = dr2["HouseStatusId"].ToString();
+                    list3.Co_HouseStatusId = dr2["Co_HouseStatusId"].ToString();
+                    list3.POB = dr2["POB"].ToString();
+                    list3.Province = dr2["Province"].ToString();
+                    list3.MemId = dr2["MemId"].ToString();
+                    list3.Status = dr2["MemberStatus"].ToString();
+                    list3.DateCreated = DateCreated2;
+                    list3.YearsStay = dr2["YearsStay"].ToString();
+                    list3.ZipCode = dr2["ZipCode"].ToString();
+                    list3.ElectricBill = dr2["ElectricBill"].ToString();
+                    list3.WaterBill = dr2["WaterBill"].ToString();
+                    list3.ElectricBill = dr2["ElectricBill"].ToString();
+
+                    list3.OtherBills = dr2["OtherBills"].ToString();
+                    list3.DailyExpenses = dr2["DailyExpenses"].ToString();
+                    list3.Emp_Status = dr2["Emp_Status"].ToString();
+                    list3.BO_Status = BO_Status;
+                    list3.OtherSOC = dr2["OtherSOC"].ToString();
+                    list3.MonthlySalary = dr2["MonthlySalary"].ToString();
+                    list3.CompanyName = dr2["CompanyName"].ToString();
+                    list3.CompanyAddress = dr2["CompanyAddress"].ToString();
+                    list3.YOS = dr2["YOS"].ToString();
+                    list3.JobDescription = dr2["JobDescription"].ToString();
+                    list3.CompanyAddress = dr2["CompanyAddress"].ToString();
+                    //#Family
+
+                    string F_NOD = dr2["Fam_NOD"].ToString() == "" ? "0" : dr2["Fam_NOD"].ToString();
+                    string F_YOS = dr2["Fam_YOS"].ToString() == "" ? "0" : dr2["Fam_YOS"].ToString();
+                    string F_Age = dr2["Fam_Age"].ToString() == "" ? "0" : dr2["Fam_Age"].ToString();
+                    string F_Emp_Status = dr2["Fam_EmpStatus"].ToString() == "" ? "0" : dr2["Fam_EmpStatus"].ToString();
+                    string F_DOB = dr2["Fam_DOB"].ToString() == "" ? "" : Convert.ToDateTime(dr2["Fam_DOB"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+
+                    list3.F_Fname = dr2["Fam_Fname"].ToString();
+                    list3.F_Lname = dr2["Fam_Lname"].ToString();
+                    list3.F_Mname = dr2["Fam_Mname"].ToString();
+                    list3.F_Suffix = dr2["Fam_Suffix"].ToString();
+                    list3.F_RTTB = dr2["Fam_RTTB"].ToString();
+                    list3.F_NOD = F_NOD.ToString();
+                    list3.F_CompanyName = dr2["Fam_CompanyName"].ToString();
+                    list3.F_YOS = F_YOS;
+                    list3.F_Job = dr2["Position"].ToString();
+                    list3.F_Emp_Status = F_Emp_Status;
+                    list3.F_Age = F_Age;
+                    list3.F_DOB = F_DOB;
+                    list3.FamId = dr2["FamId"].ToString();
+
+
+
+                    // Children are looked up by the family id of this member row. An empty FamId
+                    // matches only rows whose FamId is the empty string.
+                    string sql3 = @"SELECT        Id, Fname, Mname, Lname, Age, NOS, FamId, Status, DateCreated, DateUpdated
+                            FROM            tbl_ChildInfo_Model
+                            WHERE        (FamId = '" + dr2["FamId"].ToString().Replace("'", "''") + "')";
+
+
+                    DataTable dt3 = db.SelectDb(sql3).Tables[0];
+
+
+                    List<AuthSystem.Models.ChildModel> list4 = new List<AuthSystem.Models.ChildModel>();
+
+                    foreach (DataRow dr3 in dt3.Rows)
+                    {
+
+                        AuthSystem.Models.ChildModel item4 = new AuthSystem.Models.ChildModel();
+                        item4.Fname = dr3["Fname"].ToString();
+                        item4.Lname = dr3["Lname"].ToString();
+                        item4.Mname = dr3["Mname"].ToString();
+                        // int.Parse throws on an empty or non-numeric Age, so one bad child row
+                        // fails the whole group listing.
+                        item4.Age = int.Parse(dr3["Age"].ToString());
+                        item4.NOS = dr3["NOS"].ToString();
+                        item4.FamId = dr3["FamId"].ToString();
+                        list4.Add(item4);
+                    }
+
+
+
+                    list3.Child = list4;
+
+
+
+                    // Both joins to tbl_Status_Model are inner joins. A business row whose
+                    // B_status or Status has no matching status id is dropped from the result.
+                    string sql5 = @"SELECT        tbl_BusinessInformation_Model.Id, tbl_BusinessInformation_Model.BusinessName, tbl_BusinessInformation_Model.BusinessAddress, tbl_BusinessInformation_Model.YOB, tbl_BusinessInformation_Model.NOE, 
+                         tbl_BusinessInformation_Model.Salary, tbl_BusinessInformation_Model.VOS, tbl_BusinessInformation_Model.AOS, tbl_BusinessInformation_Model.DateCreated, tbl_BusinessInformation_Model.DateUpdated, 
+                         tbl_BusinessInformation_Model.BIID, tbl_Status_Model.Name AS Business_Status, tbl_Status_Model_1.Name AS Status, tbl_BusinessInformation_Model.BusinessType,tbl_BusinessInformation_Model.B_status AS B_statusID,tbl_BusinessInformation_Model.FilesUploaded
+
+                        FROM            tbl_BusinessInformation_Model INNER JOIN
+                                                 tbl_Status_Model ON tbl_BusinessInformation_Model.B_status = tbl_Status_Model.Id INNER JOIN
+                         tbl_Status_Model AS tbl_Status_Model_1 ON tbl_BusinessInformation_Model.Status = tbl_Status_Model_1.Id
+                                        WHERE        (MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
+
+
+
+                    DataTable dt5 = db.SelectDb(sql5).Tables[0];
+
+
+
+
+
+                    List<Controllers.MemberController.BusinessModelVM> list6 = new List<Controllers.MemberController.BusinessModelVM>();
+
+                    foreach (DataRow dr5 in dt5.Rows)
+                    {
+
+                        Controllers.MemberController.BusinessModelVM item6 = new();
+                        item6.BusinessName = dr5["BusinessName"].ToString();
+                        item6.BusinessType = dr5["BusinessType"].ToString();
+
+
+                        item6.BusinessAddress = dr5["BusinessAddress"].ToString();
+                        item6.B_statusID = dr5["B_statusID"].ToString();
+                        // YOB and NOE go through int.Parse, and Salary, VOS and AOS go through
+                        // decimal.Parse under the current culture. Any empty value in these
+                        // columns throws.
+                        item6.YOB = int.Parse(dr5["YOB"].ToString());
+                        item6.NOE = int.Parse(dr5["NOE"].ToString());
+                        item6.Salary = decimal.Parse(dr5["Salary"].ToString());
+                        item6.VOS = decimal.Parse(dr5["VOS"].ToString());
+                        item6.AOS = decimal.Parse(dr5["AOS"].ToString());
+                        List<AuthSystem.Models.FileModel> BusinessFiles = new List<AuthSystem.Models.FileModel>();
+                        item6.B_status = dr5["Business_Status"].ToString();
+                        // FilesUploaded holds several paths joined by '^'. For example,
+                        // "a.jpg^b.pdf" gives two FileModel entries. The empty check keeps a blank
+                        // column from producing one entry with an empty path.
+                        if (!string.IsNullOrEmpty(dr5["FilesUploaded"].ToString()))
+                        {
+                            string[] FilesUploaded = dr5["FilesUploaded"].ToString().Split('^');
+                            for (int x = 0; x < FilesUploaded.ToList().Count; x++)
+                            {
+                                AuthSystem.Models.FileModel file = new AuthSystem.Models.FileModel();
+                                file.FilePath = FilesUploaded[x];
+                                BusinessFiles.Add(file);
+                            }
+                        }
+                        item6.BusinessFiles = BusinessFiles;
+                        list6.Add(item6);
+                    }
+
+
+
+                    string sql7 = @"SELECT        MotorVehicles FROM            tbl_AssetsProperties_Model
+                                        WHERE        (MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
+
+
+                    DataTable dt7 = db.SelectDb(sql7).Tables[0];
+
+
+                    List<AuthSystem.Models.AssetsModel> list8 = new List<AuthSystem.Models.AssetsModel>();
+
+
+                    foreach (DataRow dr7 in dt7.Rows)
+                    {
+
+                        AuthSystem.Models.AssetsModel item8 = new AuthSystem.Models.AssetsModel();
+
+                        item8.MotorVehicles = dr7["MotorVehicles"].ToString();
+
+
+                        list8.Add(item8);
+                    }
+
+
+
+
+                    string sql9 = @"SELECT     Property  FROM   tbl_Property_Model
+                                        WHERE        (MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
+
+
+                    DataTable dt9 = db.SelectDb(sql9).Tables[0];
+
+
+
+
+                    List<AuthSystem.Models.PropertyDetailsModel> list10 = new List<AuthSystem.Models.PropertyDetailsModel>();
+
+                    foreach (DataRow dr9 in dt9.Rows)
+                    {
+
+                        AuthSystem.Models.PropertyDetailsModel item10 = new AuthSystem.Models.PropertyDetailsModel();
+                        item10.Property = dr9["Property"].ToString();
+                        list10.Add(item10);
+                    }
+
+                    string sql11 = @"SELECT        BankName, Address, DateCreated, DateUpdated, BankID, Status, MemId
+                                        FROM            tbl_BankAccounts_Model
+                                        WHERE        (MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
+
+
+                    DataTable dt11 = db.SelectDb(sql11).Tables[0];
+
+
+
+
+                    List<AuthSystem.Models.BankModel> list12 = new List<AuthSystem.Models.BankModel>();
+
+                    foreach (DataRow dr11 in dt11.Rows)
+                    {
+
+                        AuthSystem.Models.BankModel item12 = new AuthSystem.Models.BankModel();
+                        item12.BankName = dr11["BankName"].ToString();
+                        item12.Address = dr11["Address"].ToString();
+                        list12.Add(item12);
+                    }
+
+                    // Appliances are reached through the member's applications by NAID. A member
+                    // with several applications gets the appliances of each, and one with none
+                    // gets an empty list.
+                    string sql13 = @"SELECT        tbl_Appliance_Model.Brand, tbl_Appliance_Model.Description, tbl_Appliance_Model.NAID
+                         FROM            tbl_Application_Model INNER JOIN
+                         tbl_Member_Model ON tbl_Application_Model.MemId = tbl_Member_Model.MemId INNER JOIN
+                         tbl_Appliance_Model ON tbl_Application_Model.NAID = tbl_Appliance_Model.NAID
+                                        WHERE        (tbl_Member_Model.MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
+
+                    DataTable dt13 = db.SelectDb(sql13).Tables[0];
+
+
+
+                    List<AuthSystem.Models.ApplianceModel> list14 = new List<AuthSystem.Models.ApplianceModel>();
+
+                    foreach (DataRow dr13 in dt13.Rows)
+                    {
+
+                        AuthSystem.Models.ApplianceModel item14 = new AuthSystem.Models.ApplianceModel();
+                        item14.Appliances = dr13["Description"].ToString();
+                        item14.Brand = dr13["Brand"].ToString();
+                        item14.NAID = dr13["NAID"].ToString();
+                        list14.Add(item14);
+                    }
+
+
+                    // Inner joins on type and status mean only files with both a known type and a
+                    // known status are listed.
+                    string sql15 = @"SELECT        tbl_fileupload_Model.MemId, tbl_fileupload_Model.FileName, tbl_fileupload_Model.FilePath, tbl_TypesModel.TypeName, tbl_Status_Model.Name AS Status
+                         FROM            tbl_fileupload_Model INNER JOIN
+                         tbl_TypesModel ON tbl_fileupload_Model.Type = tbl_TypesModel.Id INNER JOIN
+                         tbl_Status_Model ON tbl_fileupload_Model.Status = tbl_Status_Model.Id
+                                        WHERE        (tbl_fileupload_Model.MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
+                    DataTable dt15 = db.SelectDb(sql15).Tables[0];
+
+
+                    List<AuthSystem.Models.FileModel> list16 = new List<AuthSystem.Models.FileModel>();
+
+                    // This guard only skips the loop. An empty table already yields an empty list,
+                    // never null.
+                    if (dt15.Rows.Count != 0)
+                    {
+                        foreach (DataRow dr15 in dt15.Rows)
+                        {
+                            AuthSystem.Models.FileModel item16 = new AuthSystem.Models.FileModel();
+                            item16.FileName = dr15["FileName"].ToString();
+                            item16.FilePath = dr15["FilePath"].ToString();
+                            item16.FileType = dr15["TypeName"].ToString();
+                            list16.Add(item16);
+                        }
+                    }
+
+                    list3.Files = list16;
+
+
+                    list3.Property = list10;
+                    list3.Appliances = list14;
+                    list3.Bank = list12;
+                    list3.Assets = list8;
+                    list3.Business = list6;
+
+
+
+                    // The filter uses the group row's ApplicationStatusId, not anything about this
+                    // member. Every member of the same group therefore receives the same GroupLoan
+                    // list.
+                    var application = GetApplicationListFilter(dr["ApplicationStatusId"].ToString()).ToList();
+
+
+                    List<Controllers.MemberController.ApplicationVM2> GroupLoan = new();
+
+                    // Each application is copied field by field into ApplicationVM2. Terms takes
+                    // TermsOfPayment and InterestRate takes Interest, which
+                    // GetApplicationListFilter may already have formatted.
+                    for (int i = 0; i < application.Count; i++)
+                    {
+                        Controllers.MemberController.ApplicationVM2 application1 = new();
+                        application1.LoanAmount = application[i].LoanAmount;
+                        application1.Terms = application[i].TermsOfPayment;
+                        application1.InterestRate = application[i].Interest;
+                        application1.LoanType = application[i].LoanType;
+                        application1.LoanTypeID = application[i].LoanTypeID;
+
+                        application1.LDID = application[i].LDID;
+                        application1.NameOfTerms = application[i].NameOfTerms;
+
+                        application1.CI_ApprovedBy = application[i].CI_ApprovedBy;
+                        application1.CI_ApprovalDate = application[i].CI_ApprovalDate;
+                        application1.ReleasingDate = application[i].ReleasingDate;
+
+                        application1.DeclineDate = application[i].DeclineDate;
+                        application1.DeclinedBy = application[i].DeclinedBy;
+
+                        application1.App_ApprovedBy_1 = application[i].App_ApprovedBy_1;
+                        application1.App_ApprovalDate_1 = application[i].App_ApprovalDate_1;
+                        application1.App_ApprovedBy_2 = application[i].App_ApprovedBy_2;
+                        application1.App_ApprovalDate_2 = application[i].App_ApprovalDate_2;
+                        application1.App_Note = application[i].App_Note;
+                        application1.App_Notedby = application[i].App_Notedby;
+                        application1.App_NotedDate = application[i].App_NotedDate;
+
+                        application1.CreatedBy = application[i].CreatedBy;
+                        application1.SubmittedBy = application[i].SubmittedBy;
+                        application1.DateSubmitted = application[i].DateSubmitted;
+                        application1.ReleasedBy = application[i].ReleasedBy;
+                        application1.ModeOfRelease = application[i].ModeOfRelease;
+                        application1.ModeOfReleaseReference = application[i].ModeOfReleaseReference;
+                        application1.Courerier = application[i].Courerier;
+                        application1.CourierCNo = application[i].CourierCNo;
+                        application1.CourerierName = application[i].CourerierName;
+                        application1.Denomination = application[i].Denomination;
+                        application1.AreaName = application[i].AreaName;
+                        application1.Remarks = application[i].Remarks;
+
+                        application1.ApprovedLoanAmount = application[i].ApprovedLoanAmount;
+                        application1.ApprovedTermsOfPayment = application[i].ApprovedTermsOfPayment;
+                        application1.Days = application[i].Days;
+                        
+                        GroupLoan.Add(application1);
+                    }
+
+                    list3.GroupLoan = GroupLoan;
+                    list3.Co_Fname = dr2["Co_Fname"].ToString();
+                    list3.Co_Mname = dr2["Co_Mname"].ToString();
+                    // The co-maker's last name, civil status and province come from the columns
+                    // Lnam, CivilStatus and Region, as the stored procedure names them.
+                    list3.Co_Lname = dr2["Lnam"].ToString();
+                    list3.Co_Suffix = dr2["Co_Suffix"].ToString();
+                    list3.Co_Gender = dr2["Co_Gender"].ToString();
+                    // An empty co-maker DOB becomes "0.00", and any other value is formatted as a
+                    // date only, yyyy-MM-dd, without a time part.
+                    var Co_DOB = dr2["Co_DOB"].ToString() == "" ? "0.00" : Convert.ToDateTime(dr2["Co_DOB"].ToString()).ToString("yyyy-MM-dd");
+                    list3.Co_DOB = Co_DOB;
+                    list3.Co_POB = dr2["Co_POB"].ToString();
+                    list3.Co_Age = dr2["Co_Age"].ToString();
+                    list3.Co_Cno = dr2["Co_Cno"].ToString();
+                    list3.Co_Civil_Status = dr2["CivilStatus"].ToString();
+                    list3.Co_EmailAddress = dr2["Co_EmailAddress"].ToString();
+                    list3.Co_HouseNo = dr2["Co_HouseNo"].ToString();
+                    list3.Co_Barangay = dr2["Co_Barangay"].ToString();
+                    list3.Co_City = dr2["Co_City"].ToString();
+                    list3.Co_Province = dr2["Region"].ToString();
+                    list3.Co_Country = dr2["Co_Country"].ToString();
+                    list3.Co_ZipCode = dr2["Co_ZipCode"].ToString();
+
+                    list3.Co_YearsStay = dr2["Co_YOS"].ToString();
+                    list3.Co_RTTB = dr2["Co_RTTB"].ToString();
+                    list3.CMID = dr2["CMID"].ToString();
+                    list3.Co_JobDescription = dr2["Co_JobDescription"].ToString();
+                  
+                    list3.Coj_YOS = dr2["Coj_YOS"].ToString();
+
+                    list3.Co_CompanyName = dr2["Co_CompanyName"].ToString();
+                    list3.Co_CompanyAddress = dr2["Co_CompanyAddress"].ToString();
+                    list3.Co_MonthlySalary = dr2["Co_MonthlySalary"].ToString();
+                    list3.Co_OtherSOC = dr2["Co_OtherSOC"].ToString();
+                    list3.Co_Emp_Status = dr2["Co_Emp_Status"].ToString();
+                    list3.Co_BO_Status = dr2["Co_BO_Status"].ToString();
+                    list3.Co_House_Stats = dr2["Co_House_Stats"].ToString();
+
+                    //------- Co-Maker File
+
+                    string sql17 = @"SELECT        tbl_CoMakerFileUpload_Model.Id, tbl_CoMakerFileUpload_Model.CMID, tbl_CoMakerFileUpload_Model.FileName, tbl_CoMakerFileUpload_Model.FilePath, tbl_CoMakerFileUpload_Model.DateCreated, 
+                         tbl_TypesModel.TypeName, tbl_CoMakerFileUpload_Model.Status
+                            FROM            tbl_CoMakerFileUpload_Model INNER JOIN
+                         tbl_TypesModel ON tbl_CoMakerFileUpload_Model.Status = tbl_TypesModel.Id
+                                        WHERE        (tbl_CoMakerFileUpload_Model.CMID = '" + dr2["CMID"].ToString().Replace("'", "''") + "')";
+                    DataTable dt17 = db.SelectDb(sql17).Tables[0];
+
+
+                    List<AuthSystem.Models.FileModel> list18 = new List<AuthSystem.Models.FileModel>();
+
+                    if (dt17.Rows.Count != 0)
+                    {
+                        foreach (DataRow dr17 in dt17.Rows)
+                        {
+                            AuthSystem.Models.FileModel item18 = new AuthSystem.Models.FileModel();
+                            item18.FileName = dr17["FileName"].ToString();
+                            item18.FilePath = dr17["FilePath"].ToString();
+                            item18.FileType = dr17["TypeName"].ToString();
+                            list18.Add(item18);
+                        }
+                    }
+
+                    list3.Co_Files = list18;
+
+
+
+                    // The member is added only after all its nested lists are filled. An exception
+                    // in any sub-query therefore aborts the whole result, not just this member.
+                    list2.Add(list3);
+
+                }
+                item.MemberList = list2;
+
+                list.Add(item);
+            }
+
+
+
+
+            return list;
+        }
+
+        /// <summary>
+        /// Builds one flat GroupApp per row of sp_GroupApps, and no other query is run. Every date
+        /// column goes through the same empty-or-format rule.
+        /// </summary>
+        public List<Controllers.GroupController.GroupApp> GetGroupList()
+        {
+            List<Controllers.GroupController.GroupApp> list = new List<Controllers.GroupController.GroupApp>();
+
+            DataTable dt = db.SelectDb_SP("sp_GroupApps").Tables[0];
+
+            foreach (DataRow dr in dt.Rows)
+            {
+                // Each nullable date becomes "" when null and otherwise is reformatted to
+                // yyyy-MM-dd HH:mm:ss. A non-date value makes Convert.ToDateTime throw.
+                var DateCreated = dr["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(dr["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                var DateApproval = dr["DateApproval"].ToString() == "" ? "" : Convert.ToDateTime(dr["DateApproval"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+
+                var CI_ApprovalDate = dr["CI_ApprovalDate"].ToString() == "" ? "" : Convert.ToDateTime(dr["CI_ApprovalDate"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                var ReleasingDate = dr["ReleasingDate"].ToString() == "" ? "" : Convert.ToDateTime(dr["ReleasingDate"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+
+                var DeclineDate = dr["DeclineDate"].ToString() == "" ? "" : Convert.ToDateTime(dr["DeclineDate"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                var App_ApprovalDate_1 = dr["App_ApprovalDate_1"].ToString() == "" ? "" : Convert.ToDateTime(dr["App_ApprovalDate_1"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                var App_ApprovalDate_2 = dr["App_ApprovalDate_2"].ToString() == "" ? "" : Convert.ToDateTime(dr["App_ApprovalDate_2"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                var App_NotedDate = dr["App_NotedDate"].ToString() == "" ? "" : Convert.ToDateTime(dr["App_NotedDate"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+
+                var DateSubmitted = dr["DateSubmitted"].ToString() == "" ? "" : Convert.ToDateTime(dr["DateSubmitted"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+
+
+
+                Controllers.GroupController.GroupApp item = new();
+                item.GroupName = dr["GroupName"].ToString();
+                item.GroupId = dr["GroupId"].ToString();
+                item.MemId = dr["MemId"].ToString();
+                item.DateCreated = DateCreated;
+                item.DateApproval = DateApproval;
+                item.Remarks = dr["Remarks"].ToString();
+                item.NAID = dr["NAID"].ToString();
+                item.Status = dr["Status"].ToString();
+                item.StatusId = dr["StatusId"].ToString();
+                item.Mem_status = dr["Mem_status"].ToString();
+                item.Borrower = dr["Borrower"].ToString();
+                item.RefNo = dr["RefNo"].ToString();
+                // The view fields AreaName and Cno are filled from the procedure's Area and
+                // BorrowerCno columns.
+                item.AreaName = dr["Area"].ToString();
+                item.Cno = dr["BorrowerCno"].ToString();
+                item.CoBorrower = dr["CoBorrower"].ToString();
+                item.Co_Cno = dr["Co_Cno"].ToString();
+
+                item.CI_ApprovalDate = CI_ApprovalDate;
+                item.CI_ApprovedBy = dr["CI_ApprovedBy"].ToString();
+                item.ReleasingDate = ReleasingDate;
+
+                item.DeclineDate = DeclineDate;
+                item.DeclinedBy = dr["DeclinedBy"].ToString();
+
+                item.App_ApprovedBy_1 = dr["App_ApprovedBy_1"].ToString();
+                item.App_ApprovalDate_1 = App_ApprovalDate_1;
+                item.App_ApprovedBy_2 = dr["App_ApprovedBy_2"].ToString();
+                item.App_ApprovalDate_2 = App_ApprovalDate_2;
+                item.App_Note = dr["App_Note"].ToString();
+                item.App_Notedby = dr["App_Notedby"].ToString();
+                item.App_NotedDate = App_NotedDate;
+                item.CreatedBy = dr["CreatedBy"].ToString();
+                item.SubmittedBy = dr["SubmittedBy"].ToString();
+                item.DateSubmitted = DateSubmitted;
+                item.ReleasedBy = dr["ReleasedBy"].ToString();
+
+
+
+                
+
+                item.LDID = dr["LDID"].ToString();
+                item.LoanAmount = dr["LoanAmount"].ToString();
+                item.LoanType = dr["LoanTypeName"].ToString();
+                item.LoanTypeID = dr["LoanTypeID"].ToString();
+
+                // The display text is built here. For example, InterestRate 5 gives "5
+                // Percentage", and a null rate gives " Percentage".
+                item.Interest = dr["InterestRate"].ToString() + " Percentage";
+                // Payment terms and days are joined into one string. For example, TermsOfPayment 3
+                // and Days 30 give "3 30 Days". The raw Days value is kept separately below.
+                item.TermsOfPayment = dr["TermsOfPayment"].ToString() + " " + dr["Days"].ToString() + " Days";
+                item.ModeOfRelease = dr["ModeOfRelease"].ToString();
+                item.NameOfTerms = dr["NameOfTerms"].ToString();
+
+                
+                item.ModeOfReleaseReference = dr["ModeOfReleaseReference"].ToString();
+                item.Courerier = dr["Courerier"].ToString();
+                item.CourierCNo = dr["CourierCNo"].ToString();
+                item.CourerierName = dr["CourerierName"].ToString();
+
+                item.Denomination = dr["Denomination"].ToString();
+
+                item.ApprovedLoanAmount = dr["ApprovedLoanAmount"].ToString();
+                item.ApprovedTermsOfPayment = dr["ApprovedTermsOfPayment"].ToString();
+                item.Days = dr["Days"].ToString();
+
+                list.Add(item);
+            }
+            return list;
+        }
+    }
+}
