@@ -445,11 +445,11 @@ namespace ObsaVel.Manager
         }
         /// <summary>
         /// Builds one summary entry per distinct area, officer, reference and date combination from
-        /// getAreaLoanSummary. If that list is empty, the result is an empty list.
+        /// getAreaLoanSummary_3. If that list is empty, the result is an empty list.
         /// </summary>
         public List<MultipleStringss> getCollectionValue()
         {
-            var cv = getAreaLoanSummary();
+            var cv = getAreaLoanSummary_3();
 
             // Rows are grouped by area, field officer, both reference numbers and creation date,
             // but every total below filters the whole list by AreaID alone. Two groups that share

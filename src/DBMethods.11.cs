@@ -1,9 +1,6 @@
 using System.Data;
 using System.Data.SqlClient;
-using ObsaVel.Controllers.LoanTypeController;
-using ObsaVel.Controllers.SettingsController;
-using ObsaVel.Controllers.HolidayController;
-using ObsaVel.Controllers.LoanSummaryController;
+using static ObsaVel.Controllers.LoanSummaryController;
 
 namespace ObsaVel.Manager
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ObsaVel.EntityDb;
 using System.Data;
 using System.Data.SqlClient;
 using System.Text.Json;
@@ -10,7 +9,6 @@ using static ObsaVel.Controllers.LoanSummaryController;
 using System.Reflection.Metadata;
 using Newtonsoft.Json;
 using ObsaVel.Controllers;
-using ObsaVel.Migrations;
 using static Microsoft.EntityFrameworkCore.DbLoggerCategory;
 
 namespace ObsaVel.Manager
@@ -391,6 +389,54 @@ namespace ObsaVel.Manager
             }
 
             return smry;
+        }
+
+        /// <summary>
+        /// Lists one entry per member line of the printed collection sheets, that is the member
+        /// lines whose collection area row has a Printed_Status. NULL columns come back as "".
+        /// </summary>
+        public List<CollectionPrintedVM> Collection_PrintedResult()
+        {
+            string query = @"select tbl_CollectionArea_Model.AreaId as AreaID, tbl_Area_Model.Area as AreaName,
+                tbl_FieldOfficer_Model.Fname, tbl_FieldOfficer_Model.Mname, tbl_FieldOfficer_Model.Lname, tbl_FieldOfficer_Model.Suffix, tbl_Area_Model.FOID,
+                tbl_Collection_AreaMember_Model.Area_RefNo, tbl_CollectionModel.RefNo, tbl_CollectionModel.DateCreated, tbl_Collection_AreaMember_Model.DateCollected,
+                col_stats.[Status] as Collection_Status, tbl_Collection_AreaMember_Model.AdvancePayment, tbl_LoanDetails_Model.ApprovedDailyAmountDue,
+                tbl_Collection_AreaMember_Model.Savings, tbl_LoanHistory_Model.OutstandingBalance, tbl_LoanDetails_Model.ApprovedAdvancePayment,
+                tbl_Collection_AreaMember_Model.LapsePayment, tbl_Collection_AreaMember_Model.CollectedAmount, tbl_CollectionArea_Model.FieldExpenses
+                from tbl_Collection_AreaMember_Model inner join
+                tbl_CollectionArea_Model on tbl_CollectionArea_Model.Area_RefNo = tbl_Collection_AreaMember_Model.Area_RefNo left join
+                tbl_CollectionModel on tbl_CollectionModel.RefNo = tbl_CollectionArea_Model.CollectionRefNo left join
+                tbl_CollectionStatus_Model as col_stats on col_stats.Id = tbl_CollectionArea_Model.Collection_Status left join
+                tbl_Area_Model on tbl_Area_Model.AreaID = tbl_CollectionArea_Model.AreaId left join
+                tbl_FieldOfficer_Model on tbl_FieldOfficer_Model.FOID = tbl_Area_Model.FOID left join
+                tbl_LoanDetails_Model on tbl_LoanDetails_Model.NAID = tbl_Collection_AreaMember_Model.NAID left join
+                tbl_LoanHistory_Model on tbl_LoanHistory_Model.NAID = tbl_Collection_AreaMember_Model.NAID
+                where tbl_CollectionArea_Model.Printed_Status is not null";
+            DataTable dt = db.SelectDb(query).Tables[0];
+            List<CollectionPrintedVM> list = new List<CollectionPrintedVM>();
+            foreach (DataRow row in dt.Rows)
+            {
+                CollectionPrintedVM printed = new CollectionPrintedVM();
+                printed.AreaID = row["AreaID"].ToString();
+                printed.AreaName = row["AreaName"].ToString();
+                printed.FieldOfficer = row["Fname"].ToString() + " " + row["Mname"].ToString() + " " + row["Lname"].ToString() + " " + row["Suffix"].ToString();
+                printed.FOID = row["FOID"].ToString();
+                printed.Area_RefNo = row["Area_RefNo"].ToString();
+                printed.RefNo = row["RefNo"].ToString();
+                printed.DateCreated = row["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(row["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                printed.DateCollected = row["DateCollected"].ToString() == "" ? "" : Convert.ToDateTime(row["DateCollected"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                printed.Collection_Status = row["Collection_Status"].ToString();
+                printed.AdvancePayment = row["AdvancePayment"].ToString();
+                printed.ApprovedDailyAmountDue = row["ApprovedDailyAmountDue"].ToString();
+                printed.Savings = row["Savings"].ToString();
+                printed.OutstandingBalance = row["OutstandingBalance"].ToString();
+                printed.ApprovedAdvancePayment = row["ApprovedAdvancePayment"].ToString();
+                printed.LapsePayment = row["LapsePayment"].ToString();
+                printed.CollectedAmount = row["CollectedAmount"].ToString();
+                printed.FieldExpenses = row["FieldExpenses"].ToString();
+                list.Add(printed);
+            }
+            return list;
         }
 
         

@@ -1,7 +1,6 @@
 using System.Data;
 using static ObsaVel.Controllers.ReportsController;
 using static ObsaVel.Controllers.CollectionController;
-using static ObsaVel.Controllers.AdminR_PR_Controller;
 
 namespace ObsaVel.Manager
 {

@@ -8,12 +8,8 @@ namespace ObsaVel.Manager
     /// into CollectionVM as a string, so numbers and dates keep the text form the data row gives
     /// them.
     /// </summary>
-    public class DBMethods
+    public partial class DBMethods
     {
-        /// <summary>
-        /// Both methods call this directly, so it must be set before either of them runs.
-        /// </summary>
-        private DbManager db;
         /// <summary>
         /// Lists each area's borrowers for today. When any member of a barangay/city pair has a
         /// collection row dated today, only those rows are listed. Otherwise the loans released

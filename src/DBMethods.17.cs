@@ -2,7 +2,6 @@ using ObsaVel.Controllers;
 using System.Data;
 using System.Data.SqlClient;
 using static ObsaVel.Controllers.CollectionController;
-using static ObsaVel.Controllers.ReportsController;
 
 namespace ObsaVel.Manager
 {
@@ -221,8 +220,8 @@ namespace ObsaVel.Manager
         {
             // Groups are keyed by the AreaID and AreaName pair. An id that appears with two names
             // yields two entries, and each entry carries the full total for that id.
-            var groupedList = getAreaLoanSummary().GroupBy(a => new { a.AreaID, a.AreaName }).ToList();
-            var gx = getAreaLoanSummary().ToList();
+            var groupedList = getAreaLoanSummary_3().GroupBy(a => new { a.AreaID, a.AreaName }).ToList();
+            var gx = getAreaLoanSummary_3().ToList();
             List<AreaDetailsVM> AreaResult = new List<AreaDetailsVM>();
 
             foreach (var group in groupedList)
@@ -230,8 +229,8 @@ namespace ObsaVel.Manager
 
                 // The sums filter by AreaID alone. double.Parse throws on an empty or non-numeric
                 // DailyCollectibles or AdvancePayment.
-                var totaldaily = getAreaLoanSummary().Where(a => a.AreaID == group.Key.AreaID).Select(a => double.Parse(a.DailyCollectibles)).Sum();
-                var totaladvance = getAreaLoanSummary().Where(a => a.AreaID == group.Key.AreaID).Select(a => double.Parse(a.AdvancePayment)).Sum();
+                var totaldaily = getAreaLoanSummary_3().Where(a => a.AreaID == group.Key.AreaID).Select(a => double.Parse(a.DailyCollectibles)).Sum();
+                var totaladvance = getAreaLoanSummary_3().Where(a => a.AreaID == group.Key.AreaID).Select(a => double.Parse(a.AdvancePayment)).Sum();
                 var holder_data = new AreaDetailsVM
                 {
                    

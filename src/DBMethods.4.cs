@@ -4,9 +4,9 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Numerics;
-using ObsaVel.Controllers.MemberController;
-using ObsaVel.Controllers.GroupController;
-using ObsaVel.Controllers.ApplicationController;
+using static ObsaVel.Controllers.MemberController;
+using static ObsaVel.Controllers.GroupController;
+using static ObsaVel.Controllers.ApplicationController;
 
 namespace ObsaVel.Manager
 {

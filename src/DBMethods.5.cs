@@ -6,9 +6,8 @@ using System.Linq;
 
 namespace ObsaVel.Manager
 {
-    public class DBMethods
+    public partial class DBMethods
     {
-        DbManager db;
 
 
 

@@ -1,6 +1,4 @@
 using AuthSystem.Models;
-using ObsaVel.Controllers;
-using ObsaVel.Domain;
 using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.IdentityModel.Tokens;
@@ -8,25 +6,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using static ObsaVel.Controllers.ApplicationController;
-using static ObsaVel.Controllers.AreaController;
-using static ObsaVel.Controllers.ATMRequestController;
-using static ObsaVel.Controllers.BranchController;
-using static ObsaVel.Controllers.CenterController;
-using static ObsaVel.Controllers.FundController;
-using static ObsaVel.Controllers.GroupController;
-using static ObsaVel.Controllers.LoanPaymentController;
 using static ObsaVel.Controllers.MemberController;
-using static ObsaVel.Controllers.UserController;
-using static ObsaVel.Controllers.PaymentController;
-using static ObsaVel.Controllers.PaymentCollectionController;
-using static ObsaVel.Controllers.ReportController;
-using static ObsaVel.Controllers.AgingController;
-using static ObsaVel.Controllers.BookingController;
-using ObsaVel.Queries;
-using static ObsaVel.Controllers.DashboardController;
 using static ObsaVel.Controllers.MemberController;
-using static ObsaVel.Controllers.NotificationController;
 
 namespace ObsaVel.Manager
 {

@@ -1,6 +1,4 @@
-using AuthSystem.Models;
-using ObsaVel.Controllers;
-using ObsaVel.ViewModel;
+using AuthSystem;
 using Microsoft.AspNetCore.Http.HttpResults;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore.Metadata.Internal;
@@ -24,7 +22,8 @@ namespace ObsaVel.Manager
 {
     public partial class DBMethods
     {
-        DbManager db;
+        DbManager db = new DbManager();
+        string sql;
         public int CountSundaysBetweenDates(DateTime startDate, DateTime endDate)
         {
             int sundayCount = 0;
@@ -255,29 +254,29 @@ namespace ObsaVel.Manager
         public List<CollectionTotals> GetCollectionDetailList(string areaid)
         {
             string AdvancePayment = "0";
-            // Each getAreaLoanSummary() call in this method fetches the whole summary again. The
+            // Each getAreaLoanSummary_3() call in this method fetches the whole summary again. The
             // grouped list built here is never read later in the method.
-            var modifiedList = getAreaLoanSummary()
+            var modifiedList = getAreaLoanSummary_3()
     .GroupBy(a => new { a.AreaID, a.AreaName, a.FieldOfficer, a.FOID, a.Area_RefNo })
     .ToList();
 
-            List<CollectionVM> detailsL = getAreaLoanSummary().Where(a => a.AreaID == areaid).ToList();
+            List<CollectionVM> detailsL = getAreaLoanSummary_3().Where(a => a.AreaID == areaid).ToList();
             List<CollectionTotals> groupedDetails = new List<CollectionTotals>();
 
 
             // Each total sums one area's rows. double.Parse throws if any of these string fields
             // is empty or not numeric, and it reads them in the current culture's number format.
-            var totalCollectible = getAreaLoanSummary().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.DailyCollectibles)).Sum();
+            var totalCollectible = getAreaLoanSummary_3().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.DailyCollectibles)).Sum();
 
-            var totalsavings = getAreaLoanSummary().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.TotalSavingsAmount)).Sum();
+            var totalsavings = getAreaLoanSummary_3().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.TotalSavingsAmount)).Sum();
 
-            var totalbalances = getAreaLoanSummary().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.AmountDue)).Sum();
+            var totalbalances = getAreaLoanSummary_3().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.AmountDue)).Sum();
 
-            var total_advance = getAreaLoanSummary().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.ApprovedAdvancePayment)).Sum();
+            var total_advance = getAreaLoanSummary_3().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.ApprovedAdvancePayment)).Sum();
 
-            var total_lapses = getAreaLoanSummary().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.LapsePayment)).Sum();
+            var total_lapses = getAreaLoanSummary_3().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.LapsePayment)).Sum();
 
-            var total_collectedamount = getAreaLoanSummary().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.CollectedAmount)).Sum();
+            var total_collectedamount = getAreaLoanSummary_3().Where(a => a.AreaID == areaid).Select(a => double.Parse(a.CollectedAmount)).Sum();
 
 
 

@@ -1,0 +1,1 @@
+-- The database of the loan and collection app: tables and stored procedures, T-SQL for SQL Server.

@@ -1,0 +1,7 @@
+namespace AuthSystem.Models
+{
+    public class AssetsModel
+    {
+        public string? MotorVehicles { get; set; }
+    }
+}

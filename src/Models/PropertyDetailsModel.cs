@@ -1,0 +1,7 @@
+namespace AuthSystem.Models
+{
+    public class PropertyDetailsModel
+    {
+        public string? Property { get; set; }
+    }
+}
