@@ -621,7 +621,6 @@ namespace ObsaVel.Manager
 
                 // The rate is reported as Deduct_Interest in the summary.
                 InterestAppliedVal = interestratevalue;
-                dailycollectibles = Math.Ceiling((totalLoanamt) / Convert.ToDouble(adddays));
                 InterestVal = Convert.ToDouble(loanprincipal) * Convert.ToDouble(interestratevalue);
                 if (FormulaStatus == "Loan Amount/Terms")
                 {
@@ -631,6 +630,7 @@ namespace ObsaVel.Manager
                 {
                     totalLoanamt = Convert.ToDouble(loanprincipal);
                 }
+                dailycollectibles = Math.Ceiling((totalLoanamt) / Convert.ToDouble(adddays));
 
                 // The reported loan amount is always principal plus interest, whatever the fee
                 // origin.

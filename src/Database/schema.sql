@@ -67,6 +67,248 @@ CREATE TABLE tbl_UserModule_Model (
 )
 GO
 
+CREATE TABLE tbl_Settings_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    MonthlyTarget decimal(18,2),
+    DisplayReset int,
+    CompanyCno varchar(50),
+    CompanyAddress varchar(300),
+    CompanyEmail varchar(100)
+)
+GO
+CREATE TABLE tbl_Holiday_Model (
+    HolidayID INTEGER IDENTITY(1,1) PRIMARY KEY,
+    HolidayName varchar(200),
+    Date datetime,
+    Location varchar(200),
+    RepeatYearly varchar(10),
+    Status int,
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_TypesModel (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    TypeName varchar(100)
+)
+GO
+CREATE TABLE tbl_TermsTypeOfCollection_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    TypeOfCollection varchar(50),
+    Value int
+)
+GO
+CREATE TABLE tbl_IDType_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    Type varchar(100),
+    TypeID varchar(50)
+)
+GO
+CREATE TABLE tbl_Formula_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    APFID varchar(50),
+    Formula varchar(100)
+)
+GO
+CREATE TABLE tbl_MonthlyReference_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    ReferenceNo varchar(50),
+    DateCreated datetime
+)
+GO
+CREATE TABLE tbl_LoanType_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    LoanTypeID varchar(50),
+    LoanTypeName varchar(100),
+    Savings decimal(18,2),
+    LoanAmount_Min decimal(18,2),
+    LoanAmount_Max decimal(18,2),
+    Status int,
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_TermsOfPayment_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    TopId varchar(50),
+    NameOfTerms varchar(100),
+    LoanTypeId varchar(50),
+    CollectionTypeId int,
+    Days int,
+    InterestRate decimal(18,4),
+    InterestType varchar(50),
+    IR_TypeID int,
+    APFID varchar(50),
+    NoAdvancePayment int,
+    NotarialFeeOrigin varchar(50),
+    Loan_amount_Lessthan_Value decimal(18,2),
+    LessThanNotarialAmount decimal(18,4),
+    LALV_TypeID int,
+    Loan_amount_GreaterEqual_Value decimal(18,2),
+    GreaterThanEqualNotarialAmount decimal(18,4),
+    LAGEF_TypeID int,
+    LoanInsuranceAmount decimal(18,4),
+    LoanI_TypeID int,
+    LifeInsuranceAmount decimal(18,4),
+    LifeI_TypeID int,
+    DeductInterest int,
+    OldFormula int,
+    InterestApplied varchar(50),
+    Status int
+)
+GO
+CREATE TABLE tbl_Member_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    MemId varchar(50),
+    Fname varchar(100),
+    Mname varchar(100),
+    Lname varchar(100),
+    Suffix varchar(20),
+    Cno varchar(50),
+    Barangay varchar(100),
+    City varchar(100),
+    Status int,
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_CoMaker_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    CMID varchar(50),
+    MemId varchar(50),
+    Fname varchar(100),
+    Mname varchar(100),
+    Lnam varchar(100),
+    Suffi varchar(20),
+    Cno varchar(50)
+)
+GO
+CREATE TABLE tbl_MemberSavings_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    MemId varchar(50),
+    TotalSavingsAmount decimal(18,2),
+    UsedSavings decimal(18,2)
+)
+GO
+CREATE TABLE tbl_Area_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    AreaID varchar(50),
+    Area varchar(100),
+    City varchar(1000),
+    FOID varchar(50),
+    Status int,
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_Application_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    NAID varchar(50),
+    MemId varchar(50),
+    RefNo varchar(50),
+    Status int,
+    Remarks varchar(500),
+    CI_Status varchar(50),
+    DateCreated datetime,
+    DateApproval datetime,
+    DateSubmitted datetime,
+    SubmittedBy varchar(50),
+    CreatedBy varchar(50),
+    CI_ApprovedBy varchar(50),
+    CI_ApprovalDate datetime,
+    DeclinedBy varchar(50),
+    DeclineDate datetime,
+    App_ApprovedBy_1 varchar(50),
+    App_ApprovalDate_1 datetime,
+    App_ApprovedBy_2 varchar(50),
+    App_ApprovalDate_2 datetime,
+    App_Note varchar(500),
+    App_Notedby varchar(50),
+    App_NotedDate datetime,
+    ReleasedBy varchar(50),
+    ReleasingDate datetime
+)
+GO
+CREATE TABLE tbl_LoanDetails_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    LDID varchar(50),
+    NAID varchar(50),
+    MemId varchar(50),
+    GroupId varchar(50),
+    LoanAmount decimal(18,2),
+    LoanTypeID varchar(50),
+    TermsOfPayment varchar(50),
+    Purpose varchar(300),
+    ApprovedLoanAmount decimal(18,2),
+    ApprovedTermsOfPayment varchar(50),
+    ApprovedDailyAmountDue decimal(18,2),
+    ApprovedAdvancePayment decimal(18,2),
+    ApprovedNotarialFee decimal(18,2),
+    ApproveedInterest decimal(18,2),
+    ApprovedReleasingAmount decimal(18,2),
+    ModeOfRelease varchar(50),
+    ModeOfReleaseReference varchar(100),
+    Courerier varchar(100),
+    CourierCNo varchar(50),
+    CourerierName varchar(100),
+    Denomination varchar(100),
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_LoanHistory_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    NAID varchar(50),
+    MemId varchar(50),
+    RefNo varchar(50),
+    LoanAmount decimal(18,2),
+    Savings decimal(18,2),
+    Penalty decimal(18,2),
+    OutstandingBalance decimal(18,2),
+    DueDate datetime,
+    DateOfFullPayment datetime,
+    DateReleased datetime,
+    Status int,
+    DateCreated datetime
+)
+GO
+
+CREATE TABLE tbl_CollectionModel (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    RefNo varchar(50),
+    DateCreated datetime
+)
+GO
+CREATE TABLE tbl_CollectionStatus_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    Status varchar(50)
+)
+GO
+CREATE TABLE tbl_CollectionArea_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    AreaId varchar(50),
+    Area_RefNo varchar(50),
+    CollectionRefNo varchar(50),
+    Collection_Status int,
+    FieldExpenses decimal(18,2),
+    Printed_Status int
+)
+GO
+CREATE TABLE tbl_Collection_AreaMember_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    Area_RefNo varchar(50),
+    NAID varchar(50),
+    AdvancePayment decimal(18,2),
+    AdvanceStatus int,
+    Savings decimal(18,2),
+    LapsePayment decimal(18,2),
+    CollectedAmount decimal(18,2),
+    DateCollected datetime,
+    Payment_Status int,
+    Payment_Method varchar(50)
+)
+GO
+
 CREATE PROCEDURE sp_NotificationList
 AS
 SELECT Id, Actions, DateCreated, Module, Name, UserId, isRead, Reference
@@ -97,4 +339,150 @@ CREATE PROCEDURE sp_modulelist
 AS
 SELECT module_name, module_code, module_category, created_by, DateCreated, DateUpdated
 FROM tbl_Module_Model
+GO
+CREATE PROCEDURE sp_settingslist
+AS
+SELECT Id, MonthlyTarget, DisplayReset, CompanyCno, CompanyAddress, CompanyEmail
+FROM tbl_Settings_Model
+GO
+CREATE PROCEDURE GetHolidayList
+AS
+SELECT HolidayID, HolidayName, Date, Location, RepeatYearly, Status, DateCreated, DateUpdated
+FROM tbl_Holiday_Model
+GO
+CREATE PROCEDURE sp_CollectionType
+AS
+SELECT Id, TypeOfCollection
+FROM tbl_TermsTypeOfCollection_Model
+GO
+CREATE PROCEDURE sp_getformula
+AS
+SELECT APFID, Formula
+FROM tbl_Formula_Model
+GO
+CREATE PROCEDURE GetMonthlyProcedure
+AS
+SELECT Id, ReferenceNo, DateCreated
+FROM tbl_MonthlyReference_Model
+GO
+CREATE PROCEDURE sp_LoanTypes
+AS
+SELECT LoanTypeID, LoanTypeName, Savings, LoanAmount_Min, LoanAmount_Max, Status, DateCreated, DateUpdated
+FROM tbl_LoanType_Model
+GO
+CREATE PROCEDURE sp_termslist
+AS
+SELECT TopId, NameOfTerms, LoanTypeId
+FROM tbl_TermsOfPayment_Model
+GO
+CREATE PROCEDURE sp_TermsFilterByLoanTypeID @LoanTypeId varchar(50)
+AS
+SELECT terms.NameOfTerms, terms.LoanTypeId, collection.TypeOfCollection, terms.TopId, terms.Days AS Terms,
+    terms.InterestRate, ir.TypeName AS IR_Type, terms.APFID, tbl_Formula_Model.Formula, terms.NoAdvancePayment,
+    terms.NotarialFeeOrigin, terms.LessThanNotarialAmount, lalv.TypeName AS LALV_Type, terms.LALV_TypeID,
+    terms.GreaterThanEqualNotarialAmount, lagef.TypeName AS LAGEF_Type, terms.LAGEF_TypeID,
+    terms.LoanInsuranceAmount, loani.TypeName AS LoanI_Type, terms.LoanI_TypeID,
+    terms.LifeInsuranceAmount, lifei.TypeName AS LifeI_Type, terms.LifeI_TypeID,
+    terms.DeductInterest, terms.OldFormula, terms.InterestApplied, terms.CollectionTypeId AS TypeOfCollectionID, terms.Status
+FROM tbl_TermsOfPayment_Model AS terms
+    LEFT JOIN tbl_TermsTypeOfCollection_Model AS collection ON collection.Id = terms.CollectionTypeId
+    LEFT JOIN tbl_Formula_Model ON tbl_Formula_Model.APFID = terms.APFID
+    LEFT JOIN tbl_TypesModel AS ir ON ir.Id = terms.IR_TypeID
+    LEFT JOIN tbl_TypesModel AS lalv ON lalv.Id = terms.LALV_TypeID
+    LEFT JOIN tbl_TypesModel AS lagef ON lagef.Id = terms.LAGEF_TypeID
+    LEFT JOIN tbl_TypesModel AS loani ON loani.Id = terms.LoanI_TypeID
+    LEFT JOIN tbl_TypesModel AS lifei ON lifei.Id = terms.LifeI_TypeID
+WHERE terms.LoanTypeId = @LoanTypeId
+GO
+CREATE PROCEDURE sp_creditList
+AS
+SELECT app.DateCreated, app.DateApproval, app.CI_ApprovalDate, app.ReleasingDate, app.Remarks, app.NAID, app.CI_Status,
+    mem.Fname, mem.Mname, mem.Lname, mem.Suffix, mem.Cno, mem.MemId, loan.LoanAmount, loan.LoanTypeID, tbl_LoanType_Model.LoanTypeName,
+    terms.NameOfTerms, terms.Days, lalv.TypeName AS LAL_Type, terms.LessThanNotarialAmount AS Loan_amount_Lessthan,
+    lagef.TypeName AS LAG_Type, terms.GreaterThanEqualNotarialAmount AS Loan_amount_GreaterEqual,
+    terms.LoanInsuranceAmount AS LoanInsurance, loani.TypeName AS LoanI_Type, terms.LifeInsuranceAmount AS LifeInsurance,
+    lifei.TypeName AS LifeI_Type, terms.InterestRate, ir.TypeName AS IR_Type, tbl_Formula_Model.Formula
+FROM tbl_Application_Model AS app
+    INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
+    INNER JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    LEFT JOIN tbl_LoanType_Model ON tbl_LoanType_Model.LoanTypeID = loan.LoanTypeID
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+    LEFT JOIN tbl_Formula_Model ON tbl_Formula_Model.APFID = terms.APFID
+    LEFT JOIN tbl_TypesModel AS ir ON ir.Id = terms.IR_TypeID
+    LEFT JOIN tbl_TypesModel AS lalv ON lalv.Id = terms.LALV_TypeID
+    LEFT JOIN tbl_TypesModel AS lagef ON lagef.Id = terms.LAGEF_TypeID
+    LEFT JOIN tbl_TypesModel AS loani ON loani.Id = terms.LoanI_TypeID
+    LEFT JOIN tbl_TypesModel AS lifei ON lifei.Id = terms.LifeI_TypeID
+GO
+CREATE PROCEDURE GetLoanHistory
+AS
+SELECT hist.LoanAmount, hist.Savings, hist.Penalty, hist.OutstandingBalance AS OutStandingBalance, hist.DateReleased, hist.DueDate,
+    hist.DateOfFullPayment, hist.DateCreated, hist.MemId, hist.RefNo, hist.NAID, mem.Fname, mem.Mname, mem.Lname, mem.Suffix,
+    tbl_Status_Model.Name AS Status
+FROM tbl_LoanHistory_Model AS hist
+    LEFT JOIN tbl_Member_Model AS mem ON mem.MemId = hist.MemId
+    LEFT JOIN tbl_Status_Model ON tbl_Status_Model.Id = hist.Status
+GO
+CREATE PROCEDURE GetPaymentHistory
+AS
+SELECT hist.MemId, paid.DateCollected AS DateCreated, hist.LoanAmount, hist.OutstandingBalance AS OutStandingBalance,
+    paid.CollectedAmount AS PaidAmount, CONCAT(fo.Fname, ' ', fo.Lname) AS Collector, paid.DateCollected AS PaymentDate,
+    paid.Payment_Method AS PaymentType, paid.LapsePayment AS Penalty
+FROM tbl_Collection_AreaMember_Model AS paid
+    INNER JOIN tbl_LoanHistory_Model AS hist ON hist.NAID = paid.NAID
+    LEFT JOIN tbl_CollectionArea_Model AS area ON area.Area_RefNo = paid.Area_RefNo
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.AreaID = area.AreaId
+    LEFT JOIN tbl_FieldOfficer_Model AS fo ON fo.FOID = tbl_Area_Model.FOID
+GO
+CREATE PROCEDURE GetLoanDetailsIndividual
+AS
+SELECT app.MemId, app.DateCreated, app.DateApproval, app.Remarks, app.NAID, tbl_Status_Model.Name AS Status, tbl_LoanType_Model.LoanTypeName,
+    terms.NameOfTerms AS TermsOfPayment, loan.LoanAmount, loan.Purpose, loan.LDID, app.RefNo
+FROM tbl_Application_Model AS app
+    INNER JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    LEFT JOIN tbl_Status_Model ON tbl_Status_Model.Id = app.Status
+    LEFT JOIN tbl_LoanType_Model ON tbl_LoanType_Model.LoanTypeID = loan.LoanTypeID
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+WHERE loan.GroupId IS NULL
+GO
+CREATE PROCEDURE sp_LoanSummary @ApplicationID varchar(50)
+AS
+SELECT mem.Fname, mem.Mname, mem.Lname, mem.Suffix, mem.Cno, mem.MemId, tbl_Area_Model.Area AS AreaName, tbl_Area_Model.AreaID, mem.City,
+    savings.UsedSavings, savings.TotalSavingsAmount, app.NAID, app.DateCreated, app.DateSubmitted, app.CI_ApprovalDate, app.DeclineDate,
+    app.App_ApprovalDate_1, app.App_ApprovalDate_2, app.App_NotedDate, app.ReleasingDate,
+    ci.Username AS CI_ApprovedBy, app.CI_ApprovedBy AS CI_ApprovedBy_UserId, declined.Username AS DeclinedBy, app.DeclinedBy AS DeclinedBy_UserId,
+    approved1.Username AS App_ApprovedBy_1, app.App_ApprovedBy_1 AS App_ApprovedBy_1_UserId,
+    approved2.Username AS App_ApprovedBy_2, app.App_ApprovedBy_2 AS App_ApprovedBy_2_UserId,
+    noted.Username AS App_Notedby, app.App_Notedby AS App_Notedby_UserId, created.Username AS CreatedBy, app.CreatedBy AS CreatedBy_UserId,
+    submitted.Username AS SubmittedBy, app.SubmittedBy AS SubmittedBy_UserId, released.Username AS ReleasedBy, app.ReleasedBy AS ReleasedBy_UserId,
+    loan.LoanAmount, loan.ApprovedLoanAmount, loan.ApprovedNotarialFee, loan.ApprovedAdvancePayment, loan.ApproveedInterest, loan.ApprovedReleasingAmount,
+    loan.ApprovedDailyAmountDue, loan.ApprovedTermsOfPayment, loan.ModeOfRelease, loan.ModeOfReleaseReference,
+    terms.Days, terms.InterestRate, terms.InterestType, terms.Loan_amount_GreaterEqual_Value, terms.GreaterThanEqualNotarialAmount AS Loan_amount_GreaterEqual,
+    lagef.TypeName AS LAGEF_Type, terms.Loan_amount_Lessthan_Value, terms.LessThanNotarialAmount AS Loan_amount_Lessthan, lalv.TypeName AS LALV_Type,
+    terms.LoanInsuranceAmount AS LoanInsurance, loani.TypeName AS LoanI_Type, terms.LifeInsuranceAmount AS LifeInsurance,
+    tbl_Formula_Model.Formula, terms.APFID, terms.OldFormula, terms.NoAdvancePayment, terms.InterestApplied, terms.DeductInterest,
+    terms.NotarialFeeOrigin, collection.TypeOfCollection, collection.Value, tbl_LoanType_Model.Savings,
+    comaker.Fname AS Co_Fname, comaker.Mname AS Co_Mname, comaker.Lnam AS Co_Lname, comaker.Suffi AS Co_Suffix, comaker.Cno AS Co_Cno
+FROM tbl_Application_Model AS app
+    INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
+    INNER JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    LEFT JOIN tbl_LoanType_Model ON tbl_LoanType_Model.LoanTypeID = loan.LoanTypeID
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+    LEFT JOIN tbl_TermsTypeOfCollection_Model AS collection ON collection.Id = terms.CollectionTypeId
+    LEFT JOIN tbl_Formula_Model ON tbl_Formula_Model.APFID = terms.APFID
+    LEFT JOIN tbl_TypesModel AS lalv ON lalv.Id = terms.LALV_TypeID
+    LEFT JOIN tbl_TypesModel AS lagef ON lagef.Id = terms.LAGEF_TypeID
+    LEFT JOIN tbl_TypesModel AS loani ON loani.Id = terms.LoanI_TypeID
+    LEFT JOIN tbl_MemberSavings_Model AS savings ON savings.MemId = mem.MemId
+    LEFT JOIN tbl_CoMaker_Model AS comaker ON comaker.MemId = mem.MemId
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+    LEFT JOIN tbl_User_Model AS ci ON ci.UserId = app.CI_ApprovedBy
+    LEFT JOIN tbl_User_Model AS declined ON declined.UserId = app.DeclinedBy
+    LEFT JOIN tbl_User_Model AS approved1 ON approved1.UserId = app.App_ApprovedBy_1
+    LEFT JOIN tbl_User_Model AS approved2 ON approved2.UserId = app.App_ApprovedBy_2
+    LEFT JOIN tbl_User_Model AS noted ON noted.UserId = app.App_Notedby
+    LEFT JOIN tbl_User_Model AS created ON created.UserId = app.CreatedBy
+    LEFT JOIN tbl_User_Model AS submitted ON submitted.UserId = app.SubmittedBy
+    LEFT JOIN tbl_User_Model AS released ON released.UserId = app.ReleasedBy
+WHERE app.NAID = @ApplicationID
 GO
