@@ -413,11 +413,11 @@ namespace ObsaVel.Manager
             return li;
         }
         /// <summary>
-        /// Always returns an empty list. The fullname argument is not used.
+        /// The members of GetMemberList whose Fullname contains the given text.
         /// </summary>
         public List<MemberController.MemberModelVM> GetMembershipFilterByFullname(string fullname)
         {
-            List<MemberController.MemberModelVM> al = new List<MemberController.MemberModelVM>();
+            List<MemberController.MemberModelVM> al = GetMemberList().Where(a => a.Fullname.Contains(fullname)).ToList();
             
 
             return al;

@@ -142,8 +142,6 @@ namespace ObsaVel.Manager
                             dnom = dr["Denomination"].ToString();
                        
                         interestType = paytxt;
-                        // The rate is only suffixed with " Percentage" here and is never assigned
-                        // to arr2 below; InterestRate receives the interest type instead.
                         interestRate = dr["InterestRate"].ToString()+" Percentage";
                         arr2.LoanAmount = dr["LoanAmount"].ToString();
                        
@@ -157,8 +155,10 @@ namespace ObsaVel.Manager
                             arr2.CourerierName = coucname;
                             arr2.ModeOfReleaseReference = morr;
                             arr2.Denomination = dnom;
-                            arr2.InterestRate = interestType;
+                            arr2.InterestRate = interestRate;
                             arr2.AreaName = areaname;
+                            arr2.ApprovedLoanAmount = apploanamount;
+                            arr2.ApprovedTermsOfPayment = approterms;
                             arr2.Days = days3;
                             loandetails.Add(arr2);
                         }

@@ -167,7 +167,146 @@ CREATE TABLE tbl_Member_Model (
     Cno varchar(50),
     Barangay varchar(100),
     City varchar(100),
+    Province varchar(100),
+    Country varchar(100),
+    ZipCode varchar(20),
+    HouseNo varchar(100),
+    HouseStatusId int,
+    YearsStay varchar(20),
+    Gender varchar(20),
+    Age varchar(10),
+    DOB datetime,
+    POB varchar(100),
+    Civil_Status varchar(50),
+    EmailAddress varchar(100),
+    ElectricBill decimal(18,2),
+    WaterBill decimal(18,2),
+    OtherBills decimal(18,2),
+    DailyExpenses decimal(18,2),
+    Emp_Status varchar(50),
+    BO_Status varchar(10),
+    OtherSOC varchar(200),
+    MonthlySalary decimal(18,2),
+    CompanyName varchar(200),
+    CompanyAddress varchar(300),
+    YOS varchar(20),
+    JobDescription varchar(200),
     Status int,
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_FamBackground_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    FamId varchar(50),
+    MemId varchar(50),
+    Fname varchar(100),
+    Mname varchar(100),
+    Lname varchar(100),
+    Suffix varchar(20),
+    DOB datetime,
+    Age varchar(10),
+    NOD varchar(10),
+    YOS varchar(20),
+    EmpStatus varchar(50),
+    RTTB varchar(50),
+    CompanyName varchar(200),
+    Position varchar(100)
+)
+GO
+CREATE TABLE tbl_ChildInfo_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    FamId varchar(50),
+    Fname varchar(100),
+    Mname varchar(100),
+    Lname varchar(100),
+    Age int,
+    NOS varchar(100),
+    Status int,
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_BusinessInformation_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    BIID varchar(50),
+    MemId varchar(50),
+    BusinessName varchar(200),
+    BusinessType varchar(100),
+    BusinessAddress varchar(300),
+    YOB int,
+    NOE int,
+    Salary decimal(18,2),
+    VOS decimal(18,2),
+    AOS decimal(18,2),
+    B_status int,
+    Status int,
+    FilesUploaded varchar(1000),
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_AssetsProperties_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    MemId varchar(50),
+    MotorVehicles varchar(200)
+)
+GO
+CREATE TABLE tbl_Property_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    MemId varchar(50),
+    Property varchar(200)
+)
+GO
+CREATE TABLE tbl_BankAccounts_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    BankID varchar(50),
+    MemId varchar(50),
+    BankName varchar(200),
+    Address varchar(300),
+    Status int,
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_Appliance_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    NAID varchar(50),
+    Brand varchar(100),
+    Description varchar(200)
+)
+GO
+CREATE TABLE tbl_fileupload_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    MemId varchar(50),
+    FileName varchar(200),
+    FilePath varchar(300),
+    Type int,
+    Status int
+)
+GO
+CREATE TABLE tbl_CoMakerFileUpload_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    CMID varchar(50),
+    FileName varchar(200),
+    FilePath varchar(300),
+    Status int,
+    DateCreated datetime
+)
+GO
+CREATE TABLE tbl_Group_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    GroupID varchar(50),
+    GroupName varchar(100),
+    Status int,
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_GroupDetails_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    GroupId varchar(50),
+    MemId varchar(50),
     DateCreated datetime,
     DateUpdated datetime
 )
@@ -180,7 +319,30 @@ CREATE TABLE tbl_CoMaker_Model (
     Mname varchar(100),
     Lnam varchar(100),
     Suffi varchar(20),
-    Cno varchar(50)
+    Cno varchar(50),
+    Gender varchar(20),
+    Age varchar(10),
+    DOB datetime,
+    POB varchar(100),
+    CivilStatus varchar(50),
+    EmailAddress varchar(100),
+    HouseNo varchar(100),
+    HouseStatusId int,
+    Barangay varchar(100),
+    City varchar(100),
+    Region varchar(100),
+    Country varchar(100),
+    ZipCode varchar(20),
+    YOS varchar(20),
+    RTTB varchar(50),
+    JobDescription varchar(200),
+    Job_YOS varchar(20),
+    CompanyName varchar(200),
+    CompanyAddress varchar(300),
+    MonthlySalary decimal(18,2),
+    OtherSOC varchar(200),
+    Emp_Status varchar(50),
+    BO_Status varchar(10)
 )
 GO
 CREATE TABLE tbl_MemberSavings_Model (
@@ -485,4 +647,191 @@ FROM tbl_Application_Model AS app
     LEFT JOIN tbl_User_Model AS submitted ON submitted.UserId = app.SubmittedBy
     LEFT JOIN tbl_User_Model AS released ON released.UserId = app.ReleasedBy
 WHERE app.NAID = @ApplicationID
+GO
+-- The member, family and co-maker columns that every member-detail procedure returns.
+CREATE VIEW vw_MemberDetails
+AS
+SELECT
+    m.DateCreated, m.BO_Status, CONCAT(m.Fname, ' ', m.Mname, ' ', m.Lname, ' ', m.Suffix) AS Fullname,
+    m.Fname, m.Lname, m.Mname, m.Suffix, m.Age, m.Barangay, m.City, m.Civil_Status, m.Cno,
+    house.TypeName AS House_Stats, m.HouseStatusId, m.Country, m.DOB, m.EmailAddress, m.Gender, m.HouseNo,
+    m.POB, m.Province, m.MemId, memberstatus.Name AS MemberStatus, m.YearsStay, m.ZipCode, m.ElectricBill,
+    m.WaterBill, m.OtherBills, m.DailyExpenses, m.Emp_Status, m.OtherSOC, m.MonthlySalary, m.CompanyName,
+    m.CompanyAddress, m.YOS, m.JobDescription, fam.NOD AS Fam_NOD, fam.YOS AS Fam_YOS, fam.Age AS Fam_Age,
+    fam.EmpStatus AS Fam_EmpStatus, fam.DOB AS Fam_DOB, fam.Fname AS Fam_Fname, fam.Lname AS Fam_Lname,
+    fam.Mname AS Fam_Mname, fam.Suffix AS Fam_Suffix, fam.RTTB AS Fam_RTTB, fam.CompanyName AS Fam_CompanyName,
+    fam.Position, fam.FamId, co.Fname AS Co_Fname, co.Mname AS Co_Mname, co.Lnam, co.Suffi AS Co_Suffix,
+    co.Gender AS Co_Gender, co.DOB AS Co_DOB, co.POB AS Co_POB, co.Age AS Co_Age, co.Cno AS Co_Cno,
+    co.CivilStatus, co.EmailAddress AS Co_EmailAddress, co.HouseNo AS Co_HouseNo, co.Barangay AS Co_Barangay,
+    co.City AS Co_City, co.Region, co.Country AS Co_Country, co.ZipCode AS Co_ZipCode, co.YOS AS Co_YOS,
+    co.RTTB AS Co_RTTB, co.CMID, co.JobDescription AS Co_JobDescription, co.Job_YOS AS Coj_YOS,
+    co.CompanyName AS Co_CompanyName, co.CompanyAddress AS Co_CompanyAddress,
+    co.MonthlySalary AS Co_MonthlySalary, co.OtherSOC AS Co_OtherSOC, co.Emp_Status AS Co_Emp_Status,
+    co.BO_Status AS Co_BO_Status, cohouse.TypeName AS Co_House_Stats, co.HouseStatusId AS Co_HouseStatusId
+FROM tbl_Member_Model AS m
+    LEFT JOIN tbl_Status_Model AS memberstatus ON memberstatus.Id = m.Status
+    LEFT JOIN tbl_TypesModel AS house ON house.Id = m.HouseStatusId
+    LEFT JOIN tbl_FamBackground_Model AS fam ON fam.MemId = m.MemId
+    LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = m.MemId
+    LEFT JOIN tbl_TypesModel AS cohouse ON cohouse.Id = co.HouseStatusId
+GO
+CREATE PROCEDURE sp_Memberlist
+AS
+SELECT vw_MemberDetails.*, app.NAID, appstatus.Name AS ApplicationStatus, terms.NameOfTerms AS TermsOfPayment, loan.Purpose
+FROM vw_MemberDetails
+    LEFT JOIN tbl_Application_Model AS app ON app.MemId = vw_MemberDetails.MemId
+    LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
+    LEFT JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+GO
+CREATE PROCEDURE sp_ApplicationMemberList
+AS
+SELECT vw_MemberDetails.*, appstatus.Name AS ApplicationStatus, loan.LoanAmount, terms.NameOfTerms AS TermsOfPayment, loan.Purpose
+FROM vw_MemberDetails
+    INNER JOIN tbl_Application_Model AS app ON app.MemId = vw_MemberDetails.MemId
+    LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
+    LEFT JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+GO
+CREATE PROCEDURE sp_MemberDetailsVM @ApplicationID varchar(50)
+AS
+SELECT vw_MemberDetails.*, appstatus.Name AS ApplicationStatus, terms.NameOfTerms AS TermsOfPayment, loan.Purpose
+FROM vw_MemberDetails
+    INNER JOIN tbl_Application_Model AS app ON app.MemId = vw_MemberDetails.MemId
+    LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
+    LEFT JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+WHERE app.NAID = @ApplicationID
+GO
+CREATE PROCEDURE sp_groupdetaillist @MemId varchar(50)
+AS
+SELECT vw_MemberDetails.*
+FROM vw_MemberDetails
+WHERE vw_MemberDetails.MemId IN (SELECT members.MemId FROM tbl_GroupDetails_Model AS members
+    INNER JOIN tbl_GroupDetails_Model AS own ON own.GroupId = members.GroupId WHERE own.MemId = @MemId)
+GO
+CREATE PROCEDURE sp_AllMemberList_daily
+AS
+SELECT m.DateCreated, m.DateUpdated, m.MemId, m.Fname, m.Mname, m.Lname, m.Suffix, m.Age, m.Barangay, m.City, m.Civil_Status, m.Cno, m.ZipCode,
+    m.Country, m.DOB, m.EmailAddress, m.HouseNo, house.TypeName AS HouseStatus, m.HouseStatusId AS HouseStatusID, m.POB, m.Province, m.YearsStay,
+    memberstatus.Name AS STATUS, m.Status AS StatusID
+FROM tbl_Member_Model AS m
+    LEFT JOIN tbl_Status_Model AS memberstatus ON memberstatus.Id = m.Status
+    LEFT JOIN tbl_TypesModel AS house ON house.Id = m.HouseStatusId
+GO
+CREATE PROCEDURE sp_GetIndividualList
+AS
+SELECT app.DateCreated, app.DateApproval, app.MemId, app.Remarks, app.NAID, appstatus.Name AS Status, app.Status AS StatusId,
+    CONCAT(mem.Lname, ', ', mem.Fname, ', ', mem.Mname) AS Borrower, mem.Cno AS BorrowerCno, CONCAT(co.Lnam, ', ', co.Fname, ', ', co.Mname) AS CoBorrower,
+    co.Cno AS Co_Cno, loan.LoanAmount, tbl_LoanType_Model.LoanTypeName
+FROM tbl_Application_Model AS app
+    INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
+    INNER JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
+    LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
+    LEFT JOIN tbl_LoanType_Model ON tbl_LoanType_Model.LoanTypeID = loan.LoanTypeID
+WHERE loan.GroupId IS NULL
+GO
+CREATE PROCEDURE sp_MemberApplicationList @ApplicationId varchar(50)
+AS
+SELECT app.DateCreated, app.DateApproval, app.CI_ApprovalDate, app.ReleasingDate, app.DeclineDate, app.App_ApprovalDate_1, app.App_ApprovalDate_2,
+    app.App_NotedDate, app.DateSubmitted, app.MemId, app.Remarks, app.NAID, appstatus.Name AS Status, app.Status AS StatusId, app.RefNo, app.App_Note,
+    CONCAT(mem.Lname, ', ', mem.Fname, ', ', mem.Mname) AS Borrower, mem.Cno AS BorrowerCno, CONCAT(co.Lnam, ', ', co.Fname, ', ', co.Mname) AS CoBorrower, co.Cno AS Co_Cno,
+    tbl_Area_Model.Area,
+    ci.Username AS CI_ApprovedBy, declined.Username AS DeclinedBy, approved1.Username AS App_ApprovedBy_1, approved2.Username AS App_ApprovedBy_2,
+    noted.Username AS App_Notedby, created.Username AS CreatedBy, submitted.Username AS SubmittedBy, released.Username AS ReleasedBy,
+    loan.LDID, loan.LoanAmount, tbl_LoanType_Model.LoanTypeName, loan.LoanTypeID, terms.InterestRate, terms.NameOfTerms AS TermsOfPayment, terms.Days,
+    terms.NameOfTerms, loan.ModeOfRelease, loan.ModeOfReleaseReference, loan.Courerier, loan.CourierCNo, loan.CourerierName, loan.Denomination,
+    loan.ApprovedLoanAmount, loan.ApprovedTermsOfPayment
+FROM tbl_Application_Model AS app
+    INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
+    LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
+    LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+    LEFT JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    LEFT JOIN tbl_LoanType_Model ON tbl_LoanType_Model.LoanTypeID = loan.LoanTypeID
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+    LEFT JOIN tbl_User_Model AS ci ON ci.UserId = app.CI_ApprovedBy
+    LEFT JOIN tbl_User_Model AS declined ON declined.UserId = app.DeclinedBy
+    LEFT JOIN tbl_User_Model AS approved1 ON approved1.UserId = app.App_ApprovedBy_1
+    LEFT JOIN tbl_User_Model AS approved2 ON approved2.UserId = app.App_ApprovedBy_2
+    LEFT JOIN tbl_User_Model AS noted ON noted.UserId = app.App_Notedby
+    LEFT JOIN tbl_User_Model AS created ON created.UserId = app.CreatedBy
+    LEFT JOIN tbl_User_Model AS submitted ON submitted.UserId = app.SubmittedBy
+    LEFT JOIN tbl_User_Model AS released ON released.UserId = app.ReleasedBy
+WHERE app.NAID = @ApplicationId
+GO
+CREATE PROCEDURE sp_newapplication
+AS
+SELECT app.DateCreated, app.DateApproval, app.MemId, app.Remarks, app.NAID, appstatus.Name AS Status, app.Status AS StatusId, app.RefNo,
+    CONCAT(mem.Lname, ', ', mem.Fname, ', ', mem.Mname) AS Borrower, mem.Cno AS BorrowerCno, CONCAT(co.Lnam, ', ', co.Fname, ', ', co.Mname) AS CoBorrower,
+    co.Cno AS Co_Cno, tbl_Area_Model.Area
+FROM tbl_Application_Model AS app
+    INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
+    LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
+    LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+GO
+CREATE PROCEDURE GetGroupApplicationList
+AS
+SELECT app.DateCreated, app.DateApproval, app.CI_ApprovalDate, app.ReleasingDate, app.DeclineDate, app.App_ApprovalDate_1, app.App_ApprovalDate_2,
+    app.App_NotedDate, app.DateSubmitted, app.MemId, app.Remarks, app.NAID, appstatus.Name AS Status, app.Status AS StatusId, app.App_Note,
+    tbl_Group_Model.GroupName, tbl_Group_Model.GroupID AS GroupId, CONCAT(mem.Lname, ', ', mem.Fname, ', ', mem.Mname) AS Borrower, mem.Cno AS Borrower_Cno,
+    CONCAT(co.Lnam, ', ', co.Fname, ', ', co.Mname) AS Co_Borrower, co.Cno AS Co_Borrower_Cno,
+    ci.Username AS CI_ApprovedBy, declined.Username AS DeclinedBy, approved1.Username AS App_ApprovedBy_1, approved2.Username AS App_ApprovedBy_2,
+    noted.Username AS App_Notedby, created.Username AS CreatedBy, submitted.Username AS SubmittedBy
+FROM tbl_Application_Model AS app
+    INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
+    INNER JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    INNER JOIN tbl_Group_Model ON tbl_Group_Model.GroupID = loan.GroupId
+    LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
+    LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
+    LEFT JOIN tbl_User_Model AS ci ON ci.UserId = app.CI_ApprovedBy
+    LEFT JOIN tbl_User_Model AS declined ON declined.UserId = app.DeclinedBy
+    LEFT JOIN tbl_User_Model AS approved1 ON approved1.UserId = app.App_ApprovedBy_1
+    LEFT JOIN tbl_User_Model AS approved2 ON approved2.UserId = app.App_ApprovedBy_2
+    LEFT JOIN tbl_User_Model AS noted ON noted.UserId = app.App_Notedby
+    LEFT JOIN tbl_User_Model AS created ON created.UserId = app.CreatedBy
+    LEFT JOIN tbl_User_Model AS submitted ON submitted.UserId = app.SubmittedBy
+    LEFT JOIN tbl_User_Model AS released ON released.UserId = app.ReleasedBy
+GO
+CREATE PROCEDURE sp_group
+AS
+SELECT tbl_Group_Model.GroupID, tbl_Group_Model.GroupName, tbl_Group_Model.Status AS StatusId, groupstatus.Name AS Status,
+    tbl_Group_Model.DateCreated, tbl_Group_Model.DateUpdated, app.Status AS ApplicationStatusId, appstatus.Name AS ApplicationStatus
+FROM tbl_Group_Model
+    LEFT JOIN tbl_Status_Model AS groupstatus ON groupstatus.Id = tbl_Group_Model.Status
+    LEFT JOIN (SELECT GroupId, MIN(NAID) AS NAID FROM tbl_LoanDetails_Model GROUP BY GroupId) AS grouploan ON grouploan.GroupId = tbl_Group_Model.GroupID
+    LEFT JOIN tbl_Application_Model AS app ON app.NAID = grouploan.NAID
+    LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
+GO
+CREATE PROCEDURE sp_GroupApps
+AS
+SELECT tbl_Group_Model.GroupName, loan.GroupId, memberstatus.Name AS Mem_status, app.DateCreated, app.DateApproval, app.CI_ApprovalDate, app.ReleasingDate, app.DeclineDate, app.App_ApprovalDate_1, app.App_ApprovalDate_2,
+    app.App_NotedDate, app.DateSubmitted, app.MemId, app.Remarks, app.NAID, appstatus.Name AS Status, app.Status AS StatusId, app.RefNo, app.App_Note,
+    CONCAT(mem.Lname, ', ', mem.Fname, ', ', mem.Mname) AS Borrower, mem.Cno AS BorrowerCno, CONCAT(co.Lnam, ', ', co.Fname, ', ', co.Mname) AS CoBorrower, co.Cno AS Co_Cno,
+    tbl_Area_Model.Area,
+    ci.Username AS CI_ApprovedBy, declined.Username AS DeclinedBy, approved1.Username AS App_ApprovedBy_1, approved2.Username AS App_ApprovedBy_2,
+    noted.Username AS App_Notedby, created.Username AS CreatedBy, submitted.Username AS SubmittedBy, released.Username AS ReleasedBy,
+    loan.LDID, loan.LoanAmount, tbl_LoanType_Model.LoanTypeName, loan.LoanTypeID, terms.InterestRate, terms.NameOfTerms AS TermsOfPayment, terms.Days,
+    terms.NameOfTerms, loan.ModeOfRelease, loan.ModeOfReleaseReference, loan.Courerier, loan.CourierCNo, loan.CourerierName, loan.Denomination,
+    loan.ApprovedLoanAmount, loan.ApprovedTermsOfPayment
+FROM tbl_Application_Model AS app
+    INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
+    LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
+    LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+    INNER JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    INNER JOIN tbl_Group_Model ON tbl_Group_Model.GroupID = loan.GroupId
+    LEFT JOIN tbl_Status_Model AS memberstatus ON memberstatus.Id = mem.Status
+    LEFT JOIN tbl_LoanType_Model ON tbl_LoanType_Model.LoanTypeID = loan.LoanTypeID
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+    LEFT JOIN tbl_User_Model AS ci ON ci.UserId = app.CI_ApprovedBy
+    LEFT JOIN tbl_User_Model AS declined ON declined.UserId = app.DeclinedBy
+    LEFT JOIN tbl_User_Model AS approved1 ON approved1.UserId = app.App_ApprovedBy_1
+    LEFT JOIN tbl_User_Model AS approved2 ON approved2.UserId = app.App_ApprovedBy_2
+    LEFT JOIN tbl_User_Model AS noted ON noted.UserId = app.App_Notedby
+    LEFT JOIN tbl_User_Model AS created ON created.UserId = app.CreatedBy
+    LEFT JOIN tbl_User_Model AS submitted ON submitted.UserId = app.SubmittedBy
+    LEFT JOIN tbl_User_Model AS released ON released.UserId = app.ReleasedBy
 GO
