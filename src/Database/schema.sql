@@ -27,7 +27,38 @@ CREATE TABLE tbl_FieldOfficer_Model (
     Fname varchar(100),
     Mname varchar(100),
     Lname varchar(100),
-    Suffix varchar(20)
+    Suffix varchar(20),
+    Gender varchar(20),
+    Age varchar(10),
+    DOB varchar(20),
+    POB varchar(100),
+    CivilStatus varchar(50),
+    Cno varchar(50),
+    EmailAddress varchar(100),
+    HouseNo varchar(100),
+    Barangay varchar(100),
+    City varchar(100),
+    Region varchar(100),
+    Country varchar(100),
+    SSS varchar(50),
+    PagIbig varchar(50),
+    PhilHealth varchar(50),
+    TypeID varchar(50),
+    ID_Number varchar(50),
+    ProfilePath varchar(300),
+    FrontID_Path varchar(300),
+    BackID_Path varchar(300),
+    Status int,
+    DateCreated datetime,
+    DateUpdated datetime
+)
+GO
+CREATE TABLE tbl_FOFile_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    FOID varchar(50),
+    FilePath varchar(300),
+    FileType varchar(50),
+    DateCreated datetime
 )
 GO
 CREATE TABLE tbl_User_Model (
@@ -456,6 +487,15 @@ CREATE TABLE tbl_CollectionArea_Model (
     Printed_Status int
 )
 GO
+-- The itemised expenses of a field officer's collection: "description,amount" pairs separated by '|'.
+CREATE TABLE tbl_FieldExpenses_Model (
+    Id INTEGER IDENTITY(1,1) PRIMARY KEY,
+    Area_RefNo varchar(50),
+    AreaId varchar(50),
+    FOID varchar(50),
+    FieldExpenses varchar(1000)
+)
+GO
 CREATE TABLE tbl_Collection_AreaMember_Model (
     Id INTEGER IDENTITY(1,1) PRIMARY KEY,
     Area_RefNo varchar(50),
@@ -834,4 +874,58 @@ FROM tbl_Application_Model AS app
     LEFT JOIN tbl_User_Model AS created ON created.UserId = app.CreatedBy
     LEFT JOIN tbl_User_Model AS submitted ON submitted.UserId = app.SubmittedBy
     LEFT JOIN tbl_User_Model AS released ON released.UserId = app.ReleasedBy
+GO
+CREATE PROCEDURE sp_GetAreaList
+AS
+SELECT DISTINCT tbl_Area_Model.Area, areastatus.Name AS Status, tbl_Area_Model.Status AS StatusId
+FROM tbl_Area_Model
+    LEFT JOIN tbl_Status_Model AS areastatus ON areastatus.Id = tbl_Area_Model.Status
+GO
+CREATE PROCEDURE sp_GetAreaFilterbyAreaList @Area varchar(100)
+AS
+SELECT tbl_Area_Model.City, CONCAT(tbl_FieldOfficer_Model.Fname, ' ', tbl_FieldOfficer_Model.Lname) AS Fullname, tbl_Area_Model.FOID, tbl_Area_Model.AreaID
+FROM tbl_Area_Model
+    LEFT JOIN tbl_FieldOfficer_Model ON tbl_FieldOfficer_Model.FOID = tbl_Area_Model.FOID
+WHERE tbl_Area_Model.Area = @Area
+GO
+CREATE PROCEDURE sp_fieldareas
+AS
+SELECT tbl_Area_Model.Area AS AreaName, tbl_Area_Model.AreaID, tbl_Area_Model.City, tbl_Area_Model.FOID, areastatus.Name AS AreaStatus,
+    tbl_Area_Model.Status AS AreaStatusId, tbl_Area_Model.DateCreated, tbl_Area_Model.DateUpdated,
+    tbl_FieldOfficer_Model.Fname, tbl_FieldOfficer_Model.Mname, tbl_FieldOfficer_Model.Lname, tbl_FieldOfficer_Model.Suffix
+FROM tbl_Area_Model
+    INNER JOIN tbl_FieldOfficer_Model ON tbl_FieldOfficer_Model.FOID = tbl_Area_Model.FOID
+    LEFT JOIN tbl_Status_Model AS areastatus ON areastatus.Id = tbl_Area_Model.Status
+GO
+CREATE PROCEDURE sp_fieldareas_getdetails @AreaID varchar(50)
+AS
+SELECT tbl_Area_Model.Area AS AreaName, tbl_Area_Model.AreaID, tbl_Area_Model.City, tbl_Area_Model.FOID, areastatus.Name AS AreaStatus,
+    tbl_Area_Model.Status AS AreaStatusId, tbl_Area_Model.DateCreated, tbl_Area_Model.DateUpdated,
+    tbl_FieldOfficer_Model.Fname, tbl_FieldOfficer_Model.Mname, tbl_FieldOfficer_Model.Lname, tbl_FieldOfficer_Model.Suffix
+FROM tbl_Area_Model
+    INNER JOIN tbl_FieldOfficer_Model ON tbl_FieldOfficer_Model.FOID = tbl_Area_Model.FOID
+    LEFT JOIN tbl_Status_Model AS areastatus ON areastatus.Id = tbl_Area_Model.Status
+WHERE tbl_Area_Model.AreaID = @AreaID
+GO
+CREATE PROCEDURE sp_fieldareas_unassigned
+AS
+SELECT tbl_Area_Model.City, areastatus.Name AS AreaStatus, tbl_Area_Model.Status AS AreaStatusId, tbl_Area_Model.DateCreated, tbl_Area_Model.DateUpdated
+FROM tbl_Area_Model
+    LEFT JOIN tbl_Status_Model AS areastatus ON areastatus.Id = tbl_Area_Model.Status
+WHERE tbl_Area_Model.FOID IS NULL
+GO
+CREATE PROCEDURE sp_fieldexpenses @AreaRefNo varchar(50), @FOID varchar(50)
+AS
+SELECT AreaId, FieldExpenses
+FROM tbl_FieldExpenses_Model
+WHERE Area_RefNo = @AreaRefNo AND FOID = @FOID
+GO
+CREATE PROCEDURE sp_FieldOfficerDetails
+AS
+SELECT fo.Id, fo.FOID, fo.Fname, fo.Mname, fo.Lname, fo.Suffix, fo.Gender, fo.Age, fo.DOB, fo.POB, fo.CivilStatus, fo.Cno, fo.EmailAddress,
+    fo.HouseNo, fo.Barangay, fo.City, fo.Region, fo.Country, fo.SSS, fo.PagIbig, fo.PhilHealth, fo.TypeID, tbl_IDType_Model.Type AS IDType_Name,
+    fo.ID_Number, fo.ProfilePath, fo.FrontID_Path, fo.BackID_Path, fostatus.Name AS Status, fo.Status AS StatusId, fo.DateCreated, fo.DateUpdated
+FROM tbl_FieldOfficer_Model AS fo
+    LEFT JOIN tbl_Status_Model AS fostatus ON fostatus.Id = fo.Status
+    LEFT JOIN tbl_IDType_Model ON tbl_IDType_Model.TypeID = fo.TypeID
 GO
