@@ -25,15 +25,6 @@ namespace ObsaVel.Manager
 
             List< CollectionController.CollectionVM > collectionlist = new List<CollectionController.CollectionVM>();
 
-            // These area-level values are copied onto every borrower row in the area. When an area
-            // has no collection row they keep these defaults, "PENDING" and "NO PAYMENT".
-            string dateCreated = "";
-            string feildExpenses = "0";
-            string area_refno = "PENDING";
-            string collectionreno = "PENDING";
-            string collection_status = "NO PAYMENT";
-            string col_stats_id = "";
-
             // The inner join keeps only areas whose FOID matches a field officer, so an area with
             // no officer produces no rows at all.
             string query_arealist = @"SELECT   tbl_Area_Model.Id, tbl_Area_Model.Area, tbl_Area_Model.City, tbl_Area_Model.FOID, tbl_Area_Model.Status, tbl_Area_Model.DateCreated, tbl_Area_Model.DateUpdated, tbl_Area_Model.AreaID, 
@@ -43,6 +34,14 @@ FROM            tbl_Area_Model INNER JOIN
             DataTable dt_arealist = db.SelectDb(query_arealist).Tables[0];
             foreach (DataRow row in dt_arealist.Rows)
             {
+                // These area-level values are copied onto every borrower row in the area. When an area
+                // has no collection row they keep these defaults, "PENDING" and "NO PAYMENT".
+                string dateCreated = "";
+                string feildExpenses = "0";
+                string area_refno = "PENDING";
+                string collectionreno = "PENDING";
+                string collection_status = "NO PAYMENT";
+                string col_stats_id = "";
 
 
                 // Each CASE gives a fallback value for a missing collection, status or expense.

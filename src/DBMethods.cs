@@ -333,9 +333,8 @@ namespace ObsaVel.Manager
                     collection.FilePath = detailsL[i].FilePath;
                     collection.NAID = detailsL[i].NAID;
                     collection.AmountDue = detailsL[i].AmountDue;
-                    // This tests FilePath, not DateOfFullPayment. Any row with a null FilePath
-                    // shows "Ongoing Collection" whatever its payment date.
-                    collection.DateOfFullPayment = detailsL[i].FilePath == null ? "Ongoing Collection" : detailsL[i].DateOfFullPayment;
+                    // A row with no date of full payment shows "Ongoing Collection".
+                    collection.DateOfFullPayment = detailsL[i].DateOfFullPayment == null ? "Ongoing Collection" : detailsL[i].DateOfFullPayment;
                     collection.CollectedAmount = detailsL[i].CollectedAmount;
                     collection.AreaID = detailsL[i].AreaID;
                     collection.AreaName = detailsL[i].AreaName;

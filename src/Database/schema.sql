@@ -484,7 +484,9 @@ CREATE TABLE tbl_CollectionArea_Model (
     CollectionRefNo varchar(50),
     Collection_Status int,
     FieldExpenses decimal(18,2),
-    Printed_Status int
+    Printed_Status int,
+    Denomination varchar(200),
+    Remarks varchar(500)
 )
 GO
 -- The itemised expenses of a field officer's collection: "description,amount" pairs separated by '|'.
@@ -647,9 +649,10 @@ FROM tbl_Application_Model AS app
     LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
 WHERE loan.GroupId IS NULL
 GO
-CREATE PROCEDURE sp_LoanSummary @ApplicationID varchar(50)
+-- A loan application with its member, terms, approvals and the member's area, as the loan summaries read it.
+CREATE VIEW vw_LoanSummary
 AS
-SELECT mem.Fname, mem.Mname, mem.Lname, mem.Suffix, mem.Cno, mem.MemId, tbl_Area_Model.Area AS AreaName, tbl_Area_Model.AreaID, mem.City,
+SELECT app.Status AS ApplicationStatus, mem.Fname, mem.Mname, mem.Lname, mem.Suffix, mem.Cno, mem.MemId, tbl_Area_Model.Area AS AreaName, tbl_Area_Model.AreaID, mem.City,
     savings.UsedSavings, savings.TotalSavingsAmount, app.NAID, app.DateCreated, app.DateSubmitted, app.CI_ApprovalDate, app.DeclineDate,
     app.App_ApprovalDate_1, app.App_ApprovalDate_2, app.App_NotedDate, app.ReleasingDate,
     ci.Username AS CI_ApprovedBy, app.CI_ApprovedBy AS CI_ApprovedBy_UserId, declined.Username AS DeclinedBy, app.DeclinedBy AS DeclinedBy_UserId,
@@ -686,7 +689,20 @@ FROM tbl_Application_Model AS app
     LEFT JOIN tbl_User_Model AS created ON created.UserId = app.CreatedBy
     LEFT JOIN tbl_User_Model AS submitted ON submitted.UserId = app.SubmittedBy
     LEFT JOIN tbl_User_Model AS released ON released.UserId = app.ReleasedBy
-WHERE app.NAID = @ApplicationID
+GO
+CREATE PROCEDURE sp_LoanSummary @ApplicationID varchar(50)
+AS
+SELECT Fname, Mname, Lname, Suffix, Cno, MemId, AreaName, AreaID, City, UsedSavings, TotalSavingsAmount, NAID, DateCreated, DateSubmitted,
+    CI_ApprovalDate, DeclineDate, App_ApprovalDate_1, App_ApprovalDate_2, App_NotedDate, ReleasingDate, CI_ApprovedBy, CI_ApprovedBy_UserId,
+    DeclinedBy, DeclinedBy_UserId, App_ApprovedBy_1, App_ApprovedBy_1_UserId, App_ApprovedBy_2, App_ApprovedBy_2_UserId, App_Notedby,
+    App_Notedby_UserId, CreatedBy, CreatedBy_UserId, SubmittedBy, SubmittedBy_UserId, ReleasedBy, ReleasedBy_UserId, LoanAmount,
+    ApprovedLoanAmount, ApprovedNotarialFee, ApprovedAdvancePayment, ApproveedInterest, ApprovedReleasingAmount, ApprovedDailyAmountDue,
+    ApprovedTermsOfPayment, ModeOfRelease, ModeOfReleaseReference, Days, InterestRate, InterestType, Loan_amount_GreaterEqual_Value,
+    Loan_amount_GreaterEqual, LAGEF_Type, Loan_amount_Lessthan_Value, Loan_amount_Lessthan, LALV_Type, LoanInsurance, LoanI_Type,
+    LifeInsurance, Formula, APFID, OldFormula, NoAdvancePayment, InterestApplied, DeductInterest, NotarialFeeOrigin, TypeOfCollection,
+    Value, Savings, Co_Fname, Co_Mname, Co_Lname, Co_Suffix, Co_Cno
+FROM vw_LoanSummary
+WHERE NAID = @ApplicationID
 GO
 -- The member, family and co-maker columns that every member-detail procedure returns.
 CREATE VIEW vw_MemberDetails
@@ -928,4 +944,86 @@ SELECT fo.Id, fo.FOID, fo.Fname, fo.Mname, fo.Lname, fo.Suffix, fo.Gender, fo.Ag
 FROM tbl_FieldOfficer_Model AS fo
     LEFT JOIN tbl_Status_Model AS fostatus ON fostatus.Id = fo.Status
     LEFT JOIN tbl_IDType_Model ON tbl_IDType_Model.TypeID = fo.TypeID
+GO
+-- The released loans (application status 14) of the members living in each area's barangays.
+CREATE VIEW vw_AreaLoans
+AS
+SELECT tbl_Area_Model.AreaID, tbl_Area_Model.Area AS AreaName, tbl_Area_Model.FOID, fo.Fname AS FO_Fname, fo.Mname AS FO_Mname, fo.Lname AS FO_Lname,
+    fo.Suffix AS FO_Suffix, mem.MemId, mem.Fname, mem.Mname, mem.Lname, mem.Suffix, mem.Cno, profile.FilePath, app.NAID, app.Remarks, app.DateCreated,
+    app.ReleasingDate, co.Fname AS Co_Fname, co.Mname AS Co_Mname, co.Lnam AS Co_Lname, co.Suffi AS Co_Suffix, co.Cno AS Co_Cno,
+    loan.ApprovedDailyAmountDue AS DailyCollectibles, loan.ApprovedAdvancePayment, loan.LoanAmount, loan.ApprovedLoanAmount AS LoanPrincipal,
+    hist.OutstandingBalance AS AmountDue, hist.Penalty, hist.DueDate, hist.DateOfFullPayment, savings.TotalSavingsAmount, terms.InterestRate,
+    terms.DeductInterest, collection.TypeOfCollection
+FROM tbl_Area_Model
+    INNER JOIN tbl_Member_Model AS mem ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+    INNER JOIN tbl_Application_Model AS app ON app.MemId = mem.MemId AND app.Status = 14
+    INNER JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
+    LEFT JOIN tbl_LoanHistory_Model AS hist ON hist.NAID = app.NAID
+    LEFT JOIN tbl_FieldOfficer_Model AS fo ON fo.FOID = tbl_Area_Model.FOID
+    LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
+    LEFT JOIN tbl_MemberSavings_Model AS savings ON savings.MemId = mem.MemId
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+    LEFT JOIN tbl_TermsTypeOfCollection_Model AS collection ON collection.Id = terms.CollectionTypeId
+    LEFT JOIN (SELECT FilePath, MemId FROM tbl_fileupload_Model WHERE Type = 1) AS profile ON profile.MemId = mem.MemId
+GO
+CREATE PROCEDURE sp_collectionList @AreaID varchar(50)
+AS
+SELECT mem.Fname, mem.Mname, mem.Lname, mem.Suffix, mem.Cno, profile.FilePath, mem.MemId, line.NAID, co.Fname AS Co_Fname, co.Mname AS Co_Mname,
+    co.Lnam AS Co_Lname, co.Suffi AS Co_Suffix, co.Cno AS Co_Cno, loan.ApprovedDailyAmountDue AS DailyCollectibles, hist.OutstandingBalance AS AmountDue,
+    hist.DueDate, hist.DateOfFullPayment, savings.TotalSavingsAmount, loan.ApprovedAdvancePayment, loan.ApprovedLoanAmount AS LoanPrincipal,
+    app.ReleasingDate, collection.TypeOfCollection, line.CollectedAmount, line.LapsePayment, line.AdvancePayment, line.Payment_Status AS Payment_Status_Id,
+    paymentstatus.Status AS Payment_Status, areastatus.Status AS Collection_Status, sheet.Collection_Status AS Collection_Status_Id, line.Payment_Method,
+    tbl_Area_Model.Area AS AreaName, sheet.AreaId AS AreaID, sheet.Area_RefNo, sheet.CollectionRefNo AS Collection_RefNo
+FROM tbl_Collection_AreaMember_Model AS line
+    INNER JOIN tbl_CollectionArea_Model AS sheet ON sheet.Area_RefNo = line.Area_RefNo
+    INNER JOIN tbl_Application_Model AS app ON app.NAID = line.NAID
+    INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
+    LEFT JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = line.NAID
+    LEFT JOIN tbl_LoanHistory_Model AS hist ON hist.NAID = line.NAID
+    LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
+    LEFT JOIN tbl_MemberSavings_Model AS savings ON savings.MemId = mem.MemId
+    LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
+    LEFT JOIN tbl_TermsTypeOfCollection_Model AS collection ON collection.Id = terms.CollectionTypeId
+    LEFT JOIN tbl_CollectionStatus_Model AS paymentstatus ON paymentstatus.Id = line.Payment_Status
+    LEFT JOIN tbl_CollectionStatus_Model AS areastatus ON areastatus.Id = sheet.Collection_Status
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.AreaID = sheet.AreaId
+    LEFT JOIN (SELECT FilePath, MemId FROM tbl_fileupload_Model WHERE Type = 1) AS profile ON profile.MemId = mem.MemId
+WHERE sheet.AreaId = @AreaID
+GO
+CREATE PROCEDURE sp_CollectionDetails @AreaID varchar(50)
+AS
+SELECT Fname, Mname, Lname, Suffix, Cno, MemId, AreaName, AreaID, City, TotalSavingsAmount, NAID, DateCreated, DateSubmitted, CI_ApprovalDate,
+    DeclineDate, App_ApprovalDate_1, App_ApprovalDate_2, App_NotedDate, ReleasingDate, CI_ApprovedBy, CI_ApprovedBy_UserId, DeclinedBy,
+    DeclinedBy_UserId, App_ApprovedBy_1, App_ApprovedBy_1_UserId, App_ApprovedBy_2, App_ApprovedBy_2_UserId, App_Notedby, App_Notedby_UserId,
+    CreatedBy, CreatedBy_UserId, SubmittedBy, SubmittedBy_UserId, ReleasedBy, ReleasedBy_UserId, LoanAmount, Days, InterestRate, InterestType,
+    Loan_amount_GreaterEqual_Value, Loan_amount_GreaterEqual, LAGEF_Type, Loan_amount_Lessthan_Value, Loan_amount_Lessthan, LALV_Type,
+    LoanInsurance, LoanI_Type, LifeInsurance, Formula, APFID, OldFormula, NoAdvancePayment, InterestApplied, DeductInterest, NotarialFeeOrigin,
+    TypeOfCollection, Value, Savings, Co_Fname, Co_Mname, Co_Lname, Co_Suffix, Co_Cno
+FROM vw_LoanSummary
+WHERE AreaID = @AreaID AND ApplicationStatus = 14
+GO
+CREATE PROCEDURE sp_fieldarealist
+AS
+SELECT tbl_Area_Model.AreaID, tbl_Area_Model.Area AS AreaName, tbl_Area_Model.FOID, fo.Fname, fo.Mname, fo.Lname, fo.Suffix,
+    COALESCE(SUM(vw_AreaLoans.DailyCollectibles), 0) AS DailyCollectibles, COALESCE(SUM(vw_AreaLoans.Penalty), 0) AS Penalty
+FROM tbl_Area_Model
+    INNER JOIN tbl_FieldOfficer_Model AS fo ON fo.FOID = tbl_Area_Model.FOID
+    LEFT JOIN vw_AreaLoans ON vw_AreaLoans.AreaID = tbl_Area_Model.AreaID
+GROUP BY tbl_Area_Model.AreaID, tbl_Area_Model.Area, tbl_Area_Model.FOID, fo.Fname, fo.Mname, fo.Lname, fo.Suffix
+GO
+CREATE PROCEDURE sp_collection_arealistnull
+AS
+SELECT Fname, Mname, Lname, Suffix, Remarks, Penalty, MemId, Cno, NAID, Co_Fname, Co_Mname, Co_Lname, Co_Suffix, Co_Cno, DailyCollectibles,
+    AmountDue, DueDate, DateOfFullPayment, TotalSavingsAmount, ApprovedAdvancePayment, LoanPrincipal, ReleasingDate, TypeOfCollection, AreaName,
+    AreaID, FO_Fname, FO_Mname, FO_Lname, FO_Suffix, FOID, FilePath
+FROM vw_AreaLoans
+WHERE NOT EXISTS (SELECT 1 FROM tbl_CollectionArea_Model WHERE tbl_CollectionArea_Model.AreaId = vw_AreaLoans.AreaID)
+GO
+CREATE PROCEDURE sp_colelction_memberinfo @AreaId varchar(50)
+AS
+SELECT Fname, Mname, Lname, Cno, MemId, FilePath AS ProfilePath, NAID, Co_Fname, Co_Mname, Co_Lname, Co_Cno, DailyCollectibles, AmountDue,
+    Penalty AS PastDue, DueDate, DateOfFullPayment, TotalSavingsAmount, ApprovedAdvancePayment, LoanAmount, InterestRate, DeductInterest,
+    ReleasingDate, AreaName, AreaID, FOID, FO_Fname, FO_Mname, FO_Lname, DateCreated, TypeOfCollection
+FROM vw_AreaLoans
+WHERE AreaID = @AreaId
 GO
