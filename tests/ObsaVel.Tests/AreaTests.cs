@@ -42,7 +42,7 @@ namespace ObsaVel.Tests
 
             var items = new DBMethods().GetFieldExpenses("AR-1", "FO-1");
 
-            Assert.Equal(new[] { ("Gas", "100", "A-1"), ("Food", "", "A-1") }, items.Select(i => (i.ExpensesDescription, i.FieldExpenses, i.AreaId)));
+            Assert.Equal(new[] { ("Gas", "100", "A-1"), ("Food", "", "A-1") }, items.Select(i => (i.ExpensesDescription!, i.FieldExpenses!, i.AreaId!)));
         }
 
         [Fact]
@@ -110,7 +110,7 @@ namespace ObsaVel.Tests
             // Only NA-1 falls in the last 30 days; both members count without the window.
             Assert.Equal((1, "A-1", 250.25, 10d), (byArea.NoPayment, byArea.AreaId, byArea.ActiveCollection, byArea.PastDueCollection));
             Assert.Equal(new[] { "M-1", "M-2" }, byMember.Select(m => m.MemId).OrderBy(m => m));
-            Assert.Equal(new[] { ("A-1", "North", 15.2), ("A-2", "South", 1d) }, lapses.Select(l => (l.AreaId, l.AreaName, Math.Round(l.TotalLapsesPayment, 2))).OrderBy(l => l.AreaId));
+            Assert.Equal(new[] { ("A-1", "North", 15.2), ("A-2", "South", 1d) }, lapses.Select(l => (l.AreaId!, l.AreaName!, Math.Round(l.TotalLapsesPayment, 2))).OrderBy(l => l.Item1));
         }
 
         [Fact]
