@@ -120,21 +120,6 @@ namespace SqlServerStandIn
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => new StandInDataReader(ExecuteReader(behavior));
 
-        public override int ExecuteNonQuery()
-        {
-            using SqliteDataReader reader = ExecuteReader();
-            while (reader.NextResult())
-            {
-            }
-            return reader.RecordsAffected;
-        }
-
-        public override object ExecuteScalar()
-        {
-            using SqliteDataReader reader = ExecuteReader();
-            return reader.Read() ? reader.GetValue(0) : null;
-        }
-
         string Prepared(string text)
         {
             if (commandType != CommandType.StoredProcedure)
