@@ -2,6 +2,7 @@ using ObsaVel.Controllers;
 using System.Data;
 using System.Data.SqlClient;
 using static ObsaVel.Controllers.CollectionController;
+using static ObsaVel.Controllers.ReportsController;
 
 namespace ObsaVel.Manager
 {

@@ -1,15 +1,19 @@
+    using AuthSystem;
     using System;
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
+    using static AuthSystem.DbManager;
     using static ObsaVel.Controllers.ApplicationController;
     using static ObsaVel.Controllers.ApprovalController;
     using static ObsaVel.Controllers.CollectionController;
     using static ObsaVel.Controllers.HolidayController;
     using static ObsaVel.Controllers.LoanPaymentController;
+    using static ObsaVel.Controllers.LoanTypeController;
     using static ObsaVel.Controllers.MemberController;
     using static ObsaVel.Controllers.SettingsController;
     using static ObsaVel.Controllers.UserRegistrationController;
+    using AuthSystem.Models;
 
     namespace ObsaVel.Manager
     {

@@ -1,4 +1,5 @@
 using AuthSystem.Models;
+using ObsaVel.Controllers;
 using Microsoft.Data.SqlClient;
 using Microsoft.Extensions.Configuration;
 using Microsoft.IdentityModel.Tokens;
@@ -6,8 +7,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using static ObsaVel.Controllers.ApplicationController;
+using static ObsaVel.Controllers.GroupController;
+using static ObsaVel.Controllers.LoanPaymentController;
 using static ObsaVel.Controllers.MemberController;
 using static ObsaVel.Controllers.MemberController;
+using static ObsaVel.Controllers.NotificationController;
 
 namespace ObsaVel.Manager
 {

@@ -1,4 +1,6 @@
 using AuthSystem;
+using AuthSystem.Models;
+using ObsaVel.Controllers;
 using Microsoft.AspNetCore.Http.HttpResults;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.EntityFrameworkCore.Metadata.Internal;

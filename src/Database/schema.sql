@@ -916,7 +916,7 @@ GO
 CREATE PROCEDURE sp_fieldareas_getdetails @AreaID varchar(50)
 AS
 SELECT tbl_Area_Model.Area AS AreaName, tbl_Area_Model.AreaID, tbl_Area_Model.City, tbl_Area_Model.FOID, areastatus.Name AS AreaStatus,
-    tbl_Area_Model.Status AS AreaStatusId, tbl_Area_Model.DateCreated, tbl_Area_Model.DateUpdated,
+    tbl_Area_Model.Status AS AreaStatusId,
     tbl_FieldOfficer_Model.Fname, tbl_FieldOfficer_Model.Mname, tbl_FieldOfficer_Model.Lname, tbl_FieldOfficer_Model.Suffix
 FROM tbl_Area_Model
     INNER JOIN tbl_FieldOfficer_Model ON tbl_FieldOfficer_Model.FOID = tbl_Area_Model.FOID

@@ -15,13 +15,9 @@ namespace SqlServerStandIn
 
         public override DbConnection CreateConnection() => new StandInConnection();
 
-        public override DbCommand CreateCommand() => new StandInCommand();
-
-        public override DbParameter CreateParameter() => new SqliteParameter();
-
         /// <summary>
         /// Runs a script in GO-separated batches. A CREATE PROCEDURE batch is kept in the database
-        /// (name, parameters and body) instead of being run.
+        /// (name and body) instead of being run.
         /// </summary>
         public static void RunScript(string connectionString, string script)
         {
@@ -33,14 +29,13 @@ namespace SqlServerStandIn
                 {
                     continue;
                 }
-                Match procedure = Regex.Match(batch, @"^\s*CREATE\s+PROC(?:EDURE)?\s+(?:\[?dbo\]?\.)?\[?(\w+)\]?(.*?)\bAS\b(.*)$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+                Match procedure = Regex.Match(batch, @"^\s*CREATE\s+PROC(?:EDURE)?\s+(?:\[?dbo\]?\.)?\[?(\w+)\]?.*?\bAS\b(.*)$", RegexOptions.Singleline | RegexOptions.IgnoreCase);
                 using SqliteCommand command = connection.CreateCommand();
                 if (procedure.Success)
                 {
-                    command.CommandText = "INSERT OR REPLACE INTO StandIn_Procedures (Name, Parameters, Body) VALUES (@name, @parameters, @body)";
+                    command.CommandText = "INSERT OR REPLACE INTO StandIn_Procedures (Name, Body) VALUES (@name, @body)";
                     command.Parameters.AddWithValue("@name", procedure.Groups[1].Value);
-                    command.Parameters.AddWithValue("@parameters", string.Join(",", Regex.Matches(procedure.Groups[2].Value, @"@\w+").Select(m => m.Value)));
-                    command.Parameters.AddWithValue("@body", procedure.Groups[3].Value);
+                    command.Parameters.AddWithValue("@body", procedure.Groups[2].Value);
                 }
                 else
                 {
@@ -75,7 +70,7 @@ namespace SqlServerStandIn
                 parts[i] = code;
             }
             string result = string.Concat(parts);
-            result = Regex.Replace(result, @"\bCONVERT\s*\(\s*DATETIME\s*,\s*('(?:[^']|'')*'|[\w.\[\]@]+)\s*\)", "datetime($1)", RegexOptions.IgnoreCase);
+            result = Regex.Replace(result, @"\bCONVERT\s*\(\s*DATETIME\s*,\s*('(?:[^']|'')*')\s*\)", "datetime($1)", RegexOptions.IgnoreCase);
             result = Regex.Replace(result, @"\bDATEADD\s*\(\s*day\s*,\s*(-?\d+)\s*,\s*((?:[^()]|\([^()]*\))+?)\s*\)", "datetime($2, '$1 days')", RegexOptions.IgnoreCase);
             return result;
         }
@@ -88,7 +83,7 @@ namespace SqlServerStandIn
         {
             base.Open();
             using SqliteCommand command = base.CreateCommand();
-            command.CommandText = "CREATE TABLE IF NOT EXISTS StandIn_Procedures (Name TEXT COLLATE NOCASE PRIMARY KEY, Parameters TEXT, Body TEXT)";
+            command.CommandText = "CREATE TABLE IF NOT EXISTS StandIn_Procedures (Name TEXT COLLATE NOCASE PRIMARY KEY, Body TEXT)";
             command.ExecuteNonQuery();
         }
 
@@ -126,21 +121,14 @@ namespace SqlServerStandIn
             {
                 return SqlServerStandIn.Rewrite(text);
             }
-            using SqliteCommand lookup = new SqliteCommand("SELECT Parameters, Body FROM StandIn_Procedures WHERE Name = @name", Connection);
+            using SqliteCommand lookup = new SqliteCommand("SELECT Body FROM StandIn_Procedures WHERE Name = @name", Connection);
             lookup.Parameters.AddWithValue("@name", text.Trim().Trim('[', ']'));
             using SqliteDataReader procedure = lookup.ExecuteReader();
             if (!procedure.Read())
             {
                 throw new SqliteException("Could not find stored procedure '" + text + "'.", 2812);
             }
-            foreach (string name in procedure.GetString(0).Split(',', StringSplitOptions.RemoveEmptyEntries))
-            {
-                if (!Parameters.Contains(name))
-                {
-                    Parameters.AddWithValue(name, DBNull.Value);
-                }
-            }
-            return SqlServerStandIn.Rewrite(procedure.GetString(1));
+            return SqlServerStandIn.Rewrite(procedure.GetString(0));
         }
     }
 
@@ -188,14 +176,5 @@ namespace SqlServerStandIn
         public override bool NextResult() => inner.NextResult();
         public override bool Read() => inner.Read();
         public override void Close() => inner.Close();
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                inner.Dispose();
-            }
-            base.Dispose(disposing);
-        }
     }
 }

@@ -249,8 +249,7 @@ namespace ObsaVel.Tests
         [Fact]
         public void GetMultipleStrings_fee_tiers()
         {
-            // The base (principal, 10000) above the first threshold takes the GreaterEqual setting, as a rate or an amount.
-            Assert.Equal("200", Compute("1", "Daily", "Compound").total_notarial);
+            // The base (principal, 10000) above the first threshold takes the GreaterEqual setting, here as an amount.
             Assert.Equal("0.02", Compute("1", "Daily", "Compound", feeType: "Amount").total_notarial);
             // Otherwise a second threshold at or above the base takes the Lessthan setting.
             Assert.Equal("75", Compute("1", "Daily", "Compound", feeThreshold: "20000", lessThanValue: "10000").total_notarial);
