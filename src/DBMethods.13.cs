@@ -44,9 +44,10 @@ namespace ObsaVel.Manager
 
                 var getfieldexp = getcolsent.Where(a => a.AreaID == dr["AreaID"].ToString() && a.FieldExpenses != "").Select(a => double.Parse(a.FieldExpenses)).Sum().ToString();
 
-                // Non-payments are filtered on DateCreated, not DateCollected. Only rows whose
+                // Non-payments are filtered on DateCreated, not DateCollected; entries with no
+                // DateCreated (no collection sheet yet) are left out. Only rows whose
                 // Payment_Method is exactly "NO PAYMENT" are counted.
-                var getnp = getAreaLoanSummary_2(dr["AreaID"].ToString(), "").Where(a => Convert.ToDateTime(a.DateCreated) >= datefrom && Convert.ToDateTime(a.DateCreated) <= dateto && a.Payment_Method== "NO PAYMENT").ToList();
+                var getnp = getAreaLoanSummary_2(dr["AreaID"].ToString(), "").Where(a => a.DateCreated != "" && Convert.ToDateTime(a.DateCreated) >= datefrom && Convert.ToDateTime(a.DateCreated) <= dateto && a.Payment_Method== "NO PAYMENT").ToList();
 
                 double exp = double.Parse(getapproveddaily) * double.Parse(result.totaldays);
                 

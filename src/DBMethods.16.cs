@@ -420,9 +420,9 @@ FROM            tbl_Area_Model INNER JOIN
                             collection.FieldOfficer = row["Fname"].ToString() + " " + row["Mname"].ToString() + " " + row["Lname"].ToString() + " " + row["Suffix"].ToString();
                             collection.FOID = row["FOID"].ToString();
                             collection.FilePath = row2["FilePath"].ToString();
-                            // This is empty, not the 2000-01-01 value that the first query uses
+                            // No payment yet: the 2000-01-01 value that the first query uses
                             // for a missing date.
-                            collection.DateCollected = "";
+                            collection.DateCollected = "2000-01-01 00:00:00.000";
                             collection.LoanInsurance = row2["LoanInsuranceAmount"].ToString();
     
                             collectionlist.Add(collection);

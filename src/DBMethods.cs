@@ -351,9 +351,9 @@ namespace ObsaVel.Manager
                     collection.DateCreated = detailsL[i].DateCreated;
                     DateTime dateParameter;
                     // AdvancePayment is declared outside the loop and is not reset for each row.
-                    // If a row's DueDate fails to parse as exactly "yyyy-MM-dd", that row keeps
-                    // the previous row's PastDue value, or "0" for the first row.
-                    if (DateTime.TryParseExact(detailsL[i].DueDate.ToString(), "yyyy-MM-dd", null, DateTimeStyles.None, out dateParameter))
+                    // If a row's DueDate fails to parse as a date, that row keeps the previous
+                    // row's PastDue value, or "0" for the first row.
+                    if (DateTime.TryParse(detailsL[i].DueDate.ToString(), out dateParameter))
                     {
                         // A due date before today marks the whole AmountDue as past due. A due
                         // date of today or later gives "0.00".

@@ -126,6 +126,12 @@ namespace ObsaVel.Tests
             Insert("tbl_TermsTypeOfCollection_Model", new { TypeOfCollection = "Daily", Value = 1 });
             Insert("tbl_TermsOfPayment_Model", new { TopId = "TOP-01", NameOfTerms = "Daily", CollectionTypeId = 1, InterestRate = 0.1 });
             Insert("tbl_Status_Model", new { Id = 14, Name = "Released" });
+            // East has a released borrower and no collection sheet yet.
+            Insert("tbl_Area_Model", new { AreaID = "A-3", Area = "East", City = "Ugong,Pasig", FOID = "FO-2" });
+            Insert("tbl_Member_Model", new { MemId = "M-3", Barangay = "Ugong", City = "Pasig", Status = 1 });
+            Insert("tbl_Application_Model", new { NAID = "NA-5", MemId = "M-3", Status = 14 });
+            Insert("tbl_LoanDetails_Model", new { NAID = "NA-5", MemId = "M-3", LoanAmount = 2000, TermsOfPayment = "TOP-01" });
+            Insert("tbl_LoanHistory_Model", new { NAID = "NA-5", MemId = "M-3", OutstandingBalance = 2000 });
             var db = new DBMethods();
 
             var window = db.ShowAreaReports(new DateTime(2026, 11, 15), new DateTime(2026, 12, 5)).Single(r => r.AreaName == "North");

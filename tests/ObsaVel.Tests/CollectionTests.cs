@@ -38,7 +38,7 @@ namespace ObsaVel.Tests
             Insert("tbl_Application_Model", new { NAID = "NA-2", MemId = "M-2", Status = 14, ReleasingDate = Day(0) });
             Insert("tbl_LoanDetails_Model", new { NAID = "NA-1", MemId = "M-1", LoanAmount = 5000, ApprovedLoanAmount = 5000, ApprovedDailyAmountDue = 550.5, ApprovedAdvancePayment = 30, LoanTypeID = "LT-01", TermsOfPayment = "TOP-D" });
             Insert("tbl_LoanDetails_Model", new { NAID = "NA-2", MemId = "M-2", LoanAmount = 3000, ApprovedLoanAmount = 3000, ApprovedDailyAmountDue = 330, LoanTypeID = "LT-01", TermsOfPayment = "TOP-D" });
-            Insert("tbl_LoanHistory_Model", new { NAID = "NA-1", MemId = "M-1", OutstandingBalance = 4000, DueDate = Day(-3), Penalty = 12, DateCreated = Day(-5) });
+            Insert("tbl_LoanHistory_Model", new { NAID = "NA-1", MemId = "M-1", OutstandingBalance = 4000, DueDate = Day(-3) + " 09:00:00", Penalty = 12, DateCreated = Day(-5) });
             Insert("tbl_LoanHistory_Model", new { NAID = "NA-2", MemId = "M-2", OutstandingBalance = 3000, DueDate = Day(10), Penalty = 0, DateCreated = Day(-1) });
             Insert("tbl_CollectionModel", new { RefNo = "COL-1", DateCreated = Day(0) });
             Insert("tbl_CollectionArea_Model", new { AreaId = "A-1", Area_RefNo = "AR-1", CollectionRefNo = "COL-1", Collection_Status = 1, FieldExpenses = 100, Printed_Status = 2, Denomination = "1000x1", Remarks = "ok" });
@@ -72,10 +72,16 @@ namespace ObsaVel.Tests
         public void Collection_sheet_of_an_area_totals_its_own_rows()
         {
             SeedCollections();
+            // East has a loan released today and no payment.
+            Insert("tbl_Area_Model", new { AreaID = "A-3", Area = "East", City = "Ugong,Pasig", FOID = "FO-2" });
+            Insert("tbl_Member_Model", new { MemId = "M-3", Fname = "Cid", Barangay = "Ugong", City = "Pasig", Status = 1 });
+            Insert("tbl_Application_Model", new { NAID = "NA-3", MemId = "M-3", Status = 14, ReleasingDate = Day(0) });
+            Insert("tbl_LoanDetails_Model", new { NAID = "NA-3", MemId = "M-3", LoanAmount = 2000, ApprovedDailyAmountDue = 220, TermsOfPayment = "TOP-D" });
             var db = new DBMethods();
 
             var north = Assert.Single(db.GetCollectionDetailList("A-1"));
             var south = Assert.Single(db.GetCollectionDetailList("A-2"));
+            var east = Assert.Single(db.GetCollectionDetailList("A-3"));
             var none = Assert.Single(db.GetCollectionDetailList("A-9"));
 
             // Totals are rounded up, and each area counts only its own rows.
@@ -85,6 +91,7 @@ namespace ObsaVel.Tests
             var ana = Assert.Single(north.Collection!);
             Assert.Equal(("Paid", "4000", "Dan E Reyes", "2000-01-01 00:00:00"), (ana.Payment_Method, ana.PastDue, ana.Co_Borrower, ana.DateOfFullPayment));
             Assert.Equal(("Paid", "0.00"), (Assert.Single(south.Collection!).Payment_Method, south.Collection!.Single().PastDue));
+            Assert.Equal(("No Payment", "2000"), (Assert.Single(east.Collection!).Payment_Method, east.Collection!.Single().AmountDue));
             Assert.Equal((0d, 0), (none.TotalCollectible, none.Collection!.Count));
         }
 
