@@ -214,11 +214,13 @@
                         int three = 0;
                         string replace2 = "Days";
                         // The positions handed to InsertStringsAtIndexes depend only on the
-                        // formula text's length. Length 4 gives 0, 0 and 4. Any other length,
+                        // formula text's length. Length 4 gives 1, 2 and 4. Any other length,
                         // including an empty formula, gives 2, 3 and 5.
                         int Formula = row["Formula"].ToString().Length;
                         if (Formula == 4)
                         {
+                            one = 1;
+                            two = 2;
                             three = 4;
                         }
                         else

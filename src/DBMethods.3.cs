@@ -372,10 +372,10 @@ namespace ObsaVel.Manager
 
 
 
-                    // The filter uses the group row's ApplicationStatusId, not anything about this
+                    // The filter uses the group's application (NAID), not anything about this
                     // member. Every member of the same group therefore receives the same GroupLoan
                     // list.
-                    var application = GetApplicationListFilter(dr["ApplicationStatusId"].ToString()).ToList();
+                    var application = GetApplicationListFilter(dr["NAID"].ToString()).ToList();
 
 
                     List<Controllers.MemberController.ApplicationVM2> GroupLoan = new();

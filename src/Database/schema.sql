@@ -1,4 +1,4 @@
--- The database of the loan and collection app (JalbeBex): tables and stored procedures, T-SQL for SQL Server.
+-- The database of the loan and collection app (JalbeBex): tables, views and stored procedures, T-SQL for SQL Server.
 
 CREATE TABLE tbl_Notifications_Model (
     Id INTEGER IDENTITY(1,1) PRIMARY KEY,
@@ -680,7 +680,7 @@ FROM tbl_Application_Model AS app
     LEFT JOIN tbl_TypesModel AS loani ON loani.Id = terms.LoanI_TypeID
     LEFT JOIN tbl_MemberSavings_Model AS savings ON savings.MemId = mem.MemId
     LEFT JOIN tbl_CoMaker_Model AS comaker ON comaker.MemId = mem.MemId
-    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE '%' + mem.Barangay + '%'
     LEFT JOIN tbl_User_Model AS ci ON ci.UserId = app.CI_ApprovedBy
     LEFT JOIN tbl_User_Model AS declined ON declined.UserId = app.DeclinedBy
     LEFT JOIN tbl_User_Model AS approved1 ON approved1.UserId = app.App_ApprovedBy_1
@@ -803,7 +803,7 @@ FROM tbl_Application_Model AS app
     INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
     LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
     LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
-    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE '%' + mem.Barangay + '%'
     LEFT JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
     LEFT JOIN tbl_LoanType_Model ON tbl_LoanType_Model.LoanTypeID = loan.LoanTypeID
     LEFT JOIN tbl_TermsOfPayment_Model AS terms ON terms.TopId = loan.TermsOfPayment
@@ -826,7 +826,7 @@ FROM tbl_Application_Model AS app
     INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
     LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
     LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
-    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE '%' + mem.Barangay + '%'
 GO
 CREATE PROCEDURE GetGroupApplicationList
 AS
@@ -854,7 +854,7 @@ GO
 CREATE PROCEDURE sp_group
 AS
 SELECT tbl_Group_Model.GroupID, tbl_Group_Model.GroupName, tbl_Group_Model.Status AS StatusId, groupstatus.Name AS Status,
-    tbl_Group_Model.DateCreated, tbl_Group_Model.DateUpdated, app.Status AS ApplicationStatusId, appstatus.Name AS ApplicationStatus
+    tbl_Group_Model.DateCreated, tbl_Group_Model.DateUpdated, app.Status AS ApplicationStatusId, appstatus.Name AS ApplicationStatus, grouploan.NAID
 FROM tbl_Group_Model
     LEFT JOIN tbl_Status_Model AS groupstatus ON groupstatus.Id = tbl_Group_Model.Status
     LEFT JOIN (SELECT GroupId, MIN(NAID) AS NAID FROM tbl_LoanDetails_Model GROUP BY GroupId) AS grouploan ON grouploan.GroupId = tbl_Group_Model.GroupID
@@ -876,7 +876,7 @@ FROM tbl_Application_Model AS app
     INNER JOIN tbl_Member_Model AS mem ON mem.MemId = app.MemId
     LEFT JOIN tbl_Status_Model AS appstatus ON appstatus.Id = app.Status
     LEFT JOIN tbl_CoMaker_Model AS co ON co.MemId = mem.MemId
-    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+    LEFT JOIN tbl_Area_Model ON tbl_Area_Model.City LIKE '%' + mem.Barangay + '%'
     INNER JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
     INNER JOIN tbl_Group_Model ON tbl_Group_Model.GroupID = loan.GroupId
     LEFT JOIN tbl_Status_Model AS memberstatus ON memberstatus.Id = mem.Status
@@ -955,7 +955,7 @@ SELECT tbl_Area_Model.AreaID, tbl_Area_Model.Area AS AreaName, tbl_Area_Model.FO
     hist.OutstandingBalance AS AmountDue, hist.Penalty, hist.DueDate, hist.DateOfFullPayment, savings.TotalSavingsAmount, terms.InterestRate,
     terms.DeductInterest, collection.TypeOfCollection
 FROM tbl_Area_Model
-    INNER JOIN tbl_Member_Model AS mem ON tbl_Area_Model.City LIKE CONCAT('%', mem.Barangay, '%')
+    INNER JOIN tbl_Member_Model AS mem ON tbl_Area_Model.City LIKE '%' + mem.Barangay + '%'
     INNER JOIN tbl_Application_Model AS app ON app.MemId = mem.MemId AND app.Status = 14
     INNER JOIN tbl_LoanDetails_Model AS loan ON loan.NAID = app.NAID
     LEFT JOIN tbl_LoanHistory_Model AS hist ON hist.NAID = app.NAID

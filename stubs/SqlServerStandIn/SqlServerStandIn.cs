@@ -45,10 +45,10 @@ namespace SqlServerStandIn
             }
         }
 
-        /// <summary>Rewrites the T-SQL forms that SQLite lacks; string literals are left as they are.</summary>
+        /// <summary>Rewrites the T-SQL forms that SQLite lacks; string literals and -- comments are left as they are.</summary>
         public static string Rewrite(string sql)
         {
-            string[] parts = Regex.Split(sql, @"('(?:[^']|'')*')");
+            string[] parts = Regex.Split(sql, @"('(?:[^']|'')*'|--[^\n]*)");
             for (int i = 0; i < parts.Length; i += 2)
             {
                 string code = parts[i];

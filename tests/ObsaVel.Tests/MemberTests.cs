@@ -191,6 +191,7 @@ namespace ObsaVel.Tests
             Assert.Equal(("G-1", "Alpha", "Active"), (group.GroupID, group.GroupName, group.Status));
             Assert.Equal(new[] { "M-1", "M-2" }, group.MemberList!.Select(m => m.MemId).OrderBy(m => m));
             Assert.Equal(new[] { "a.jpg", "b.jpg" }, group.MemberList!.First().Business!.Single().BusinessFiles!.Select(f => f.FilePath));
+            Assert.All(group.MemberList!, m => Assert.Equal("LD-NA-1", Assert.Single(m.GroupLoan!).LDID));
             Assert.Equal(("Alpha", "G-1", "NA-1", "Active", "Cruz, Ana, B"), (app.GroupName, app.GroupId, app.NAID, app.Mem_status, app.Borrower));
         }
 

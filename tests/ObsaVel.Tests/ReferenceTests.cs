@@ -140,9 +140,9 @@ namespace ObsaVel.Tests
             Assert.Equal("(+Loan Amount)Interest*/Days", terms[1].Formula);
         }
 
-        static void SeedLoan(string naid, string memId, string fname)
+        static void SeedLoan(string naid, string memId, string fname, string? barangay = "San Roque")
         {
-            Insert("tbl_Member_Model", new { MemId = memId, Fname = fname, Mname = "B", Lname = "Cruz", Suffix = "", Cno = "0917", Barangay = "San Roque", City = "Marikina", Status = 1 });
+            Insert("tbl_Member_Model", new { MemId = memId, Fname = fname, Mname = "B", Lname = "Cruz", Suffix = "", Cno = "0917", Barangay = barangay, City = "Marikina", Status = 1 });
             Insert("tbl_Application_Model", new { NAID = naid, MemId = memId, RefNo = "R-" + naid, Status = 9, Remarks = "ok", CI_Status = "Passed", DateCreated = "2026-11-02 09:00:00", CI_ApprovalDate = "2026-11-03 10:00:00", CI_ApprovedBy = "U1" });
             Insert("tbl_LoanDetails_Model", new { LDID = "LD-" + naid, NAID = naid, MemId = memId, LoanAmount = 5000, LoanTypeID = "LT-01", TermsOfPayment = "TOP-01", Purpose = "Store" });
         }
@@ -161,7 +161,7 @@ namespace ObsaVel.Tests
             var filtered = Assert.Single(db.GetCreditListFilter("Ben B"));
 
             Assert.Equal(("500.00", "Ana B Cruz ", "Individual", "Percentage", "2026-11-03 10:00:00"), (credit.InterestAmount, credit.Fullname, credit.LoanTypeName, credit.LAL_Type, credit.CI_ApprovalDate));
-            Assert.Equal("Loan AmountInterest(+)/Days", credit.Formula);
+            Assert.Equal("(Loan Amount+Interest)/Days", credit.Formula);
             Assert.Equal("NA-2", filtered.NAID);
             Assert.Empty(db.GetCreditListFilter("ben"));
         }
@@ -292,6 +292,7 @@ namespace ObsaVel.Tests
         public void Loan_summary_and_recompute_work_out_the_loan_of_an_application()
         {
             SeedSummary();
+            SeedLoan("NA-2", "M-2", "Ben", barangay: null);
             var db = new DBMethods();
 
             var summary = Assert.Single(db.GetLoanSummary("NA-1"));
@@ -303,6 +304,8 @@ namespace ObsaVel.Tests
             // The recompute takes the given amount, and the given loan insurance type (a flat 0.01 here).
             Assert.Equal(("8800", "800", "800", "6240"), (recomputed.LoanAmount, recomputed.DailyCollectibles, recomputed.AdvancePayment, recomputed.Total_LoanReceivable));
             Assert.Empty(db.GetLoanSummary("NA-9"));
+            // A member with no barangay lies in no area.
+            Assert.Equal("", Assert.Single(db.GetLoanSummary("NA-2")).AreaID);
         }
     }
 }
