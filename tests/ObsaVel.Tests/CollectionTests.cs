@@ -5,10 +5,6 @@ namespace ObsaVel.Tests
 {
     public class CollectionTests : DatabaseTest
     {
-        static readonly DateTime Today = DateTime.Today;
-
-        static string Day(int offset) => Today.AddDays(offset).ToString("yyyy-MM-dd");
-
         /// <summary>
         /// North has today's sheet AR-1 with Ana's payment; South has no sheet, and Ben's line of
         /// today is filed under a reference with no sheet.
@@ -121,8 +117,7 @@ namespace ObsaVel.Tests
 
             Assert.Equal(("Ana B Cruz ", "Dan E Reyes ", "1000", "4000", "Collected", "Collected", "AR-1", "COL-1", "North"), (line.Borrower, line.Co_Borrower, line.CollectedAmount, line.AmountDue, line.Payment_Status, line.Collection_Status, line.Area_RefNo, line.Collection_RefNo, line.AreaName));
             // 5000 over 10 days; the term runs from today for its days plus the Sundays it covers.
-            int sundays = Enumerable.Range(0, 11).Count(d => Today.AddDays(d).DayOfWeek == DayOfWeek.Sunday);
-            Assert.Equal(("Ana B Cruz ", "North", "500", Today.AddDays(10 + sundays).ToString("yyyy-MM-dd")), (summary.Borrower, summary.AreaName, summary.DailyCollectibles, summary.DueDate));
+            Assert.Equal(("Ana B Cruz ", "North", "500", Day(10 + Sundays(Today, Today.AddDays(10)))), (summary.Borrower, summary.AreaName, summary.DailyCollectibles, summary.DueDate));
         }
 
         [Fact]

@@ -12,6 +12,12 @@ namespace ObsaVel.Tests
     {
         readonly string path = Path.Combine(Path.GetTempPath(), "obsavel-" + Guid.NewGuid().ToString("N") + ".db");
 
+        protected static readonly DateTime Today = DateTime.Today;
+
+        protected static string Day(int offset) => Today.AddDays(offset).ToString("yyyy-MM-dd");
+
+        protected static int Sundays(DateTime from, DateTime to) => Enumerable.Range(0, (to - from).Days + 1).Count(d => from.AddDays(d).DayOfWeek == DayOfWeek.Sunday);
+
         protected DatabaseTest()
         {
             DbManager.Factory = SqlServerStandIn.SqlServerStandIn.Instance;

@@ -5,12 +5,6 @@ namespace ObsaVel.Tests
 {
     public class ReferenceTests : DatabaseTest
     {
-        static readonly DateTime Today = DateTime.Today;
-
-        static string Day(int offset) => Today.AddDays(offset).ToString("yyyy-MM-dd");
-
-        static int Sundays(DateTime from, DateTime to) => Enumerable.Range(0, (to - from).Days + 1).Count(d => from.AddDays(d).DayOfWeek == DayOfWeek.Sunday);
-
         [Fact]
         public void CountSundaysBetweenDates_counts_both_ends()
         {
