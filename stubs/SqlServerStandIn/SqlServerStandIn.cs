@@ -23,6 +23,10 @@ namespace SqlServerStandIn
         {
             using StandInConnection connection = new StandInConnection { ConnectionString = connectionString };
             connection.Open();
+            using (SqliteCommand table = new SqliteCommand("CREATE TABLE IF NOT EXISTS StandIn_Procedures (Name TEXT COLLATE NOCASE PRIMARY KEY, Body TEXT)", connection))
+            {
+                table.ExecuteNonQuery();
+            }
             foreach (string batch in Regex.Split(script, @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
             {
                 if (batch.Trim() == "")
@@ -76,17 +80,9 @@ namespace SqlServerStandIn
         }
     }
 
-    /// <summary>A SQLite connection for the stand-in; it keeps the procedures' table ready.</summary>
+    /// <summary>A SQLite connection for the stand-in; its commands are stand-in commands.</summary>
     public class StandInConnection : SqliteConnection
     {
-        public override void Open()
-        {
-            base.Open();
-            using SqliteCommand command = base.CreateCommand();
-            command.CommandText = "CREATE TABLE IF NOT EXISTS StandIn_Procedures (Name TEXT COLLATE NOCASE PRIMARY KEY, Body TEXT)";
-            command.ExecuteNonQuery();
-        }
-
         public override SqliteCommand CreateCommand() => new StandInCommand { Connection = this };
 
         protected override DbCommand CreateDbCommand() => CreateCommand();
