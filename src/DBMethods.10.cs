@@ -114,9 +114,8 @@ namespace ObsaVel.Manager
                     childModel.Fname = ci["Fname"].ToString();
                     childModel.Lname = ci["Lname"].ToString();
                     childModel.Mname = ci["Mname"].ToString();
-                    // int.Parse throws when Age is empty or null in the database, which aborts the
-                    // whole member list.
-                    childModel.Age = int.Parse(ci["Age"].ToString());
+                    // A null Age is read as 0.
+                    childModel.Age = ci["Age"].ToString() == "" ? 0 : int.Parse(ci["Age"].ToString());
                     childModel.NOS = ci["NOS"].ToString();
                     childModel.FamId = ci["FamId"].ToString();
 
@@ -147,23 +146,21 @@ namespace ObsaVel.Manager
                     bmodel.BusinessType = bi["BusinessType"].ToString();
                     bmodel.BusinessAddress = bi["BusinessAddress"].ToString();
                     bmodel.B_statusID = bi["B_statusID"].ToString();
-                    // These parses throw on empty or non-numeric values, so one bad business row
-                    // fails the entire listing.
-                    bmodel.YOB = int.Parse(bi["YOB"].ToString());
+                    // A null value is read as 0.
+                    bmodel.YOB = bi["YOB"].ToString() == "" ? 0 : int.Parse(bi["YOB"].ToString());
 
-                    bmodel.NOE = int.Parse(bi["NOE"].ToString());
-                    bmodel.Salary = decimal.Parse(bi["Salary"].ToString());
-                    bmodel.VOS = decimal.Parse(bi["VOS"].ToString());
-                    bmodel.AOS = decimal.Parse(bi["AOS"].ToString());
+                    bmodel.NOE = bi["NOE"].ToString() == "" ? 0 : int.Parse(bi["NOE"].ToString());
+                    bmodel.Salary = bi["Salary"].ToString() == "" ? 0 : decimal.Parse(bi["Salary"].ToString());
+                    bmodel.VOS = bi["VOS"].ToString() == "" ? 0 : decimal.Parse(bi["VOS"].ToString());
+                    bmodel.AOS = bi["AOS"].ToString() == "" ? 0 : decimal.Parse(bi["AOS"].ToString());
 
                     List<FileModel> flistB = new List<FileModel>();
                     bmodel.B_status = bi["Business_Status"].ToString();
 
-                    // ToString on a DataRow value never yields null, so this branch always runs.
-                    // An empty FilesUploaded splits into a single entry with an empty path.
+                    // An empty FilesUploaded gives no file entries.
                     string? faList = bi["FilesUploaded"].ToString();
 
-                    if (faList != null)
+                    if (!string.IsNullOrEmpty(faList))
                     {
                         // FilesUploaded holds paths separated by '|'. For example, "a.jpg|b.jpg"
                         // becomes two file entries, and a trailing '|' adds an empty entry.

@@ -62,9 +62,9 @@ namespace ObsaVel.Manager
 
                 DataTable table = db.SelectDb(sql).Tables[0];
 
-                // Only the first detail row's MemId is used. A group with no rows in
-                // tbl_GroupDetails_Model makes Rows[0] throw and ends the whole listing.
-                var MemId = table.Rows[0]["MemId"].ToString();
+                // The first detail row's MemId is enough: sp_groupdetaillist lists every member of
+                // that member's group. A group with no detail rows gets an empty member list.
+                var MemId = table.Rows.Count == 0 ? "" : table.Rows[0]["MemId"].ToString();
 
                 SqlParameter[] parameters = new SqlParameter[] { new SqlParameter("@MemId", MemId) };
                 // From here dt holds the member rows for that one MemId. The group-level columns
@@ -171,9 +171,8 @@ namespace ObsaVel.Manager
                         item4.Fname = dr3["Fname"].ToString();
                         item4.Lname = dr3["Lname"].ToString();
                         item4.Mname = dr3["Mname"].ToString();
-                        // int.Parse throws on an empty or non-numeric Age, so one bad child row
-                        // fails the whole group listing.
-                        item4.Age = int.Parse(dr3["Age"].ToString());
+                        // A null Age is read as 0.
+                        item4.Age = dr3["Age"].ToString() == "" ? 0 : int.Parse(dr3["Age"].ToString());
                         item4.NOS = dr3["NOS"].ToString();
                         item4.FamId = dr3["FamId"].ToString();
                         list4.Add(item4);
@@ -217,21 +216,20 @@ namespace ObsaVel.Manager
                         item6.BusinessAddress = dr5["BusinessAddress"].ToString();
                         item6.B_statusID = dr5["B_statusID"].ToString();
                         // YOB and NOE go through int.Parse, and Salary, VOS and AOS go through
-                        // decimal.Parse under the current culture. Any empty value in these
-                        // columns throws.
-                        item6.YOB = int.Parse(dr5["YOB"].ToString());
-                        item6.NOE = int.Parse(dr5["NOE"].ToString());
-                        item6.Salary = decimal.Parse(dr5["Salary"].ToString());
-                        item6.VOS = decimal.Parse(dr5["VOS"].ToString());
-                        item6.AOS = decimal.Parse(dr5["AOS"].ToString());
+                        // decimal.Parse under the current culture. A null value is read as 0.
+                        item6.YOB = dr5["YOB"].ToString() == "" ? 0 : int.Parse(dr5["YOB"].ToString());
+                        item6.NOE = dr5["NOE"].ToString() == "" ? 0 : int.Parse(dr5["NOE"].ToString());
+                        item6.Salary = dr5["Salary"].ToString() == "" ? 0 : decimal.Parse(dr5["Salary"].ToString());
+                        item6.VOS = dr5["VOS"].ToString() == "" ? 0 : decimal.Parse(dr5["VOS"].ToString());
+                        item6.AOS = dr5["AOS"].ToString() == "" ? 0 : decimal.Parse(dr5["AOS"].ToString());
                         List<AuthSystem.Models.FileModel> BusinessFiles = new List<AuthSystem.Models.FileModel>();
                         item6.B_status = dr5["Business_Status"].ToString();
-                        // FilesUploaded holds several paths joined by '^'. For example,
-                        // "a.jpg^b.pdf" gives two FileModel entries. The empty check keeps a blank
+                        // FilesUploaded holds several paths joined by '|'. For example,
+                        // "a.jpg|b.pdf" gives two FileModel entries. The empty check keeps a blank
                         // column from producing one entry with an empty path.
                         if (!string.IsNullOrEmpty(dr5["FilesUploaded"].ToString()))
                         {
-                            string[] FilesUploaded = dr5["FilesUploaded"].ToString().Split('^');
+                            string[] FilesUploaded = dr5["FilesUploaded"].ToString().Split('|');
                             for (int x = 0; x < FilesUploaded.ToList().Count; x++)
                             {
                                 AuthSystem.Models.FileModel file = new AuthSystem.Models.FileModel();

@@ -74,8 +74,8 @@ namespace ObsaVel.Manager
 
 
                 // The WHERE test on tbl_LoanType_Model.LoanTypeID drops rows where that left join
-                // found nothing, so only 'LT-02' details are returned. Every terms row of that
-                // loan type joins to every detail row, so one group can yield several detail rows.
+                // found nothing, so only 'LT-02' details are returned. Each detail row joins its
+                // own terms of payment.
                 string sqlcmddetails = @"SELECT        tbl_LoanDetails_Model.Id, tbl_LoanDetails_Model.LoanAmount,  tbl_LoanDetails_Model.Purpose, tbl_LoanDetails_Model.MemId, tbl_LoanDetails_Model.DateCreated, 
                          tbl_LoanDetails_Model.DateUpdated, tbl_LoanDetails_Model.GroupId, tbl_LoanType_Model.LoanTypeName, tbl_TermsOfPayment_Model.NameOfTerms as TermsOfPayment,
                          tbl_TermsOfPayment_Model.[Days], tbl_TermsOfPayment_Model.InterestRate ,tbl_TermsOfPayment_Model.InterestType,tbl_LoanDetails_Model.LDID,
@@ -90,7 +90,7 @@ namespace ObsaVel.Manager
 
                         FROM            tbl_LoanDetails_Model left JOIN
                                                  tbl_LoanType_Model ON tbl_LoanDetails_Model.LoanTypeID = tbl_LoanType_Model.LoanTypeID left join
-                                                 tbl_TermsOfPayment_Model on tbl_LoanDetails_Model.LoanTypeID = tbl_TermsOfPayment_Model.LoanTypeId
+                                                 tbl_TermsOfPayment_Model on tbl_LoanDetails_Model.TermsOfPayment = tbl_TermsOfPayment_Model.TopId
                         WHERE        (tbl_LoanType_Model.LoanTypeID = 'LT-02') 
                         AND (tbl_LoanDetails_Model.GroupId = '" + drr["GroupId"].ToString().Replace("'", "''") +"') ";
 
@@ -249,23 +249,22 @@ namespace ObsaVel.Manager
                         // even when the detail entry is the fallback with an empty GroupId.
                         arr2.GroupId = templgroup[i].GroupId;
                         arr2.LDID = templgroup[i].Loandetails[0].LDID;
-                        // The approval, decline, note and submission fields are read from the
-                        // detail entry. GetGroupApplicationList sets those fields only on the
-                        // application object, not on its detail entries.
-                        arr2.CI_ApprovedBy = templgroup[i].Loandetails[0].CI_ApprovedBy;
-                        arr2.CI_ApprovalDate = templgroup[i].Loandetails[0].CI_ApprovalDate;
-                        arr2.ReleasingDate = templgroup[i].Loandetails[0].ReleasingDate;
-                        arr2.DeclineDate = templgroup[i].Loandetails[0].DeclineDate;
-                        arr2.App_ApprovedBy_1 = templgroup[i].Loandetails[0].App_ApprovedBy_1;
-                        arr2.App_ApprovalDate_1 = templgroup[i].Loandetails[0].App_ApprovalDate_1;
-                        arr2.App_ApprovedBy_2 = templgroup[i].Loandetails[0].App_ApprovedBy_2;
-                        arr2.App_ApprovalDate_2 = templgroup[i].Loandetails[0].App_ApprovalDate_2;
-                        arr2.App_Note = templgroup[i].Loandetails[0].App_Note;
-                        arr2.App_Notedby = templgroup[i].Loandetails[0].App_Notedby;
-                        arr2.App_NotedDate = templgroup[i].Loandetails[0].App_NotedDate;
-                        arr2.CreatedBy = templgroup[i].Loandetails[0].CreatedBy;
-                        arr2.SubmittedBy = templgroup[i].Loandetails[0].SubmittedBy;
-                        arr2.DateSubmitted = templgroup[i].Loandetails[0].DateSubmitted;
+                        // The approval, decline, note, submission and remark fields are read from
+                        // the application, which is where GetGroupApplicationList sets them.
+                        arr2.CI_ApprovedBy = templgroup[i].CI_ApprovedBy;
+                        arr2.CI_ApprovalDate = templgroup[i].CI_ApprovalDate;
+                        arr2.ReleasingDate = templgroup[i].ReleasingDate;
+                        arr2.DeclineDate = templgroup[i].DeclineDate;
+                        arr2.App_ApprovedBy_1 = templgroup[i].App_ApprovedBy_1;
+                        arr2.App_ApprovalDate_1 = templgroup[i].App_ApprovalDate_1;
+                        arr2.App_ApprovedBy_2 = templgroup[i].App_ApprovedBy_2;
+                        arr2.App_ApprovalDate_2 = templgroup[i].App_ApprovalDate_2;
+                        arr2.App_Note = templgroup[i].App_Note;
+                        arr2.App_Notedby = templgroup[i].App_Notedby;
+                        arr2.App_NotedDate = templgroup[i].App_NotedDate;
+                        arr2.CreatedBy = templgroup[i].CreatedBy;
+                        arr2.SubmittedBy = templgroup[i].SubmittedBy;
+                        arr2.DateSubmitted = templgroup[i].DateSubmitted;
                         arr2.ReleasedBy = templgroup[i].Loandetails[0].ReleasedBy;
 
                         arr2.ModeOfRelease = templgroup[i].Loandetails[0].ModeOfRelease;
@@ -275,7 +274,7 @@ namespace ObsaVel.Manager
                         arr2.CourerierName = templgroup[i].Loandetails[0].CourerierName;
                         arr2.Denomination = templgroup[i].Loandetails[0].Denomination;
                         arr2.AreaName = templgroup[i].Loandetails[0].AreaName;
-                        arr2.Remarks = templgroup[i].Loandetails[0].Remarks;
+                        arr2.Remarks = templgroup[i].Remarks;
                         arr2.ApprovedLoanAmount = templgroup[i].Loandetails[0].ApprovedLoanAmount;
                         arr2.ApprovedTermsOfPayment = templgroup[i].Loandetails[0].ApprovedTermsOfPayment;
                         arr2.ApprovedTermsOfPayment = templgroup[i].Loandetails[0].ApprovedTermsOfPayment;

@@ -123,9 +123,8 @@ namespace ObsaVel.Manager
                     modelc.Fname = drchild["Fname"].ToString();
                     modelc.Lname = drchild["Lname"].ToString();
                     modelc.Mname = drchild["Mname"].ToString();
-                    // int.Parse throws if Age is DBNull or not numeric, because ToString gives ""
-                    // for DBNull. One bad child row therefore fails the whole member list.
-                    modelc.Age = int.Parse(drchild["Age"].ToString());
+                    // A DBNull Age, which ToString gives as "", is read as 0.
+                    modelc.Age = drchild["Age"].ToString() == "" ? 0 : int.Parse(drchild["Age"].ToString());
                     modelc.NOS = drchild["NOS"].ToString();
                     modelc.FamId = drchild["FamId"].ToString();
                     modelChild.Add(modelc);
@@ -146,25 +145,21 @@ namespace ObsaVel.Manager
                     modelb.BusinessType = drbusiness["BusinessType"].ToString();
                     modelb.BusinessAddress = drbusiness["BusinessAddress"].ToString();
                     modelb.B_statusID = drbusiness["B_statusID"].ToString();
-                    // YOB, NOE, Salary, VOS and AOS must all be non-null and parseable in the
-                    // current culture. Any DBNull or malformed value throws and aborts the whole
-                    // result rather than skipping that business.
-                    modelb.YOB = int.Parse(drbusiness["YOB"].ToString());
-                    modelb.NOE = int.Parse(drbusiness["NOE"].ToString());
-                    modelb.Salary = decimal.Parse(drbusiness["Salary"].ToString());
-                    modelb.VOS = decimal.Parse(drbusiness["VOS"].ToString());
-                    modelb.AOS = decimal.Parse(drbusiness["AOS"].ToString());
+                    // A DBNull YOB, NOE, Salary, VOS or AOS is read as 0; any other value must
+                    // parse in the current culture.
+                    modelb.YOB = drbusiness["YOB"].ToString() == "" ? 0 : int.Parse(drbusiness["YOB"].ToString());
+                    modelb.NOE = drbusiness["NOE"].ToString() == "" ? 0 : int.Parse(drbusiness["NOE"].ToString());
+                    modelb.Salary = drbusiness["Salary"].ToString() == "" ? 0 : decimal.Parse(drbusiness["Salary"].ToString());
+                    modelb.VOS = drbusiness["VOS"].ToString() == "" ? 0 : decimal.Parse(drbusiness["VOS"].ToString());
+                    modelb.AOS = drbusiness["AOS"].ToString() == "" ? 0 : decimal.Parse(drbusiness["AOS"].ToString());
                     List<FileModel> listBusinessFiles = new List<FileModel>();
                     modelb.B_status = drbusiness["Business_Status"].ToString();
 
-                    if (drbusiness["FilesUploaded"].ToString() != null)
+                    if (!string.IsNullOrEmpty(drbusiness["FilesUploaded"].ToString()))
                     {
-                        // The FilesUploaded column is split on '^' here, while
-                        // GetBusinessMemberFiles splits the same column on '|'. The two methods
-                        // therefore give different file lists for the same stored value. For
-                        // example, "a.jpg^b.jpg" gives two paths here but one path there. An empty
-                        // column still gives one entry whose FilePath is empty.
-                        string[] stringSeparators = drbusiness["FilesUploaded"].ToString().Split('^');
+                        // The FilesUploaded column is split on '|', as in GetBusinessMemberFiles.
+                        // For example, "a.jpg|b.jpg" gives two paths. An empty column gives none.
+                        string[] stringSeparators = drbusiness["FilesUploaded"].ToString().Split('|');
                         for (int i = 0; i < stringSeparators.ToList().Count; i++)
                         {
                             FileModel modelbfiles = new FileModel();
@@ -469,21 +464,20 @@ namespace ObsaVel.Manager
                 modelb.BusinessType = drbusiness["BusinessType"].ToString();
                 modelb.BusinessAddress = drbusiness["BusinessAddress"].ToString();
                 modelb.B_statusID = drbusiness["B_statusID"].ToString();
-                // The same parsing rule applies here: a DBNull or non-numeric YOB, NOE, Salary,
-                // VOS or AOS throws and fails the whole call.
-                modelb.YOB = int.Parse(drbusiness["YOB"].ToString());
-                modelb.NOE = int.Parse(drbusiness["NOE"].ToString());
-                modelb.Salary = decimal.Parse(drbusiness["Salary"].ToString());
-                modelb.VOS = decimal.Parse(drbusiness["VOS"].ToString());
-                modelb.AOS = decimal.Parse(drbusiness["AOS"].ToString());
+                // The same parsing rule applies here: a DBNull YOB, NOE, Salary, VOS or AOS is
+                // read as 0.
+                modelb.YOB = drbusiness["YOB"].ToString() == "" ? 0 : int.Parse(drbusiness["YOB"].ToString());
+                modelb.NOE = drbusiness["NOE"].ToString() == "" ? 0 : int.Parse(drbusiness["NOE"].ToString());
+                modelb.Salary = drbusiness["Salary"].ToString() == "" ? 0 : decimal.Parse(drbusiness["Salary"].ToString());
+                modelb.VOS = drbusiness["VOS"].ToString() == "" ? 0 : decimal.Parse(drbusiness["VOS"].ToString());
+                modelb.AOS = drbusiness["AOS"].ToString() == "" ? 0 : decimal.Parse(drbusiness["AOS"].ToString());
                 List<FileModel> listBusinessFiles = new List<FileModel>();
                 modelb.B_status = drbusiness["Business_Status"].ToString();
 
-                if (drbusiness["FilesUploaded"].ToString() != null)
+                if (!string.IsNullOrEmpty(drbusiness["FilesUploaded"].ToString()))
                 {
                     // The FilesUploaded column is split on '|' here. For example, "a.jpg|b.jpg"
-                    // gives two FileModel entries, and an empty column gives one entry with an
-                    // empty FilePath.
+                    // gives two FileModel entries, and an empty column gives none.
                     string[] stringSeparators = drbusiness["FilesUploaded"].ToString().Split('|');
                     for (int i = 0; i < stringSeparators.ToList().Count; i++)
                     {

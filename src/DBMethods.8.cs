@@ -106,7 +106,7 @@ namespace ObsaVel.Manager
                         Fname = dr1["Fname"].ToString(),
                         Lname = dr1["Lname"].ToString(),
                         Mname = dr1["Mname"].ToString(),
-                        Age = int.Parse(dr1["Age"].ToString()),
+                        Age = dr1["Age"].ToString() == "" ? 0 : int.Parse(dr1["Age"].ToString()),
                         NOS = dr1["NOS"].ToString(),
                         FamId = dr1["FamId"].ToString()
                     };
@@ -132,18 +132,18 @@ namespace ObsaVel.Manager
                         BusinessType = dr2["BusinessType"].ToString(),
                         BusinessAddress = dr2["BusinessAddress"].ToString(),
                         B_statusID = dr2["B_statusID"].ToString(),
-                        YOB = int.Parse(dr2["YOB"].ToString()),
-                        NOE = int.Parse(dr2["NOE"].ToString()),
-                        Salary = decimal.Parse(dr2["Salary"].ToString()),
-                        VOS = decimal.Parse(dr2["VOS"].ToString()),
-                        AOS = decimal.Parse(dr2["AOS"].ToString())
+                        YOB = dr2["YOB"].ToString() == "" ? 0 : int.Parse(dr2["YOB"].ToString()),
+                        NOE = dr2["NOE"].ToString() == "" ? 0 : int.Parse(dr2["NOE"].ToString()),
+                        Salary = dr2["Salary"].ToString() == "" ? 0 : decimal.Parse(dr2["Salary"].ToString()),
+                        VOS = dr2["VOS"].ToString() == "" ? 0 : decimal.Parse(dr2["VOS"].ToString()),
+                        AOS = dr2["AOS"].ToString() == "" ? 0 : decimal.Parse(dr2["AOS"].ToString())
                     };
                     List<FileModel> list2 = new List<FileModel>();
                     businessModelVM.B_status = dr2["Business_Status"].ToString();
                     // FilesUploaded is split on '|' with StringSplitOptions.None, so empty pieces
                     // are kept. For example, "a.pdf||b.pdf" gives three FileModels, and the middle
-                    // one has an empty path.
-                    if (dr2["FilesUploaded"].ToString() != null)
+                    // one has an empty path. An empty column gives none.
+                    if (!string.IsNullOrEmpty(dr2["FilesUploaded"].ToString()))
                     {
                         if (dr2["FilesUploaded"].ToString().Contains("|"))
                         {

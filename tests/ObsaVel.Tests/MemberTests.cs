@@ -20,6 +20,13 @@ namespace ObsaVel.Tests
             Insert("tbl_CoMakerFileUpload_Model", new { CMID = "CM-" + memId, FileName = "co.jpg", FilePath = "/co/" + memId + ".jpg", Status = 1 });
         }
 
+        /// <summary>A child and a business of the member with their numbers left empty.</summary>
+        static void SeedBlankDetails(string memId)
+        {
+            Insert("tbl_ChildInfo_Model", new { FamId = "F-" + memId, Fname = "Tom" });
+            Insert("tbl_BusinessInformation_Model", new { MemId = memId, BusinessName = "Stall", B_status = 1, Status = 1 });
+        }
+
         static void SeedLookups()
         {
             Insert("tbl_Status_Model", new { Name = "Active" });
@@ -52,6 +59,7 @@ namespace ObsaVel.Tests
             SeedLookups();
             SeedMember("M-1", "Ana");
             SeedMember("M-2", "Ben");
+            SeedBlankDetails("M-2");
             SeedApplication("NA-1", "M-1");
             var db = new DBMethods();
 
@@ -75,22 +83,27 @@ namespace ObsaVel.Tests
             SeedApplication("NA-1", "M-1");
             Insert("tbl_LoanHistory_Model", new { NAID = "NA-1", MemId = "M-1", OutstandingBalance = 1200 });
             Insert("tbl_Member_Model", new { MemId = "M-0", Fname = "Old", Status = 0 });
+            SeedMember("M-3", "Ana");
             var db = new DBMethods();
 
-            var formMember = Assert.Single(db.MemApplicationList());
-            var display = Assert.Single(db.GetMemberDisplay());
+            var formMember = db.MemApplicationList().Single(m => m.MemId == "M-1");
+            var displayed = db.GetMemberDisplay();
+            var display = displayed.Single(m => m.MemId == "M-1");
             var daily = db.GetAllMemberList_daily().Single(m => m.MemId == "M-1");
 
             Assert.Equal(("Ana B Cruz Jr", "M-1"), (formMember.Fullname, formMember.MemId));
+            // Two members who share a first name are both shown.
+            Assert.Equal(new[] { "M-1", "M-3" }, displayed.Select(m => m.MemId).OrderBy(m => m));
             Assert.Equal(("Cruz, Ana, B, Jr", "Active", "5000", "1200", "2026-10-02", "NA-1", "/files/M-1.jpg"), (display.Borrower, display.Status, display.CurrentLoan, display.OutstandingBalance, display.LastUpdated, display.Naid, display.ProfilePath));
             Assert.Equal(("Ana, B, Cruz Jr", "Owned", "Active", "2026-10-01 08:00:00"), (daily.Member, daily.HouseStatus, daily.STATUS, daily.DateCreated));
         }
 
         [Fact]
-        public void Application_members_read_business_files_by_their_separators()
+        public void Application_members_carry_their_business_files()
         {
             SeedLookups();
-            SeedMember("M-1", "Ana", filesUploaded: "a.jpg^b.jpg");
+            SeedMember("M-1", "Ana");
+            SeedBlankDetails("M-1");
             SeedArea();
             SeedApplication("NA-1", "M-1");
             var db = new DBMethods();
@@ -99,9 +112,9 @@ namespace ObsaVel.Tests
             var detailed = Assert.Single(db.GetApplicationMemberFilterList("NA-1"));
 
             Assert.Equal(("1", "Daily", "5000"), (listed.BO_Status, listed.TermsOfPayment, Assert.Single(listed.IndividualLoan!).LoanAmount));
-            Assert.Equal(new[] { "a.jpg", "b.jpg" }, Assert.Single(listed.Business!).BusinessFiles!.Select(f => f.FilePath));
+            Assert.Equal(new[] { "a.jpg", "b.jpg" }, listed.Business!.Single(b => b.BusinessName == "Store").BusinessFiles!.Select(f => f.FilePath));
             Assert.Equal("/co/M-1.jpg", Assert.Single(detailed.Co_Files!).FilePath);
-            Assert.Equal(new[] { "a.jpg^b.jpg" }, Assert.Single(detailed.Business!).BusinessFiles!.Select(f => f.FilePath));
+            Assert.Equal(new[] { "a.jpg", "b.jpg" }, detailed.Business!.Single(b => b.BusinessName == "Store").BusinessFiles!.Select(f => f.FilePath));
             Assert.Empty(db.GetApplicationMemberFilterList("NA-9"));
         }
 
@@ -110,8 +123,9 @@ namespace ObsaVel.Tests
         {
             SeedLookups();
             SeedMember("M-1", "Ana");
+            SeedBlankDetails("M-1");
 
-            var business = Assert.Single(new DBMethods().GetBusinessMemberFiles("M-1"));
+            var business = new DBMethods().GetBusinessMemberFiles("M-1").Single(b => b.BusinessName == "Store");
 
             Assert.Equal(("Store", 2019, 1500.5m, "Active"), (business.BusinessName, business.YOB, business.Salary, business.B_status));
             Assert.Equal(new[] { "a.jpg", "b.jpg" }, business.BusinessFiles!.Select(f => f.FilePath));
@@ -132,6 +146,7 @@ namespace ObsaVel.Tests
             var byId = Assert.Single(db.GetApplicationListFilter("NA-2"));
 
             Assert.Equal(new[] { "NA-1", "NA-2" }, byArea.Select(a => a.NAID).OrderBy(n => n));
+            Assert.Equal("carla", byArea.Single(a => a.NAID == "NA-2").CI_ApprovedBy);
             Assert.Equal(("Cruz, Ben, B", "North", "Individual", "Daily 60 Days", "0.1 Percentage", "carla", "2026-11-01 09:00:00"), (byId.Borrower, byId.AreaName, byId.LoanType, byId.TermsOfPayment, byId.Interest, byId.CI_ApprovedBy, byId.DateCreated));
         }
 
@@ -155,6 +170,7 @@ namespace ObsaVel.Tests
             var grouped = fresh.Single(a => a.NAID == "NA-2");
             Assert.Equal(("5000", 0), (Assert.Single(single.IndividualLoan!).LoanAmount, single.GroupLoan!.Count));
             Assert.Equal(("G-1", 0), (Assert.Single(grouped.GroupLoan!).GroupId, grouped.IndividualLoan!.Count));
+            Assert.Equal(("carla", "note NA-2"), (grouped.GroupLoan!.Single().CI_ApprovedBy, grouped.GroupLoan!.Single().Remarks));
         }
 
         [Fact]
@@ -164,6 +180,8 @@ namespace ObsaVel.Tests
             SeedMember("M-1", "Ana");
             Insert("tbl_Group_Model", new { GroupID = "G-1", GroupName = "Alpha" });
             SeedApplication("NA-1", "M-1", groupId: "G-1");
+            // Another term of the group loan type, which the application did not take.
+            Insert("tbl_TermsOfPayment_Model", new { TopId = "TOP-03", NameOfTerms = "Monthly", LoanTypeId = "LT-02", Days = 30, InterestRate = 0.3, InterestType = "Percentage" });
 
             var application = Assert.Single(new DBMethods().GetGroupApplicationList());
 
@@ -176,17 +194,23 @@ namespace ObsaVel.Tests
         public void Groups_list_every_member_of_the_group_and_their_applications()
         {
             SeedLookups();
-            SeedMember("M-1", "Ana", filesUploaded: "a.jpg^b.jpg");
+            SeedMember("M-1", "Ana");
             SeedMember("M-2", "Ben");
+            SeedBlankDetails("M-2");
             SeedMember("M-3", "Cid");
             Insert("tbl_Group_Model", new { GroupID = "G-1", GroupName = "Alpha", Status = 1 });
+            Insert("tbl_Group_Model", new { GroupID = "G-2", GroupName = "Beta", Status = 1 });
             Insert("tbl_GroupDetails_Model", new { GroupId = "G-1", MemId = "M-1" });
             Insert("tbl_GroupDetails_Model", new { GroupId = "G-1", MemId = "M-2" });
             SeedApplication("NA-1", "M-1", groupId: "G-1");
             var db = new DBMethods();
 
-            var group = Assert.Single(db.GetGroupListMember());
+            var groups = db.GetGroupListMember();
+            var group = groups.Single(g => g.GroupID == "G-1");
             var app = Assert.Single(db.GetGroupList());
+
+            // A group without members yet is listed with no members.
+            Assert.Empty(groups.Single(g => g.GroupID == "G-2").MemberList!);
 
             Assert.Equal(("G-1", "Alpha", "Active"), (group.GroupID, group.GroupName, group.Status));
             Assert.Equal(new[] { "M-1", "M-2" }, group.MemberList!.Select(m => m.MemId).OrderBy(m => m));
