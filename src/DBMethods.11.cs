@@ -26,8 +26,8 @@ namespace ObsaVel.Manager
             int numberofday = int.Parse(setting.DisplayReset) == 1 ? 30 : int.Parse(setting.DisplayReset) == 3 ? 1 : 365;
 
             var date = DateTime.Now;
-            // The Sunday count starts at this point, numberofday days before today. For a 30-day
-            // window that is 30 days back.
+            // This point is numberofday days before today. For a 30-day window that is 30 days
+            // back.
             date = date.AddDays(-numberofday);
             var adddateval = date.ToString(); //get 1month between current date
 
@@ -36,9 +36,8 @@ namespace ObsaVel.Manager
             // midnight today.
             currdate = date.ToString("yyyy-MM-dd");
 
-            // Sundays are counted from numberofday days back to numberofday days ahead, so this
-            // span is about twice as long as the holiday loop's span.
-            totalsunday = CountSundaysBetweenDates(DateTime.Parse(adddateval), DateTime.Parse(currdate).AddDays(numberofday)); //get total sundaycount
+            // Sundays are counted over the same dates as the holiday loop below.
+            totalsunday = CountSundaysBetweenDates(DateTime.Parse(currdate), DateTime.Parse(currdate).AddDays(numberofday)); //get total sundaycount
 
             // Both ends are inclusive, so the loop visits numberofday + 1 dates. A 30-day window
             // checks 31 dates for holidays.
@@ -170,9 +169,9 @@ namespace ObsaVel.Manager
             if (App_ApprovalDate != "")
             {
                 currdate = Convert.ToDateTime(DateTime.Now).ToString("yyyy-MM-dd");
-                // Sundays are counted from the approval date up to adddays after today. Holidays
-                // and history rows are only checked from today on.
-                int totalsunday = CountSundaysBetweenDates(DateTime.Parse(App_ApprovalDate), DateTime.Parse(currdate).AddDays(adddays)); //getsundays
+                // The term starts today: Sundays, holidays and history rows are checked from
+                // today up to adddays after it.
+                int totalsunday = CountSundaysBetweenDates(DateTime.Parse(currdate), DateTime.Parse(currdate).AddDays(adddays)); //getsundays
                 for (DateTime i = DateTime.Parse(currdate); i <= DateTime.Parse(currdate).AddDays(adddays); i = i.AddDays(1))
                 {
                     daysCount++;
@@ -342,7 +341,7 @@ namespace ObsaVel.Manager
                                 AdvancePayment = 0;
 
                             HolidayAmount = HolidayDaysCount * dailycollectibles;
-                            notarialfeeratevalue = (Math.Ceiling(loanamt + calculatedinterest + loaninsuranceamt + AdvancePayment + HolidayAmount));
+                            notarialfeeratevalue = (Math.Ceiling(loanamt + LifeInsuranceVal + loaninsuranceamt + AdvancePayment + HolidayAmount));
                             loanreceivable = (Math.Ceiling(Convert.ToDouble(loanprincipal) - notarialfeeratevalue));
                             CompDeductInterest = Math.Abs(totalLoanamt - (AdvancePayment + HolidayAmount));
                         }
@@ -407,7 +406,8 @@ namespace ObsaVel.Manager
                         }
 
                         // AdvancePayment and HolidayAmount are still 0 at this point, so these
-                        // deductions cover only the fee and insurance.
+                        // deductions cover only the fee and insurance; both branches below add
+                        // them.
                         notarialfeeratevalue = (Math.Ceiling(loanamt + LifeInsuranceVal + loaninsuranceamt + AdvancePayment + HolidayAmount));
                         loanreceivable = (Math.Ceiling(Convert.ToDouble(loanprincipal) - notarialfeeratevalue));
 
@@ -424,6 +424,12 @@ namespace ObsaVel.Manager
                                 var divresult = totalLoanamt / adddays;
                                 dailycollectibles = Math.Ceiling(divresult);
                             }
+
+                            AdvancePayment = double.Parse(NoAdvancePayment) == 1 ? Math.Ceiling(totalLoanamt / double.Parse(Days)) : 0;
+                            HolidayAmount = HolidayDaysCount * dailycollectibles;
+                            notarialfeeratevalue = (Math.Ceiling(loanamt + LifeInsuranceVal + loaninsuranceamt + AdvancePayment + HolidayAmount));
+                            loanreceivable = (Math.Ceiling(Convert.ToDouble(loanprincipal) - notarialfeeratevalue));
+                            CompDeductInterest = Math.Abs(totalLoanamt - (AdvancePayment + HolidayAmount));
                         }
                         else
                         {
@@ -719,9 +725,9 @@ namespace ObsaVel.Manager
             }
             else
             {
-                // Removes the last character of each list.
-                dayofholiday = holiday.ToString().Substring(0, holiday.ToString().Length - 1);
-                dateofholiday = holidaydate.ToString().Substring(0, holidaydate.ToString().Length - 1);
+                // Removes the trailing ", " or "| " of each list.
+                dayofholiday = holiday.ToString().Substring(0, holiday.ToString().Length - 2);
+                dateofholiday = holidaydate.ToString().Substring(0, holidaydate.ToString().Length - 2);
             }
 
             // Every figure is returned as text using the current culture's number format.

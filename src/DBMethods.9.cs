@@ -112,8 +112,7 @@ namespace ObsaVel.Manager
 
                     }
                     else{
-                        // An empty formula is left untouched and FormulaComputed keeps whatever
-                        // value it had before.
+                        // An empty formula gives an empty FormulaComputed.
                         if (len != 0)
                         {
                             
@@ -137,13 +136,10 @@ namespace ObsaVel.Manager
                         else
                         {
                             index++;
-
+                            FormulaComputed = "";
                         }
                     }
                     
-                    // FormulaComputed is declared once per loan type, outside the terms loop, so a
-                    // term with an empty formula gets the text worked out for the previous term of
-                    // the same loan type.
                     _TOP.Formula = FormulaComputed;
                     _TOP.NoAdvancePayment = drterms["NoAdvancePayment"].ToString();
                     _TOP.NotarialFeeOrigin=drterms["NotarialFeeOrigin"].ToString();
@@ -210,8 +206,7 @@ namespace ObsaVel.Manager
         public List<TermOfPaymentVM> getTermsListFilterbyLoanTypeID(string loantypeid)
         {
             int index = 0;
-            // This is declared outside the loop, so a row with an empty formula reuses the text
-            // from the row before it, or "" for the first row.
+            // Set for each row; a row with an empty formula gets "".
             string formulaInterpreted = "";
             SqlParameter[] _param = new SqlParameter[]
             {
@@ -291,7 +286,7 @@ namespace ObsaVel.Manager
                     {
 
                         index++;
-
+                        formulaInterpreted = "";
                     }
                 }
                 

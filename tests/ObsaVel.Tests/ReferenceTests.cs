@@ -122,8 +122,11 @@ namespace ObsaVel.Tests
             Insert("tbl_LoanType_Model", new { LoanTypeID = "LT-01", LoanTypeName = "Individual" });
             SeedTerm("TOP-01", "APFID-03", "(+)/", 1, 0.03);
             SeedTerm("TOP-02", "APFID-02", "(+)*/", 2, 150);
+            SeedTerm("TOP-03", "APFID-04", "", 1, 0.03);
+            var db = new DBMethods();
 
-            var terms = Assert.Single(new DBMethods().GetLoanTypeDetails()).TermsofPayment!;
+            var terms = Assert.Single(db.GetLoanTypeDetails()).TermsofPayment!;
+            var filtered = db.getTermsListFilterbyLoanTypeID("LT-01");
 
             // Type id 1 is a rate shown as a percentage; any other id keeps the stored amount.
             Assert.Equal(("3", "2", "1", "0.5"), (terms[0].LessThanNotarialAmount, terms[0].GreaterThanEqualNotarialAmount, terms[0].LoanInsuranceAmount, terms[0].LifeInsuranceAmount));
@@ -132,6 +135,8 @@ namespace ObsaVel.Tests
             // any other length at 2, 3 and 5.
             Assert.Equal("(Loan Principal+Interest)/Days", terms[0].Formula);
             Assert.Equal("(+Loan Amount)Interest*/Days", terms[1].Formula);
+            // A term without a formula shows none, not the one before it.
+            Assert.Equal(("", ""), (terms[2].Formula, filtered[2].Formula));
         }
 
         static void SeedLoan(string naid, string memId, string fname, string? barangay = "San Roque")
@@ -200,8 +205,8 @@ namespace ObsaVel.Tests
         [Fact]
         public void Working_days_leave_out_sundays_and_holidays()
         {
-            // DisplayReset 3 is a one-day window: holidays are looked for today and tomorrow.
-            Insert("tbl_Settings_Model", new { DisplayReset = 3 });
+            // DisplayReset 1 is a 30-day window: holidays and Sundays are looked for from today to 30 days on.
+            Insert("tbl_Settings_Model", new { DisplayReset = 1 });
             Insert("tbl_Holiday_Model", new { HolidayName = "One", Date = Day(0) });
             Insert("tbl_Holiday_Model", new { HolidayName = "Two", Date = Day(1) });
             Insert("tbl_Holiday_Model", new { HolidayName = "Two again", Date = Day(1) });
@@ -211,16 +216,16 @@ namespace ObsaVel.Tests
             var dashboard = db.dashdatecomputation();
             var term = db.datecomputation(Day(0), 7);
 
-            Assert.Equal("2", dashboard.ctr_holiday);
-            Assert.Equal((1 - int.Parse(dashboard.sundaycount!) - 2).ToString(), dashboard.totaldays);
+            Assert.Equal(("3", Sundays(Today, Today.AddDays(30)).ToString()), (dashboard.ctr_holiday, dashboard.sundaycount));
+            Assert.Equal((30 - Sundays(Today, Today.AddDays(30)) - 3).ToString(), dashboard.totaldays);
             // Seven days from today, plus each Sunday and holiday the eight dates cover.
             Assert.Equal((7 + Sundays(Today, Today.AddDays(7)) + 3).ToString(), term.totaldays);
         }
 
-        static DBMethods.MultipleStrings Compute(string deductInterest, string typeOfCollection, string interestType, string approvalDate = "", string feeThreshold = "5000", string lessThanValue = "0", string feeType = "Percentage")
+        static DBMethods.MultipleStrings Compute(string deductInterest, string typeOfCollection, string interestType, string approvalDate = "", string feeThreshold = "5000", string lessThanValue = "0", string feeType = "Percentage", string oldFormula = "2")
         {
             return new DBMethods().GetMultipleStrings(approvalDate, "10", "M-1", "0.1", "10000", feeThreshold, "0.02", feeType, lessThanValue, "75", "Amount",
-                "0.01", "Percentage", "Loan Amount/Terms", "APFID-01", interestType, "2", "1", "Yes", deductInterest, typeOfCollection, "2", "0.005", "0", "2");
+                "0.01", "Percentage", "Loan Amount/Terms", "APFID-01", interestType, oldFormula, "1", "Yes", deductInterest, typeOfCollection, "2", "0.005", "0", "2");
         }
 
         [Fact]
@@ -229,15 +234,16 @@ namespace ObsaVel.Tests
             Insert("tbl_Holiday_Model", new { HolidayName = "Feast", Date = Day(1) });
             Insert("tbl_LoanHistory_Model", new { NAID = "NA-1", MemId = "M-1", DateCreated = Day(0) + " 09:00:00" });
 
-            var loan = Compute("1", "Daily", "Compound", approvalDate: Day(0));
+            var loan = Compute("1", "Daily", "Compound", approvalDate: Day(-7));
 
             // 10000 at 0.1 over 10 days: 11000 to collect, 1100 a day; one holiday is charged one day.
             Assert.Equal(("11000", "1000", "1100", "1", "1100"), (loan.total_loan_amount, loan.total, loan.daily_collectibles, loan.HolidayDaysCount, loan.HolidayAmount));
             // Fee 200, life 50, loan insurance 100, advance 1000, interest 1000 and the holiday 1100 come off.
             Assert.Equal(("200", "50", "100", "1000", "6550", "7900", "0.1"), (loan.total_notarial, loan.LifeInsurance, loan.total_loaninsurance, loan.AdvancePayment, loan.loanreceivable, loan.LoanBalance, loan.Deduct_Interest));
-            // The Sundays and the holiday lengthen the term; the day with a history row shortens it.
+            // The term starts today though the loan was approved a week ago: the Sundays and the holiday from today
+            // lengthen it; the day with a history row shortens it.
             Assert.Equal((10 + Sundays(Today, Today.AddDays(10)) + 1 - 1).ToString(), loan.total_days);
-            Assert.Equal((Day(0), "2,", "2: " + Day(1) + "|"), (loan.add_dueday, loan.DayOfHoliday, loan.DateOfHoliday));
+            Assert.Equal((Day(0), "2", "2: " + Day(1)), (loan.add_dueday, loan.DayOfHoliday, loan.DateOfHoliday));
         }
 
         [Fact]
@@ -257,14 +263,17 @@ namespace ObsaVel.Tests
         public void GetMultipleStrings_interest_branches_when_interest_is_not_deducted()
         {
             var dailyCompound = Compute("2", "Daily", "Compound");
+            var dailyCompoundOld = Compute("2", "Daily", "Compound", oldFormula: "1");
             var dailySimple = Compute("2", "Daily", "Simple");
             var weeklyCompound = Compute("2", "Weekly", "Compound");
             var weeklySimple = Compute("2", "Weekly", "Simple");
 
             // Daily compound: flat interest, 11000 over 10 days; advance one day; deductions rounded up.
             Assert.Equal(("1000", "1100", "1100", "8550", "9900"), (dailyCompound.total, dailyCompound.daily_collectibles, dailyCompound.AdvancePayment, dailyCompound.loanreceivable, dailyCompound.LoanBalance));
-            // Daily simple: the fee and insurances are rates of principal plus interest, and no advance is taken.
-            Assert.Equal(("1000", "11000", "220", "0", "9615"), (dailySimple.total, dailySimple.total_loan_amount, dailySimple.total_notarial, dailySimple.AdvancePayment, dailySimple.loanreceivable));
+            // With the other formula, fee 200, loan insurance 100 and life insurance 50 come off, and no advance.
+            Assert.Equal("9650", dailyCompoundOld.loanreceivable);
+            // Daily simple: the fee and insurances are rates of principal plus interest, and one day's advance is taken.
+            Assert.Equal(("1000", "11000", "220", "1100", "8515", "9900"), (dailySimple.total, dailySimple.total_loan_amount, dailySimple.total_notarial, dailySimple.AdvancePayment, dailySimple.loanreceivable, dailySimple.LoanBalance));
             // Outside daily collection, compound interest stays flat.
             Assert.Equal(("1000", "11000", "1100"), (weeklyCompound.total, weeklyCompound.total_loan_amount, weeklyCompound.daily_collectibles));
             // Simple interest outside daily collection is rate × days / 2 of the principal.
