@@ -449,9 +449,7 @@ namespace ObsaVel.Manager
             var cv = getAreaLoanSummary_3();
 
             // Rows are grouped by area, field officer, both reference numbers and creation date,
-            // but every total below filters the whole list by AreaID alone. Two groups that share
-            // an AreaID therefore get identical totals. For example, an area with rows from two
-            // collection dates yields two entries with the same sums.
+            // and each entry totals its own group's rows.
             var method = cv.GroupBy(a => new
             {
                 a.AreaID,
@@ -471,13 +469,13 @@ namespace ObsaVel.Manager
                 Area_RefNo = g.Key.Area_RefNo,
                 Collection_RefNo = g.Key.Collection_RefNo,
                 DateCreated = g.Key.DateCreated,
-                AdvancePayment = cv.Where(a => a.AreaID == g.Key.AreaID && a.AdvancePayment != null).Sum(a => double.Parse(a.AdvancePayment)),
-                DailyCollectiblesSum = cv.Where(a => a.AreaID == g.Key.AreaID).Sum(a => double.Parse(a.DailyCollectibles)),
-                Balance = cv.Where(a => a.AreaID == g.Key.AreaID).Sum(a => double.Parse(a.TotalSavingsAmount)),
-                AmountDue = cv.Where(a => a.AreaID == g.Key.AreaID).Sum(a => double.Parse(a.AmountDue)),
-                ApprovedAdvancePayment = cv.Where(a => a.AreaID == g.Key.AreaID).Sum(a => double.Parse(a.ApprovedAdvancePayment)),
-                LapsePayment = cv.Where(a => a.AreaID == g.Key.AreaID).Sum(a => double.Parse(a.LapsePayment)),
-                CollectedAmount = cv.Where(a => a.AreaID == g.Key.AreaID).Sum(a => double.Parse(a.CollectedAmount))
+                AdvancePayment = g.Where(a => a.AdvancePayment != null).Sum(a => double.Parse(a.AdvancePayment)),
+                DailyCollectiblesSum = g.Sum(a => double.Parse(a.DailyCollectibles)),
+                Balance = g.Sum(a => double.Parse(a.TotalSavingsAmount)),
+                AmountDue = g.Sum(a => double.Parse(a.AmountDue)),
+                ApprovedAdvancePayment = g.Sum(a => double.Parse(a.ApprovedAdvancePayment)),
+                LapsePayment = g.Sum(a => double.Parse(a.LapsePayment)),
+                CollectedAmount = g.Sum(a => double.Parse(a.CollectedAmount))
             }).ToList();
 
             // The totals are converted to strings with the current culture's double formatting, so

@@ -225,8 +225,8 @@ namespace ObsaVel.Manager
         {
             List<CollectionController.CollectionVM> item = new List<CollectionController.CollectionVM>();
             // Areas are matched to members by the area's City containing the member's Barangay, so
-            // one member can fall in several areas and be summed in each; the joins can also
-            // repeat a loan once per history or collection row, inflating the sums.
+            // one member can fall in several areas and be summed in each; the collection join
+            // repeats a loan once per collection row. Each loan joins its own history row.
             string getamount = @"select 
                         sum(tbl_LoanDetails_Model.ApprovedDailyAmountDue) as DailyCollectibles,
                         sum(tbl_LoanHistory_Model.OutstandingBalance) as AmountDue,
@@ -240,7 +240,7 @@ namespace ObsaVel.Manager
                         tbl_Member_Model on tbl_Member_Model.MemId = tbl_Application_Model.MemId left join
                         tbl_Area_Model on tbl_Area_Model.City LIKE '%' + tbl_Member_Model.Barangay + '%' and tbl_Area_Model.FOID is not null left join
                         tbl_LoanDetails_Model on tbl_LoanDetails_Model.NAID = tbl_Application_Model.NAID left join
-                        tbl_LoanHistory_Model on tbl_Application_Model.MemId = tbl_LoanHistory_Model.MemId
+                        tbl_LoanHistory_Model on tbl_Application_Model.NAID = tbl_LoanHistory_Model.NAID
 
                                 where tbl_Application_Model.Status =14 and tbl_Area_Model.AreaID='" + (areaid ?? "").Replace("'", "''") + "'";
             // A SUM over no matching rows still returns one row with NULLs, so Rows[0] exists;
@@ -290,11 +290,10 @@ namespace ObsaVel.Manager
                 coll1.DateCreated = "";
 
 
-                // One extra query per area counts matching rows; because of the LIKE area match
-                // and the loan-history join, the count is of joined rows and can exceed the number
-                // of distinct members.
+                // One extra query per area counts the distinct members of its released
+                // applications.
                 string getcount = @"
-                                        select 
+                                        select distinct
                                         tbl_Member_Model.MemId,
                                         tbl_Area_Model.AreaID
                                         from
@@ -336,26 +335,24 @@ namespace ObsaVel.Manager
             // The printed result is fetched a second time here, so it may differ from the rows
             // used for grouping if it changed in between.
             List<CollectionPrintedVM> b = Collection_PrintedResult().ToList();
-            // This compares each whole record's ToString() with a date string and reads b[0], so
-            // an empty printed result throws here before any grouping.
+            // This compares each whole record's ToString() with a date string. Any never calls
+            // the predicate on an empty list, so b[0] is read only when a row exists.
             bool dataexist = b.Any(dt => dt.ToString() == ((Convert.ToDateTime(b[0].DateCreated)).Date).ToString());
 
             List<CollectionPrintedVM> smry = new List<CollectionPrintedVM>();
             foreach (var group in item)
             {
-                // Sums are filtered by AreaID and Area_RefNo only, not by the full group key, so
-                // groups sharing both values but differing in RefNo, date or status all get the
-                // same totals.
-                double totalcollectible = b.Where(a => a.AreaID == group.Key.AreaID && a.Area_RefNo == group.Key.Area_RefNo && a.AdvancePayment != null && a.AdvancePayment != "").Select(a => double.Parse(a.AdvancePayment)).Sum();
+                // Each sum covers this group's own rows.
+                double totalcollectible = group.Where(a => a.AdvancePayment != null && a.AdvancePayment != "").Select(a => double.Parse(a.AdvancePayment)).Sum();
                 // Only this first filter also skips null AdvancePayment; the others skip only "",
                 // so a null field reaches double.Parse and throws.
-                double totalbalance = b.Where(a => a.AreaID == group.Key.AreaID && a.Area_RefNo == group.Key.Area_RefNo && a.ApprovedDailyAmountDue != "").Select(a => double.Parse(a.ApprovedDailyAmountDue)).Sum();
-                double totalsavings = b.Where(a => a.AreaID == group.Key.AreaID && a.Area_RefNo == group.Key.Area_RefNo && a.Savings != "").Select(a => double.Parse(a.Savings)).Sum();
-                double totalbalance1 = b.Where(a => a.AreaID == group.Key.AreaID && a.Area_RefNo == group.Key.Area_RefNo && a.OutstandingBalance != "").Select(a => double.Parse(a.OutstandingBalance)).Sum();
-                double totaladvance = b.Where(a => a.AreaID == group.Key.AreaID && a.Area_RefNo == group.Key.Area_RefNo && a.ApprovedAdvancePayment != "").Select(a => double.Parse(a.ApprovedAdvancePayment)).Sum();
-                double totalapenalty = b.Where(a => a.AreaID == group.Key.AreaID && a.Area_RefNo == group.Key.Area_RefNo && a.LapsePayment != "").Select(a => double.Parse(a.LapsePayment)).Sum();
-                double totalcollectamount = b.Where(a => a.AreaID == group.Key.AreaID && a.Area_RefNo == group.Key.Area_RefNo && a.CollectedAmount != "").Select(a => double.Parse(a.CollectedAmount)).Sum();
-                double totalfieldexp = b.Where(a => a.AreaID == group.Key.AreaID && a.Area_RefNo == group.Key.Area_RefNo && a.FieldExpenses != "").Select(a => double.Parse(a.FieldExpenses)).Sum();
+                double totalbalance = group.Where(a => a.ApprovedDailyAmountDue != "").Select(a => double.Parse(a.ApprovedDailyAmountDue)).Sum();
+                double totalsavings = group.Where(a => a.Savings != "").Select(a => double.Parse(a.Savings)).Sum();
+                double totalbalance1 = group.Where(a => a.OutstandingBalance != "").Select(a => double.Parse(a.OutstandingBalance)).Sum();
+                double totaladvance = group.Where(a => a.ApprovedAdvancePayment != "").Select(a => double.Parse(a.ApprovedAdvancePayment)).Sum();
+                double totalapenalty = group.Where(a => a.LapsePayment != "").Select(a => double.Parse(a.LapsePayment)).Sum();
+                double totalcollectamount = group.Where(a => a.CollectedAmount != "").Select(a => double.Parse(a.CollectedAmount)).Sum();
+                double totalfieldexp = group.Where(a => a.FieldExpenses != "").Select(a => double.Parse(a.FieldExpenses)).Sum();
 
                 CollectionPrintedVM m1 = new CollectionPrintedVM();
                 // Every total is rounded up to a whole amount, e.g. 1250.10 becomes 1251, so the
@@ -380,9 +377,8 @@ namespace ObsaVel.Manager
                 m1.Area_RefNo = group.Key.Area_RefNo;
                 m1.RefNo = group.Key.RefNo;
                 m1.DateCreated = group.Key.DateCreated;
-                // TotalItems is the count of all printed rows, not of the rows in this group, so
-                // every group reports the same number.
-                m1.TotalItems = b.Count.ToString();
+                // TotalItems is the count of the rows in this group.
+                m1.TotalItems = group.Count().ToString();
                 m1.ExpectedCollection = Math.Ceiling(double.Parse(totalbalance.ToString()));
                 m1.AdvancePayment = Math.Ceiling(totalcollectible).ToString();
                 smry.Add(m1);

@@ -93,30 +93,29 @@ namespace ObsaVel.Manager
             double totalcollamt;
             double totalfieldexp;
 
-            // The totals below match on RefNo alone. If one RefNo appears with two DateCreated
-            // values, it gives two rows carrying the same totals.
+            // The totals below sum each RefNo and DateCreated group's own records.
             foreach (var group in getlog)
             {
                 // Only AdvancePayment is checked for null as well as empty. The other fields skip
                 // only empty strings.
-                totaladvance = getprint.Where(a => a.RefNo == group.Key.RefNo && a.AdvancePayment != null && a.AdvancePayment != "").Select(a => double.Parse(a.AdvancePayment)).Sum();
+                totaladvance = group.Where(a => a.AdvancePayment != null && a.AdvancePayment != "").Select(a => double.Parse(a.AdvancePayment)).Sum();
 
-                totalAC = getprint.Where(a => a.RefNo == group.Key.RefNo && a.ApprovedDailyAmountDue != "").Select(a => double.Parse(a.ApprovedDailyAmountDue)).Sum();
+                totalAC = group.Where(a => a.ApprovedDailyAmountDue != "").Select(a => double.Parse(a.ApprovedDailyAmountDue)).Sum();
 
-                totalsavings = getprint.Where(a => a.RefNo == group.Key.RefNo && a.Savings != "").Select(a => double.Parse(a.Savings)).Sum();
+                totalsavings = group.Where(a => a.Savings != "").Select(a => double.Parse(a.Savings)).Sum();
 
-                totaloutstanding = getprint.Where(a => a.RefNo == group.Key.RefNo && a.OutstandingBalance != "").Select(a => double.Parse(a.OutstandingBalance)).Sum();
+                totaloutstanding = group.Where(a => a.OutstandingBalance != "").Select(a => double.Parse(a.OutstandingBalance)).Sum();
 
-                totaladcadvancepayment = getprint.Where(a => a.RefNo == group.Key.RefNo && a.ApprovedAdvancePayment != "").Select(a => double.Parse(a.ApprovedAdvancePayment)).Sum();
+                totaladcadvancepayment = group.Where(a => a.ApprovedAdvancePayment != "").Select(a => double.Parse(a.ApprovedAdvancePayment)).Sum();
 
-                totallapses = getprint.Where(a => a.RefNo == group.Key.RefNo && a.LapsePayment != "").Select(a => double.Parse(a.LapsePayment)).Sum();
+                totallapses = group.Where(a => a.LapsePayment != "").Select(a => double.Parse(a.LapsePayment)).Sum();
 
-                totalcollamt = getprint.Where(a => a.RefNo == group.Key.RefNo && a.CollectedAmount != "").Select(a => double.Parse(a.CollectedAmount)).Sum();
+                totalcollamt = group.Where(a => a.CollectedAmount != "").Select(a => double.Parse(a.CollectedAmount)).Sum();
 
-                totalfieldexp = getprint.Where(a => a.RefNo == group.Key.RefNo && a.FieldExpenses != "").Select(a => double.Parse(a.FieldExpenses)).Sum();
+                totalfieldexp = group.Where(a => a.FieldExpenses != "").Select(a => double.Parse(a.FieldExpenses)).Sum();
 
                 // TotalCollectible and ExpectedCollection hold the same rounded-up value.
-                // TotalItems counts every printed record, not just those in this group.
+                // TotalItems counts the records in this group.
                 results.Add(new AreaDetailsVM()
                 {
                     TotalCollectible = Math.Ceiling(double.Parse(totalAC.ToString())),
@@ -127,7 +126,7 @@ namespace ObsaVel.Manager
                     Total_collectedAmount = Math.Ceiling(totalcollamt),
                     Collection_RefNo = group.Key.RefNo,
                     DateCreated = group.Key.DateCreated,
-                    TotalItems = getprint.Count().ToString(),
+                    TotalItems = group.Count().ToString(),
                     ExpectedCollection = Math.Ceiling(double.Parse(totalAC.ToString())),
                     AdvancePayment= Math.Ceiling(double.Parse(totaladvance.ToString())),
 

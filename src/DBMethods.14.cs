@@ -29,10 +29,10 @@ namespace ObsaVel.Manager
         public List<CollectionController.AreaDetailsVM> ShowArea1()
         {
             var d = Collection_PrintedResult().GroupBy(a => new { RefNo = a.RefNo, DateCreated = a.DateCreated }).ToList();
-            // Sums read from this full list and filter on RefNo alone, so two groups with the same
-            // RefNo but different dates get identical totals.
+            // Each group's sums read that group's own records.
             var dtr = Collection_PrintedResult().ToList();
-            // An empty result makes dtr[0] throw before any group is processed.
+            // Any never calls the predicate on an empty list, so dtr[0] is read only when a
+            // record exists.
             var check = dtr.Any(dt => dt.ToString() == Convert.ToDateTime(dtr[0].DateCreated).Date.ToString());
 
             List<CollectionController.AreaDetailsVM> areaDetailsVMs = new List<CollectionController.AreaDetailsVM>();
@@ -41,14 +41,14 @@ namespace ObsaVel.Manager
             {
                 // Only AdvancePayment skips null here. In the other sums a null field reaches
                 // Double.Parse, which throws. Parsing follows the current culture's number format.
-                var AdvancePayment_total = dtr.Where(a => a.RefNo == group.Key.RefNo && a.AdvancePayment != null && a.AdvancePayment != "").Select(a => Double.Parse(a.AdvancePayment)).Sum();      
-                var TotalCollectible = dtr.Where(a => a.RefNo == group.Key.RefNo && a.ApprovedDailyAmountDue != "").Select(a => Double.Parse(a.ApprovedDailyAmountDue)).Sum();
-                var SavingsCollectible = dtr.Where(a => a.RefNo == group.Key.RefNo && a.Savings != "").Select(a => Double.Parse(a.Savings)).Sum();
-                var TotalBalance = dtr.Where(a => a.RefNo == group.Key.RefNo && a.OutstandingBalance != "").Select(a => Double.Parse(a.OutstandingBalance)).Sum();
-                var AdvancePayment = dtr.Where(a => a.RefNo == group.Key.RefNo && a.ApprovedAdvancePayment != "").Select(a => Double.Parse(a.ApprovedAdvancePayment)).Sum();
-                var TotalLapses = dtr.Where(a => a.RefNo == group.Key.RefNo && a.LapsePayment != "").Select(a => Double.Parse(a.LapsePayment)).Sum();
-                var TotalCollected = dtr.Where(a => a.RefNo == group.Key.RefNo && a.CollectedAmount != "").Select(a => Double.Parse(a.CollectedAmount)).Sum();
-                var FieldExpensesPartial = dtr.Where(a => a.RefNo == group.Key.RefNo && a.FieldExpenses != "").Select(a => Double.Parse(a.FieldExpenses)).Sum();
+                var AdvancePayment_total = group.Where(a => a.AdvancePayment != null && a.AdvancePayment != "").Select(a => Double.Parse(a.AdvancePayment)).Sum();      
+                var TotalCollectible = group.Where(a => a.ApprovedDailyAmountDue != "").Select(a => Double.Parse(a.ApprovedDailyAmountDue)).Sum();
+                var SavingsCollectible = group.Where(a => a.Savings != "").Select(a => Double.Parse(a.Savings)).Sum();
+                var TotalBalance = group.Where(a => a.OutstandingBalance != "").Select(a => Double.Parse(a.OutstandingBalance)).Sum();
+                var AdvancePayment = group.Where(a => a.ApprovedAdvancePayment != "").Select(a => Double.Parse(a.ApprovedAdvancePayment)).Sum();
+                var TotalLapses = group.Where(a => a.LapsePayment != "").Select(a => Double.Parse(a.LapsePayment)).Sum();
+                var TotalCollected = group.Where(a => a.CollectedAmount != "").Select(a => Double.Parse(a.CollectedAmount)).Sum();
+                var FieldExpensesPartial = group.Where(a => a.FieldExpenses != "").Select(a => Double.Parse(a.FieldExpenses)).Sum();
 
 
                 CollectionController.AreaDetailsVM area_Details = new CollectionController.AreaDetailsVM();
@@ -62,9 +62,8 @@ namespace ObsaVel.Manager
                 area_Details.Total_collectedAmount = Math.Ceiling(TotalCollected);
                 area_Details.Collection_RefNo = group.Key.RefNo;
                 area_Details.DateCreated = group.Key.DateCreated;
-                // Counts every printed record, not just this group's, so all rows carry the same
-                // TotalItems.
-                area_Details.TotalItems = dtr.Count.ToString();
+                // Counts this group's records.
+                area_Details.TotalItems = group.Count().ToString();
                 // Holds the same value as TotalCollectible.
                 area_Details.ExpectedCollection = Math.Ceiling(Double.Parse(TotalCollectible.ToString()));
                 // Sums AdvancePayment, while Total_advance sums ApprovedAdvancePayment.

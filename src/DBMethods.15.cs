@@ -36,10 +36,8 @@ namespace ObsaVel.Manager
             dt1 = db.SelectDb(sqlSyntax_2).Tables[0];
             foreach (DataRow dr1_ in dt1.Rows)
             {
-                // A null arearefno also passes this test. The ?. then yields null, which
-                // concatenates as an empty string, leaving an empty reference literal in the
-                // filter.
-                if (arearefno != "")
+                // A null arearefno, like an empty one, adds no filter.
+                if (!string.IsNullOrEmpty(arearefno))
                 {
                     area_rf = " and tbl_CollectionArea_Model.Area_RefNo = '" + arearefno?.Replace("'", "''") + "'  ";
                     arearefer = " and tbl_Collection_AreaMember_Model.Area_RefNo = '" + arearefno?.Replace("'", "''") + "'  ";
@@ -58,9 +56,7 @@ namespace ObsaVel.Manager
                     // An empty DateCreated, from a header with no matching collection row, leaves
                     // the date blank instead of failing the conversion.
                     datecollected = (dt4_.Rows[0]["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(dt4_.Rows[0]["DateCreated"].ToString()).ToString("yyyy-MM-dd"));
-                    // The status id reported on each entry is always "0", whatever
-                    // Collection_Status_Id the header query returned.
-                    collection_rf = "0";
+                    collection_rf = dt4_.Rows[0]["Collection_Status_Id"].ToString();
                     arearef_ = dt4_.Rows[0]["Area_RefNo"].ToString();
                     colref_ = dt4_.Rows[0]["Collection_RefNo"].ToString();
                     col_status = dt4_.Rows[0]["Collection_Status"].ToString() ;

@@ -80,8 +80,7 @@ FROM            tbl_Area_Model INNER JOIN
                     // no collection matches. The check keeps Convert.ToDateTime from running on an
                     // empty string.
                     dateCreated = dt_areacollection.Rows[0]["DateCreated"].ToString()=="" ? "" : Convert.ToDateTime(dt_areacollection.Rows[0]["DateCreated"].ToString()).ToString("yyyy-MM-dd");
-                    // This is always "0" here, whatever Collection_Status_Id the query returned.
-                    col_stats_id = "0";
+                    col_stats_id = dt_areacollection.Rows[0]["Collection_Status_Id"].ToString();
                     area_refno = dt_areacollection.Rows[0]["Area_RefNo"].ToString();
                     collectionreno = dt_areacollection.Rows[0]["Collection_RefNo"].ToString();
                     collection_status = dt_areacollection.Rows[0]["Collection_Status"].ToString();
@@ -112,9 +111,9 @@ FROM            tbl_Area_Model INNER JOIN
                     // Lists members of this barangay and city whose application has Status 14 and
                     // who have a collection row dated today. Because the WHERE filters on
                     // tbl_Collection_AreaMember_Model, the left join to it acts as an inner join.
-                    // Several co-makers, loan-history rows or type-1 files for one member each
-                    // multiply that member's rows. Null dates come back as 2000-01-01, so that
-                    // date marks a missing value further on.
+                    // Several co-makers or type-1 files for one member each multiply that
+                    // member's rows; each loan joins its own loan-history row. Null dates come
+                    // back as 2000-01-01, so that date marks a missing value further on.
                     string query_collection = @"
                 
                     select 
@@ -185,7 +184,7 @@ FROM            tbl_Area_Model INNER JOIN
                 tbl_Application_Model left join 
                 tbl_LoanDetails_Model on tbl_LoanDetails_Model.NAID = tbl_Application_Model.NAID left join 
                 tbl_Member_Model on tbl_LoanDetails_Model.MemId  = tbl_Member_Model.MemId left join 
-                tbl_LoanHistory_Model on tbl_LoanDetails_Model.MemId = tbl_LoanHistory_Model.MemId left JOIN 
+                tbl_LoanHistory_Model on tbl_LoanDetails_Model.NAID = tbl_LoanHistory_Model.NAID left JOIN 
                 tbl_Collection_AreaMember_Model on tbl_Collection_AreaMember_Model.NAID = tbl_Application_Model.NAID left join 
                 tbl_CoMaker_Model on tbl_CoMaker_Model.MemId = tbl_Member_Model.MemId left JOIN
                 tbl_MemberSavings_Model on tbl_Member_Model.MemId = tbl_MemberSavings_Model.MemId left JOIN
@@ -353,7 +352,7 @@ FROM            tbl_Area_Model INNER JOIN
                 tbl_Application_Model left join 
                 tbl_LoanDetails_Model on tbl_LoanDetails_Model.NAID = tbl_Application_Model.NAID left join 
                 tbl_Member_Model on tbl_LoanDetails_Model.MemId  = tbl_Member_Model.MemId left join 
-                tbl_LoanHistory_Model on tbl_LoanDetails_Model.MemId = tbl_LoanHistory_Model.MemId left JOIN 
+                tbl_LoanHistory_Model on tbl_LoanDetails_Model.NAID = tbl_LoanHistory_Model.NAID left JOIN 
                 tbl_CoMaker_Model on tbl_CoMaker_Model.MemId = tbl_Member_Model.MemId left JOIN
                 tbl_MemberSavings_Model on tbl_Member_Model.MemId = tbl_MemberSavings_Model.MemId left JOIN
                 tbl_TermsOfPayment_Model on tbl_LoanDetails_Model.TermsOfPayment = tbl_TermsOfPayment_Model.TopId left JOIN

@@ -270,9 +270,9 @@ namespace ObsaVel.Manager
                     City = diffSplit[1];
                 // Single quotes are doubled before the values are embedded in the text. Only
                 // applications with status 14 are selected, and member barangay and city must
-                // match the trimmed values. Each match is repeated for every joined co-maker and
-                // loan history row of the member.
-                var sqlstringses = "SELECT        tbl_Status_Model.Name AS ApplicationStatus, tbl_Application_Model.NAID, tbl_Status_Model.Id AS ApplicationStatusId, tbl_Member_Model.Fname, tbl_Member_Model.Lname, tbl_Member_Model.Mname, \n                         tbl_Member_Model.Suffix, tbl_CoMaker_Model.Fname AS Co_Fname, tbl_CoMaker_Model.Mname AS Co_Mname, tbl_CoMaker_Model.Suffi AS Co_Suffix, tbl_CoMaker_Model.Lnam AS Co_Lname, \n                         tbl_LoanDetails_Model.LoanAmount, tbl_LoanType_Model.LoanTypeName, tbl_LoanDetails_Model.ApprovedAdvancePayment, tbl_Member_Model.MemId, tbl_Member_Model.Barangay, tbl_Member_Model.City, \n                         tbl_Application_Model.ReleasingDate, tbl_LoanHistory_Model.DueDate, tbl_TermsOfPayment_Model.NameOfTerms\n                         FROM            tbl_Status_Model INNER JOIN\n                         tbl_Application_Model ON tbl_Status_Model.Id = tbl_Application_Model.Status INNER JOIN\n                         tbl_Member_Model ON tbl_Application_Model.MemId = tbl_Member_Model.MemId INNER JOIN\n                         tbl_CoMaker_Model ON tbl_Member_Model.MemId = tbl_CoMaker_Model.MemId INNER JOIN\n                         tbl_LoanDetails_Model ON tbl_Application_Model.NAID = tbl_LoanDetails_Model.NAID INNER JOIN\n                         tbl_LoanType_Model ON tbl_LoanDetails_Model.LoanTypeID = tbl_LoanType_Model.LoanTypeID INNER JOIN\n                         tbl_LoanHistory_Model ON tbl_Application_Model.MemId = tbl_LoanHistory_Model.MemId INNER JOIN\n                         tbl_TermsOfPayment_Model ON tbl_LoanDetails_Model.TermsOfPayment = tbl_TermsOfPayment_Model.TopId\n                        WHERE        (tbl_Application_Model.Status = 14) and tbl_Member_Model.Barangay='" + Barangay.Trim().Replace("'", "''") + "' and tbl_Member_Model.City ='" + City.Trim().Replace("'", "''") + "'";
+                // match the trimmed values. Each match is repeated for every joined co-maker of
+                // the member, and carries its own loan's history row.
+                var sqlstringses = "SELECT        tbl_Status_Model.Name AS ApplicationStatus, tbl_Application_Model.NAID, tbl_Status_Model.Id AS ApplicationStatusId, tbl_Member_Model.Fname, tbl_Member_Model.Lname, tbl_Member_Model.Mname, \n                         tbl_Member_Model.Suffix, tbl_CoMaker_Model.Fname AS Co_Fname, tbl_CoMaker_Model.Mname AS Co_Mname, tbl_CoMaker_Model.Suffi AS Co_Suffix, tbl_CoMaker_Model.Lnam AS Co_Lname, \n                         tbl_LoanDetails_Model.LoanAmount, tbl_LoanType_Model.LoanTypeName, tbl_LoanDetails_Model.ApprovedAdvancePayment, tbl_Member_Model.MemId, tbl_Member_Model.Barangay, tbl_Member_Model.City, \n                         tbl_Application_Model.ReleasingDate, tbl_LoanHistory_Model.DueDate, tbl_TermsOfPayment_Model.NameOfTerms\n                         FROM            tbl_Status_Model INNER JOIN\n                         tbl_Application_Model ON tbl_Status_Model.Id = tbl_Application_Model.Status INNER JOIN\n                         tbl_Member_Model ON tbl_Application_Model.MemId = tbl_Member_Model.MemId INNER JOIN\n                         tbl_CoMaker_Model ON tbl_Member_Model.MemId = tbl_CoMaker_Model.MemId INNER JOIN\n                         tbl_LoanDetails_Model ON tbl_Application_Model.NAID = tbl_LoanDetails_Model.NAID INNER JOIN\n                         tbl_LoanType_Model ON tbl_LoanDetails_Model.LoanTypeID = tbl_LoanType_Model.LoanTypeID INNER JOIN\n                         tbl_LoanHistory_Model ON tbl_Application_Model.NAID = tbl_LoanHistory_Model.NAID INNER JOIN\n                         tbl_TermsOfPayment_Model ON tbl_LoanDetails_Model.TermsOfPayment = tbl_TermsOfPayment_Model.TopId\n                        WHERE        (tbl_Application_Model.Status = 14) and tbl_Member_Model.Barangay='" + Barangay.Trim().Replace("'", "''") + "' and tbl_Member_Model.City ='" + City.Trim().Replace("'", "''") + "'";
                 DataTable dt2 = db.SelectDb(sqlstringses).Tables[0];
 
                     foreach(DataRow dtattrib in  dt2.Rows)
@@ -303,11 +303,12 @@ namespace ObsaVel.Manager
         }
         public List<ReportsController.Reports_Collection> GetReport_CollectionList()
         {
-            // The groups are keyed by area, officer and date collected. The totals below filter by
-            // AreaID only, so every group of the same area gets identical totals.
+            // The groups are keyed by area, officer and date collected, and each group's totals
+            // cover its own records.
             var groupedLists = Collection_PrintedResult().GroupBy(a => new { a.AreaID, a.AreaName, a.FieldOfficer, a.DateCollected }).ToList();
             var gx = Collection_PrintedResult().ToList();
-            // gx[0] throws when Collection_PrintedResult returns no rows.
+            // Any never calls the predicate on an empty list, so gx[0] is read only when a row
+            // exists.
             var checker = gx.Any(dt => dt.ToString() == DateTime.Parse(Convert.ToDateTime(gx[0].DateCreated).ToString("yyyy-MM-dd")).ToString());
             List<ReportsController.Reports_Collection> d = new List<ReportsController.Reports_Collection>();
            
@@ -317,23 +318,23 @@ namespace ObsaVel.Manager
 
                 // Only AdvancePayment is checked for null. The other sums exclude "" only, so a
                 // null value there makes double.Parse throw.
-                var totalCollection = gx.Where(a => a.AreaID == group.Key.AreaID && a.AdvancePayment != null && a.AdvancePayment != "").Select(a => double.Parse(a.AdvancePayment)).Sum();
+                var totalCollection = group.Where(a => a.AdvancePayment != null && a.AdvancePayment != "").Select(a => double.Parse(a.AdvancePayment)).Sum();
 
-                var totalApproved = gx.Where(a => a.AreaID == group.Key.AreaID && a.ApprovedDailyAmountDue != "").Select(a => double.Parse(a.ApprovedDailyAmountDue)).Sum();
+                var totalApproved = group.Where(a => a.ApprovedDailyAmountDue != "").Select(a => double.Parse(a.ApprovedDailyAmountDue)).Sum();
 
-                var totalSavings = gx.Where(a => a.AreaID == group.Key.AreaID && a.Savings != "").Select(a => double.Parse(a.Savings)).Sum();
+                var totalSavings = group.Where(a => a.Savings != "").Select(a => double.Parse(a.Savings)).Sum();
 
-                var totalOutstanding = gx.Where(a => a.AreaID == group.Key.AreaID && a.OutstandingBalance != "").Select(a => double.Parse(a.OutstandingBalance)).Sum();
+                var totalOutstanding = group.Where(a => a.OutstandingBalance != "").Select(a => double.Parse(a.OutstandingBalance)).Sum();
 
-                var totalApprovedAdvance = gx.Where(a => a.AreaID == group.Key.AreaID && a.ApprovedAdvancePayment != "").Select(a => double.Parse(a.ApprovedAdvancePayment)).Sum();
+                var totalApprovedAdvance = group.Where(a => a.ApprovedAdvancePayment != "").Select(a => double.Parse(a.ApprovedAdvancePayment)).Sum();
 
-                var totalApprovedLapses = gx.Where(a => a.AreaID == group.Key.AreaID && a.LapsePayment != "").Select(a => double.Parse(a.LapsePayment)).Sum();
+                var totalApprovedLapses = group.Where(a => a.LapsePayment != "").Select(a => double.Parse(a.LapsePayment)).Sum();
 
-                var totalCollected = gx.Where(a => a.AreaID == group.Key.AreaID && a.CollectedAmount != "").Select(a => double.Parse(a.CollectedAmount)).Sum();
-                var totalFieldex = gx.Where(a => a.AreaID == group.Key.AreaID && a.FieldExpenses != "").Select(a => double.Parse(a.FieldExpenses)).Sum();
+                var totalCollected = group.Where(a => a.CollectedAmount != "").Select(a => double.Parse(a.CollectedAmount)).Sum();
+                var totalFieldex = group.Where(a => a.FieldExpenses != "").Select(a => double.Parse(a.FieldExpenses)).Sum();
 
-                // This counts rows whose status is exactly "NO PAYMENT", case included, per area.
-                var totalNP= gx.Where(a => a.AreaID == group.Key.AreaID && a.Collection_Status == "NO PAYMENT").ToList();
+                // This counts rows whose status is exactly "NO PAYMENT", case included, per group.
+                var totalNP= group.Where(a => a.Collection_Status == "NO PAYMENT").ToList();
 
                 var holder_data = new ReportsController.Reports_Collection
                 {

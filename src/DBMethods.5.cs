@@ -390,7 +390,8 @@ FROM            tbl_Area_Model INNER JOIN
                 Controllers.CollectionController.ColVM obj = new Controllers.CollectionController.ColVM();
                 obj.CollectionRef = areaRow["RefNo"].ToString();
                 // DateCreated is kept as the raw DataRow text, not reformatted like the
-                // application dates. The same text is reused below to match payment entries.
+                // application dates. Its day, as yyyy-MM-dd, is used below to match payment
+                // entries.
                 obj.DateCreated = areaRow["DateCreated"].ToString();
 
                 // This fetches the areas that belong to this batch, matched on CollectionRefNo
@@ -462,11 +463,11 @@ FROM            tbl_Area_Model INNER JOIN
                             // parseable numbers for every row the procedure returns.
                             var e = (double.Parse(data["LoanAmount"].ToString()) * double.Parse(data["InterestRate"].ToString()));
                             // When DeductInterest is "1", the principal shown is the loan amount
-                            // times the interest rate, rounded up. For example, 5000 × 0.2 = 1000,
-                            // and 3333 × 0.15 = 499.95 becomes 500. Otherwise the stored
+                            // less its interest, rounded up. For example, 5000 - 5000 × 0.2 = 4000,
+                            // and 3333 - 3333 × 0.15 = 2833.05 becomes 2834. Otherwise the stored
                             // LoanAmount is shown as is. An empty LoanAmount or InterestRate makes
                             // double.Parse throw even when DeductInterest is not "1".
-                            collection.LoanPrincipal = data["DeductInterest"].ToString() == "1" ? Math.Ceiling((double)e).ToString():data["LoanAmount"].ToString();
+                            collection.LoanPrincipal = data["DeductInterest"].ToString() == "1" ? Math.Ceiling(double.Parse(data["LoanAmount"].ToString()) - e).ToString():data["LoanAmount"].ToString();
                             collection.ReleasingDate = data["ReleasingDate"].ToString();
                             collection.AreaName = data["AreaName"].ToString();
                             collection.AreaID = data["AreaID"].ToString();
@@ -482,6 +483,7 @@ FROM            tbl_Area_Model INNER JOIN
                             String o_Payment_Status = "";
                             String o_Payment_Method = "";
                             String o_DateCollected = "";
+                            String o_Payment_StatusId = "";
 
                             //collection per date entry
                             string sqlEntry = @"SELECT [NAID]
@@ -496,7 +498,7 @@ FROM            tbl_Area_Model INNER JOIN
                                       ,[Area_RefNo]
                                   FROM [JalbeBex].[dbo].[tbl_Collection_AreaMember_Model] left JOIN
                                   tbl_CollectionStatus_Model on tbl_Collection_AreaMember_Model.Payment_Status = tbl_CollectionStatus_Model.Id 
-                                where tbl_Collection_AreaMember_Model.NAID = '" + data["NAID"].ToString().Replace("'", "''")+ "' and tbl_Collection_AreaMember_Model.DateCollected = '" + areaRow["DateCreated"].ToString().Replace("'", "''")+ "'";
+                                where tbl_Collection_AreaMember_Model.NAID = '" + data["NAID"].ToString().Replace("'", "''")+ "' and tbl_Collection_AreaMember_Model.DateCollected = '" + (areaRow["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(areaRow["DateCreated"].ToString()).ToString("yyyy-MM-dd")) + "'";
 
                             DataTable dt_collection_entry = db.SelectDb(sqlEntry).Tables[0];
                             // Only the first matching entry is used. With no entry for that date,
@@ -513,11 +515,12 @@ FROM            tbl_Area_Model INNER JOIN
                                 o_Payment_Status = dt_collection_entry.Rows[0]["Payment_Status"].ToString();
                                 o_Payment_Method = dt_collection_entry.Rows[0]["Payment_Method"].ToString();
                                 o_DateCollected = dt_collection_entry.Rows[0]["DateCollected"].ToString();
+                                o_Payment_StatusId = dt_collection_entry.Rows[0]["Payment_StatusId"].ToString();
                             }
                             collection.CollectedAmount = o_CollectedAmount.ToString();
                             collection.LapsePayment = o_LapsePayment.ToString();
                             collection.AdvancePayment = o_AdvancePayment.ToString();
-                            collection.Payment_Status_Id = o_Savings.ToString();
+                            collection.Payment_Status_Id = o_Payment_StatusId;
                             collection.Payment_Status = o_Payment_Status.ToString();
                             collection.Payment_Method = o_Payment_Method.ToString();
                             collection.DateCollected = o_DateCollected.ToString();

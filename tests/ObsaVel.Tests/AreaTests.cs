@@ -79,11 +79,18 @@ namespace ObsaVel.Tests
         public void Printed_collections_are_totalled_per_sheet()
         {
             SeedPrintedCollection();
+            // North's sheet AR-3 of the next day's batch has one line.
+            Insert("tbl_CollectionModel", new { RefNo = "COL-2", DateCreated = "2026-12-02 08:00:00" });
+            Insert("tbl_CollectionArea_Model", new { AreaId = "A-1", Area_RefNo = "AR-3", CollectionRefNo = "COL-2", Collection_Status = 1, FieldExpenses = 0, Printed_Status = 1 });
+            Insert("tbl_Collection_AreaMember_Model", new { Area_RefNo = "AR-3", NAID = "NA-1", AdvancePayment = 0, Savings = 5, LapsePayment = 0, CollectedAmount = 250, DateCollected = "2026-12-02 10:00:00" });
             var db = new DBMethods();
 
-            var grouped = Assert.Single(db.CollectionGroupby());
-            var area = Assert.Single(db.ShowArea());
-            var area1 = Assert.Single(db.ShowArea1());
+            var grouped = db.CollectionGroupby().Single(g => g.RefNo == "COL-1");
+            var area = db.ShowArea().Single(a => a.Collection_RefNo == "COL-1");
+            var area1 = db.ShowArea1().Single(a => a.Collection_RefNo == "COL-1");
+
+            // Each sheet counts its own lines.
+            Assert.Equal(("1", "1", "1"), (db.CollectionGroupby().Single(g => g.RefNo == "COL-2").TotalItems, db.ShowArea().Single(a => a.Collection_RefNo == "COL-2").TotalItems, db.ShowArea1().Single(a => a.Collection_RefNo == "COL-2").TotalItems));
 
             // Sums are rounded up: 500.5 due gives 501, 30.5 savings 31, 15.2 lapses 16, 500.1 collected 501.
             Assert.Equal(("A-1", "North", "Carl M Diaz ", "COL-1", "PAID", "2026-12-01 08:00:00"), (grouped.AreaID, grouped.AreaName, grouped.FieldOfficer, grouped.RefNo, grouped.Collection_Status, grouped.DateCreated));
@@ -122,6 +129,8 @@ namespace ObsaVel.Tests
             Insert("tbl_Member_Model", new { MemId = "M-1", Fname = "Ana", Mname = "B", Lname = "Cruz", Suffix = "", Barangay = "San Roque", City = "Marikina", Status = 1 });
             Insert("tbl_Application_Model", new { NAID = "NA-1", MemId = "M-1", Status = 14, ReleasingDate = "2026-11-20 09:00:00" });
             Insert("tbl_CoMaker_Model", new { MemId = "M-1", Fname = "Dan", Mname = "", Lnam = "Reyes", Suffi = "" });
+            // Ana's earlier loan keeps its own history row.
+            Insert("tbl_LoanHistory_Model", new { NAID = "NA-0", MemId = "M-1", OutstandingBalance = 0, DueDate = "2026-01-10 00:00:00", DateCreated = "2025-12-01 00:00:00" });
             Insert("tbl_LoanType_Model", new { LoanTypeID = "LT-01", LoanTypeName = "Individual" });
             Insert("tbl_TermsTypeOfCollection_Model", new { TypeOfCollection = "Daily", Value = 1 });
             Insert("tbl_TermsOfPayment_Model", new { TopId = "TOP-01", NameOfTerms = "Daily", CollectionTypeId = 1, InterestRate = 0.1 });
@@ -141,8 +150,8 @@ namespace ObsaVel.Tests
             // The November line is outside the window; the lines at the window's last midnight are inside, and so is
             // the borrower left unpaid on the sheet of 2026-12-01.
             Assert.Equal(("Diaz, Carl, M", "501", "31", "16", "501", "30", "1"), (window.FieldOfficer, window.TotalCollection, window.TotalSavings, window.TotalLapses, window.CashRemit, window.TotalAdvance, window.TotalNP));
-            Assert.Equal(2, collections.Count);
-            Assert.All(collections, c => Assert.Equal(("North", "751", "531", "1401"), (c.AreaName, c.TotalCollection, c.TotalSavings, c.CashRemit)));
+            // Each collection date totals its own lines.
+            Assert.Equal(new[] { ("2026-11-01 10:00:00", "251", "500", "900"), ("2026-12-05 00:00:00", "501", "31", "501") }, collections.Select(c => (c.DateCollected!, c.TotalCollection!, c.TotalSavings!, c.CashRemit!)).OrderBy(c => c.Item1));
             Assert.Equal(("NA-1", "Cruz, Ana, B, ", "Reyes, Dan, , ", "North", "Individual", "Daily", "2026-11-20"), (release.NAID, release.Borrower, release.Co_Borrower, release.Area, release.LoanType, release.TermofPayment, release.ReleasingDate));
         }
     }

@@ -7,7 +7,7 @@ namespace ObsaVel.Tests
     {
         /// <summary>
         /// North has today's sheet AR-1 with Ana's payment; South has no sheet, and Ben's line of
-        /// today is filed under a reference with no sheet.
+        /// today is filed under a reference with no sheet. Ana also has the history row of an earlier loan.
         /// </summary>
         static void SeedCollections()
         {
@@ -15,7 +15,7 @@ namespace ObsaVel.Tests
             Insert("tbl_CollectionStatus_Model", new { Status = "Printed" });
             Insert("tbl_FieldOfficer_Model", new { FOID = "FO-1", Fname = "Carl", Mname = "M", Lname = "Diaz", Suffix = "" });
             Insert("tbl_FieldOfficer_Model", new { FOID = "FO-2", Fname = "Dina", Mname = "N", Lname = "Eco", Suffix = "" });
-            Insert("tbl_Area_Model", new { AreaID = "A-1", Area = "North", City = "San Roque,Marikina", FOID = "FO-1" });
+            Insert("tbl_Area_Model", new { AreaID = "A-1", Area = "North", City = "San Roque,Marikina|Tumana,Marikina", FOID = "FO-1" });
             Insert("tbl_Area_Model", new { AreaID = "A-2", Area = "South", City = "Poblacion,Pasig", FOID = "FO-2" });
             Insert("tbl_TypesModel", new { TypeName = "Percentage" });
             Insert("tbl_TermsTypeOfCollection_Model", new { TypeOfCollection = "Daily", Value = 1 });
@@ -36,7 +36,8 @@ namespace ObsaVel.Tests
             Insert("tbl_LoanDetails_Model", new { NAID = "NA-2", MemId = "M-2", LoanAmount = 3000, ApprovedLoanAmount = 3000, ApprovedDailyAmountDue = 330, LoanTypeID = "LT-01", TermsOfPayment = "TOP-D" });
             Insert("tbl_LoanHistory_Model", new { NAID = "NA-1", MemId = "M-1", OutstandingBalance = 4000, DueDate = Day(-3) + " 09:00:00", Penalty = 12, DateCreated = Day(-5) });
             Insert("tbl_LoanHistory_Model", new { NAID = "NA-2", MemId = "M-2", OutstandingBalance = 3000, DueDate = Day(10), Penalty = 0, DateCreated = Day(-1) });
-            Insert("tbl_CollectionModel", new { RefNo = "COL-1", DateCreated = Day(0) });
+            Insert("tbl_LoanHistory_Model", new { NAID = "NA-0", MemId = "M-1", OutstandingBalance = 0, DueDate = Day(-60), Penalty = 0, DateCreated = Day(-90) });
+            Insert("tbl_CollectionModel", new { RefNo = "COL-1", DateCreated = Day(0) + " 08:30:00.250" });
             Insert("tbl_CollectionArea_Model", new { AreaId = "A-1", Area_RefNo = "AR-1", CollectionRefNo = "COL-1", Collection_Status = 1, FieldExpenses = 100, Printed_Status = 2, Denomination = "1000x1", Remarks = "ok" });
             Insert("tbl_Collection_AreaMember_Model", new { Area_RefNo = "AR-1", NAID = "NA-1", CollectedAmount = 1000, LapsePayment = 20.5, AdvancePayment = 50, Savings = 10, DateCollected = Day(0), Payment_Status = 1, Payment_Method = "Cash" });
             Insert("tbl_Collection_AreaMember_Model", new { Area_RefNo = "AR-9", NAID = "NA-2", CollectedAmount = 0, LapsePayment = 0, AdvancePayment = 0, Savings = 0, DateCollected = Day(0) });
@@ -54,7 +55,7 @@ namespace ObsaVel.Tests
             var unsheeted = Assert.Single(db.getAreaLoanSummary2());
 
             var ana = today.Single(c => c.AreaID == "A-1");
-            Assert.Equal(("Ana B Cruz ", "4000", "550.5", "AR-1", "COL-1", "Collected", "100", Day(0), "Cash", "Carl M Diaz "), (ana.Borrower, ana.AmountDue, ana.DailyCollectibles, ana.Area_RefNo, ana.Collection_RefNo, ana.Collection_Status, ana.FieldExpenses, ana.DateCreated, ana.Payment_Method, ana.FieldOfficer));
+            Assert.Equal(("Ana B Cruz ", "4000", "550.5", "AR-1", "COL-1", "Collected", "1", "100", Day(0), "Cash", "Carl M Diaz "), (ana.Borrower, ana.AmountDue, ana.DailyCollectibles, ana.Area_RefNo, ana.Collection_RefNo, ana.Collection_Status, ana.Collection_Status_Id, ana.FieldExpenses, ana.DateCreated, ana.Payment_Method, ana.FieldOfficer));
             // An area with no sheet keeps the defaults rather than the previous area's values.
             var ben = today.Single(c => c.AreaID == "A-2");
             Assert.Equal(("3000", "PENDING", "PENDING", "NO PAYMENT", "0", ""), (ben.AmountDue, ben.Area_RefNo, ben.Collection_RefNo, ben.Collection_Status, ben.FieldExpenses, ben.DateCreated));
@@ -95,15 +96,22 @@ namespace ObsaVel.Tests
         public void Collection_totals_per_area()
         {
             SeedCollections();
+            // Tumana, also in North, has a loan released today and no payment: a second, pending entry of North.
+            Insert("tbl_Member_Model", new { MemId = "M-4", Fname = "Dee", Barangay = "Tumana", City = "Marikina", Status = 1 });
+            Insert("tbl_Application_Model", new { NAID = "NA-4", MemId = "M-4", Status = 14, ReleasingDate = Day(0) });
+            Insert("tbl_LoanDetails_Model", new { NAID = "NA-4", MemId = "M-4", LoanAmount = 1000, ApprovedDailyAmountDue = 100, TermsOfPayment = "TOP-D" });
             var db = new DBMethods();
 
             var values = db.getCollectionValue();
             var areas = db.GetAreasCollection();
 
-            var north = values.Single(v => v.AreaID == "A-1");
-            Assert.Equal(("550.5", "4000", "20.5", "30", "1000", "50", "AR-1"), (north.dailyCollectiblesSum, north.balance, north.lapses, north.advance, north.collectedamount, north.advance_payment, north.Area_RefNo));
+            // Each entry totals its own rows.
+            var north = values.Single(v => v.AreaID == "A-1" && v.Area_RefNo == "AR-1");
+            Assert.Equal(("550.5", "4000", "20.5", "30", "1000", "50"), (north.dailyCollectiblesSum, north.balance, north.lapses, north.advance, north.collectedamount, north.advance_payment));
+            var pending = values.Single(v => v.AreaID == "A-1" && v.Area_RefNo == "PENDING");
+            Assert.Equal(("100", "1000"), (pending.dailyCollectiblesSum, pending.balance));
             Assert.Equal("330", values.Single(v => v.AreaID == "A-2").dailyCollectiblesSum);
-            Assert.Equal(new[] { ("A-1", 551d, 50d), ("A-2", 330d, 0d) }, areas.Select(a => (a.AreaID!, a.ExpectedCollection, a.AdvancePayment)).OrderBy(a => a.Item1));
+            Assert.Equal(new[] { ("A-1", 651d, 50d), ("A-2", 330d, 0d) }, areas.Select(a => (a.AreaID!, a.ExpectedCollection, a.AdvancePayment)).OrderBy(a => a.Item1));
         }
 
         [Fact]
@@ -148,8 +156,9 @@ namespace ObsaVel.Tests
             Assert.Equal(("A-1", "North", "Printed", "Collected", "1000x1", "100", "COL-1", "ok"), (sheet.AreaId, sheet.AreaName, sheet.Printed_Status, sheet.Collection_Status, sheet.Denomination, sheet.FieldExpenses, sheet.CollectionRefNo, sheet.Remarks));
             Assert.Equal("COL-1", batch.CollectionRef);
             var entry = Assert.Single(Assert.Single(batch.ColArea!).Collection!);
-            // DeductInterest 1 shows the interest (5000 × 0.1) as the principal.
-            Assert.Equal(("Ana, B, Cruz", "500", "1000", "20.5", "50", "Collected", "Cash", "Carl, M, Diaz"), (entry.Borrower, entry.LoanPrincipal, entry.CollectedAmount, entry.LapsePayment, entry.AdvancePayment, entry.Payment_Status, entry.Payment_Method, entry.FieldOfficer));
+            // DeductInterest 1 shows the loan less its interest (5000 - 5000 × 0.1) as the principal. The line of the
+            // batch's day is found although the batch was made at 08:30.
+            Assert.Equal(("Ana, B, Cruz", "4500", "1000", "20.5", "50", "Collected", "1", "Cash", "Carl, M, Diaz"), (entry.Borrower, entry.LoanPrincipal, entry.CollectedAmount, entry.LapsePayment, entry.AdvancePayment, entry.Payment_Status, entry.Payment_Status_Id, entry.Payment_Method, entry.FieldOfficer));
         }
     }
 }
