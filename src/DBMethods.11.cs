@@ -57,8 +57,8 @@ namespace ObsaVel.Manager
                 }
             }
 
-            // With numberofday 30, 8 Sundays and 2 holidays, this gives 20. A wide Sunday span or
-            // many holidays can push the result below zero.
+            // With numberofday 30, 5 Sundays and 2 holidays, this gives 23. Both ends of the span
+            // count, so the one-day window can go below zero.
             daysnumber = numberofday - totalsunday - holidaycount;
 
             dashdayresult dr = new dashdayresult
