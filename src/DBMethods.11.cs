@@ -25,13 +25,7 @@ namespace ObsaVel.Manager
             // gives 365. A value that is not a number makes int.Parse throw.
             int numberofday = int.Parse(setting.DisplayReset) == 1 ? 30 : int.Parse(setting.DisplayReset) == 3 ? 1 : 365;
 
-            var date = DateTime.Now;
-            // This point is numberofday days before today. For a 30-day window that is 30 days
-            // back.
-            date = date.AddDays(-numberofday);
-            var adddateval = date.ToString(); //get 1month between current date
-
-            date = Convert.ToDateTime(DateTime.Now);
+            var date = Convert.ToDateTime(DateTime.Now);
             // Keeping only yyyy-MM-dd drops the time of day, so the holiday loop below starts at
             // midnight today.
             currdate = date.ToString("yyyy-MM-dd");

@@ -332,9 +332,8 @@ namespace ObsaVel.Manager
                 a.Collection_Status
             }).ToList();
 
-            // The printed result is fetched a second time here, so it may differ from the rows
-            // used for grouping if it changed in between.
-            List<CollectionPrintedVM> b = Collection_PrintedResult().ToList();
+            // The grouped rows, as one list.
+            List<CollectionPrintedVM> b = item.SelectMany(g => g).ToList();
             // This compares each whole record's ToString() with a date string. Any never calls
             // the predicate on an empty list, so b[0] is read only when a row exists.
             bool dataexist = b.Any(dt => dt.ToString() == ((Convert.ToDateTime(b[0].DateCreated)).Date).ToString());

@@ -77,7 +77,7 @@ namespace ObsaVel.Manager
         {
             var getlog = Collection_PrintedResult().GroupBy(a => new { a.RefNo, a.DateCreated }).ToList();
 
-            var getprint = Collection_PrintedResult().ToList();
+            var getprint = getlog.SelectMany(g => g).ToList();
 
             var compare = getprint.Any(dt => dt.ToString() == DateTime.Parse(Convert.ToDateTime(getprint[0].DateCreated).ToString("yyyy-MM-dd")).ToString());
 

@@ -29,8 +29,8 @@ namespace ObsaVel.Manager
         public List<CollectionController.AreaDetailsVM> ShowArea1()
         {
             var d = Collection_PrintedResult().GroupBy(a => new { RefNo = a.RefNo, DateCreated = a.DateCreated }).ToList();
-            // Each group's sums read that group's own records.
-            var dtr = Collection_PrintedResult().ToList();
+            // The grouped records as one list; the sums below read each group's own records.
+            var dtr = d.SelectMany(g => g).ToList();
             // Any never calls the predicate on an empty list, so dtr[0] is read only when a
             // record exists.
             var check = dtr.Any(dt => dt.ToString() == Convert.ToDateTime(dtr[0].DateCreated).Date.ToString());

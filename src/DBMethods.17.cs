@@ -306,7 +306,7 @@ namespace ObsaVel.Manager
             // The groups are keyed by area, officer and date collected, and each group's totals
             // cover its own records.
             var groupedLists = Collection_PrintedResult().GroupBy(a => new { a.AreaID, a.AreaName, a.FieldOfficer, a.DateCollected }).ToList();
-            var gx = Collection_PrintedResult().ToList();
+            var gx = groupedLists.SelectMany(g => g).ToList();
             // Any never calls the predicate on an empty list, so gx[0] is read only when a row
             // exists.
             var checker = gx.Any(dt => dt.ToString() == DateTime.Parse(Convert.ToDateTime(gx[0].DateCreated).ToString("yyyy-MM-dd")).ToString());

@@ -479,7 +479,6 @@ FROM            tbl_Area_Model INNER JOIN
                             Double o_CollectedAmount = 0;
                             Double o_LapsePayment = 0;
                             Double o_AdvancePayment = 0;
-                            String o_Savings = "";
                             String o_Payment_Status = "";
                             String o_Payment_Method = "";
                             String o_DateCollected = "";
@@ -511,7 +510,6 @@ FROM            tbl_Area_Model INNER JOIN
                                 o_CollectedAmount = Double.Parse(dt_collection_entry.Rows[0]["CollectedAmount"].ToString());
                                 o_LapsePayment = Double.Parse(dt_collection_entry.Rows[0]["LapsePayment"].ToString());
                                 o_AdvancePayment = Double.Parse(dt_collection_entry.Rows[0]["AdvancePayment"].ToString());
-                                o_Savings = dt_collection_entry.Rows[0]["AdvancePayment"].ToString();
                                 o_Payment_Status = dt_collection_entry.Rows[0]["Payment_Status"].ToString();
                                 o_Payment_Method = dt_collection_entry.Rows[0]["Payment_Method"].ToString();
                                 o_DateCollected = dt_collection_entry.Rows[0]["DateCollected"].ToString();
