@@ -207,7 +207,7 @@ namespace ObsaVel.Manager
             // Status 11 is the status this report treats as declined.
             string query = "select tbl_Member_Model.Fname,  tbl_Member_Model.Lname, tbl_Member_Model.Mname , tbl_Member_Model.Suffix, tbl_Application_Model.NAID, tbl_Application_Model.Remarks, tbl_LoanDetails_Model.LoanAmount from tbl_Application_Model\n                        inner join \n                        tbl_LoanDetails_Model on tbl_Application_Model.NAID = tbl_LoanDetails_Model.NAID inner join\n                        tbl_Member_Model on tbl_Member_Model.MemId = tbl_LoanDetails_Model.MemId where tbl_Application_Model.Status =11";
             DataTable dt = db.SelectDb(query).Tables[0];
-            List<DeclineReports> member = new List<DeclineReports>();
+            List<DeclineReports> declineReports = new List<DeclineReports>();
             foreach (DataRow row in dt.Rows)
             {
                 DeclineReports declineReport = new DeclineReports();
@@ -215,9 +215,9 @@ namespace ObsaVel.Manager
                 declineReport.NAID = row["NAID"].ToString();
                 declineReport.Remarks = row["Remarks"].ToString();
                 declineReport.LoanAmount = row["LoanAmount"].ToString();
-                member.Add(declineReport);
+                declineReports.Add(declineReport);
             }
-            return member;
+            return declineReports;
         }
 
         public List<NotificationVM> GetNotificationList()
@@ -254,13 +254,8 @@ namespace ObsaVel.Manager
         /// </summary>
         public List<CollectionTotals> GetCollectionDetailList(string areaid)
         {
-            string AdvancePayment = "0";
-            // Each getAreaLoanSummary_3() call in this method fetches the whole summary again. The
-            // grouped list built here is never read later in the method.
-            var modifiedList = getAreaLoanSummary_3()
-    .GroupBy(a => new { a.AreaID, a.AreaName, a.FieldOfficer, a.FOID, a.Area_RefNo })
-    .ToList();
-
+            string pastDue = "0";
+            // Each getAreaLoanSummary_3() call in this method fetches the whole summary again.
             List<CollectionVM> detailsL = getAreaLoanSummary_3().Where(a => a.AreaID == areaid).ToList();
             List<CollectionTotals> groupedDetails = new List<CollectionTotals>();
 
@@ -284,10 +279,10 @@ namespace ObsaVel.Manager
             CollectionTotals details = new CollectionTotals();
             // Totals are rounded up to whole units, e.g. 1234.01 becomes 1235. An area with no
             // rows gives totals of 0 and an empty Collection.
-            details.TotalCollectible = Math.Ceiling(double.Parse(totalCollectible.ToString()));
-            details.Total_Balance = Math.Ceiling(double.Parse(totalbalances.ToString()));
-            details.Total_savings = Math.Ceiling(double.Parse(totalsavings.ToString()));
-            details.Total_advance = Math.Ceiling(double.Parse(total_advance.ToString()));
+            details.TotalCollectible = Math.Ceiling(totalCollectible);
+            details.Total_Balance = Math.Ceiling(totalbalances);
+            details.Total_savings = Math.Ceiling(totalsavings);
+            details.Total_advance = Math.Ceiling(total_advance);
             details.Total_lapses = Math.Ceiling(total_lapses);
             details.Total_collectedAmount = Math.Ceiling(total_collectedamount);
 
@@ -297,18 +292,18 @@ namespace ObsaVel.Manager
             // that same status. Converting to a "yyyy-MM-dd" string and back drops the time of
             // day, so the check compares calendar days only. With no rows, MinValue is used and
             // the block below is skipped.
-            DateTime date1 = detailsL.Count == 0 ? DateTime.MinValue : Convert.ToDateTime(Convert.ToDateTime(detailsL[0].DateCollected).ToString("yyyy-MM-dd"));
+            DateTime dateCollected = detailsL.Count == 0 ? DateTime.MinValue : Convert.ToDateTime(Convert.ToDateTime(detailsL[0].DateCollected).ToString("yyyy-MM-dd"));
             string Payment_Status = "";
             // Today is truncated to midnight the same way, so a collection made earlier today
-            // still counts as on time (date1 == now gives "Paid").
+            // still counts as on time (dateCollected == now gives "Paid").
             DateTime now = Convert.ToDateTime(DateTime.Now.ToString("yyyy-MM-dd"));
             if (detailsL.Count != 0)
             {
-                if(date1 < now)
+                if(dateCollected < now)
                 {
                     Payment_Status = "No Payment";
                 }
-                else if (date1 >= now)
+                else if (dateCollected >= now)
                 {
                     Payment_Status = "Paid";
                 }
@@ -348,25 +343,25 @@ namespace ObsaVel.Manager
                     collection.Payment_Method = Payment_Status;
                     collection.ApprovedAdvancePayment = detailsL[i].ApprovedAdvancePayment;
                     collection.DateCreated = detailsL[i].DateCreated;
-                    DateTime dateParameter;
-                    // AdvancePayment is declared outside the loop and is not reset for each row.
+                    DateTime dueDate;
+                    // pastDue is declared outside the loop and is not reset for each row.
                     // If a row's DueDate fails to parse as a date, that row keeps the previous
                     // row's PastDue value, or "0" for the first row.
-                    if (DateTime.TryParse(detailsL[i].DueDate.ToString(), out dateParameter))
+                    if (DateTime.TryParse(detailsL[i].DueDate.ToString(), out dueDate))
                     {
                         // A due date before today marks the whole AmountDue as past due. A due
                         // date of today or later gives "0.00".
-                        if (dateParameter < now)
+                        if (dueDate < now)
                         {
-                            AdvancePayment = detailsL[i].AmountDue;
+                            pastDue = detailsL[i].AmountDue;
                         }
                         else
                         {
-                            AdvancePayment = "0.00";
+                            pastDue = "0.00";
                         }
                         
                     }
-                    collection.PastDue = AdvancePayment;
+                    collection.PastDue = pastDue;
                     col.Add(collection);
                 }
             }
