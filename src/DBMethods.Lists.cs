@@ -28,9 +28,9 @@
                 List<AllMemberModel> allMemberModels = new List<AllMemberModel>();
                 // Only the first result set is read. A procedure that returns no result set makes
                 // Tables[0] throw IndexOutOfRangeException.
-                DataSet ds_ = db.SelectDb_SP("sp_AllMemberList_daily");
-                DataTable dt_ = ds_.Tables[0];
-                foreach (DataRow row in dt_.Rows)
+                DataSet ds = db.SelectDb_SP("sp_AllMemberList_daily");
+                DataTable dt = ds.Tables[0];
+                foreach (DataRow row in dt.Rows)
                 {
                     // A DBNull column turns into "" through ToString, so null dates come out as an
                     // empty string rather than throwing. Non-empty values are parsed with the
@@ -99,19 +99,19 @@
                 {
                     var DateCreated = row["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(row["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
                     var DateUpdated = row["DateUpdated"].ToString() == "" ? "" : Convert.ToDateTime(row["DateUpdated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
-                    UserModuleVM category = new UserModuleVM();
-                    category.module_name = row["module_name"].ToString();
-                    category.module_code = row["module_code"].ToString();
-                    category.module_category = row["module_category"].ToString();
+                    UserModuleVM module = new UserModuleVM();
+                    module.module_name = row["module_name"].ToString();
+                    module.module_code = row["module_code"].ToString();
+                    module.module_category = row["module_category"].ToString();
                     // module_code is assigned twice from the same column with no effect. UserId
                     // comes from the column user_id, not UserId.
-                    category.module_code = row["module_code"].ToString();
-                    category.Fullname = row["Fullname"].ToString();
-                    category.CreatedBy = row["CreatedBy"].ToString();
-                    category.UserId = row["user_id"].ToString();
-                    category.DateCreated = DateCreated;
-                    category.DateUpdated = DateUpdated;
-                    list.Add(category);
+                    module.module_code = row["module_code"].ToString();
+                    module.Fullname = row["Fullname"].ToString();
+                    module.CreatedBy = row["CreatedBy"].ToString();
+                    module.UserId = row["user_id"].ToString();
+                    module.DateCreated = DateCreated;
+                    module.DateUpdated = DateUpdated;
+                    list.Add(module);
                 }
                 return list;
             }
@@ -127,14 +127,14 @@
                 {
                     var DateCreated = row["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(row["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
                     var DateUpdated = row["DateUpdated"].ToString() == "" ? "" : Convert.ToDateTime(row["DateUpdated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
-                    ModuleVM category = new ModuleVM();
-                    category.module_name = row["module_name"].ToString();
-                    category.module_code = row["module_code"].ToString();
-                    category.module_category = row["module_category"].ToString();
-                    category.created_by = row["created_by"].ToString();
-                    category.DateCreated = DateCreated;
-                    category.DateUpdated = DateUpdated;
-                    list.Add(category);
+                    ModuleVM module = new ModuleVM();
+                    module.module_name = row["module_name"].ToString();
+                    module.module_code = row["module_code"].ToString();
+                    module.module_category = row["module_category"].ToString();
+                    module.created_by = row["created_by"].ToString();
+                    module.DateCreated = DateCreated;
+                    module.DateUpdated = DateUpdated;
+                    list.Add(module);
                 }
                 return list;
             }
@@ -191,13 +191,12 @@
                         creditModel.CI_ApprovalDate = DateCI_Approval;
                         creditModel.ReleasingDate = DateReleasing;
 
-                        double InterestAmount = 0;
-                        double doubleloanAmount = Convert.ToDouble(row["LoanAmount"].ToString());
-                        double InterestRate_orig = Convert.ToDouble(row["InterestRate"].ToString());
+                        double loanAmount = Convert.ToDouble(row["LoanAmount"].ToString());
+                        double interestRate = Convert.ToDouble(row["InterestRate"].ToString());
                         // The interest is the loan amount times the stored rate, taken as a plain
                         // factor with no division by 100. For example, 5000 × 0.05 gives 250,
                         // stored as "250.00". A rate stored as 5 would give 25000.00.
-                        InterestAmount = doubleloanAmount * InterestRate_orig;
+                        double InterestAmount = loanAmount * interestRate;
                         creditModel.InterestAmount = InterestAmount.ToString("0.00");
 
                         creditModel.InterestRate = row["InterestRate"].ToString();
@@ -205,35 +204,29 @@
                         creditModel.MemId = row["MemId"].ToString();
                         creditModel.LoanTypeName = row["LoanTypeName"].ToString();
 
-                        //Get Amount to compute
-                        var dds = row["Formula"].ToString();
-                        int one = 0;
-                        string replace = "Loan Amount";
-                        int two = 0;
-                        string replace1 = "Interest";
-                        int three = 0;
-                        string replace2 = "Days";
+                        var formula = row["Formula"].ToString();
+                        int loanAmountIndex = 0;
+                        int interestIndex = 0;
+                        int daysIndex = 0;
                         // The positions handed to InsertStringsAtIndexes depend only on the
                         // formula text's length. Length 4 gives 1, 2 and 4. Any other length,
                         // including an empty formula, gives 2, 3 and 5.
-                        int Formula = row["Formula"].ToString().Length;
-                        if (Formula == 4)
+                        if (formula.Length == 4)
                         {
-                            one = 1;
-                            two = 2;
-                            three = 4;
+                            loanAmountIndex = 1;
+                            interestIndex = 2;
+                            daysIndex = 4;
                         }
                         else
                         {
-                            one = 2;
-                            two = 3;
-                            three = 5;
+                            loanAmountIndex = 2;
+                            interestIndex = 3;
+                            daysIndex = 5;
                         }
                         // The three labels go in the order Loan Amount, Interest, Days, each
                         // paired with the index set just above. Reordering either the labels or
                         // the indexes changes the displayed formula.
-                        var output = InsertStringsAtIndexes(dds, one, replace, two, replace1, three, replace2);
-                        creditModel.Formula = output;
+                        creditModel.Formula = InsertStringsAtIndexes(formula, loanAmountIndex, "Loan Amount", interestIndex, "Interest", daysIndex, "Days");
                         creditModels.Add(creditModel);
                     }
                     return creditModels;
@@ -248,8 +241,7 @@
                 // This runs the whole sp_creditList query and filters in memory. Contains is
                 // ordinal and case-sensitive, so "juan" does not match "Juan". An empty borrower
                 // matches every record, and a null borrower throws ArgumentNullException.
-                List<CreditModel> creditModels = GetCreditList().Where(a => a.Fullname.Contains(borrower)).ToList();
-                return creditModels;
+                return GetCreditList().Where(a => a.Fullname.Contains(borrower)).ToList();
             }
             /// <summary>
             /// Maps every row of sp_settingslist. Callers that expect a single settings row must
@@ -286,21 +278,21 @@
                 {
                     var DateCreated = row["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(row["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
                     var DateApproval = row["DateApproval"].ToString() == "" ? "" : Convert.ToDateTime(row["DateApproval"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
-                    ApplicationVM settingsModels = new ApplicationVM();
-                    settingsModels.MemId = row["MemId"].ToString();
-                    settingsModels.DateCreated = DateCreated;
-                    settingsModels.DateApproval = DateApproval;
-                    settingsModels.Remarks = row["Remarks"].ToString();
-                    settingsModels.NAID = row["NAID"].ToString();
-                    settingsModels.Status = row["Status"].ToString();
-                    settingsModels.StatusId = row["StatusId"].ToString();
-                    settingsModels.Borrower = row["Borrower"].ToString();
-                    settingsModels.LoanAmount = row["LoanAmount"].ToString();
-                    settingsModels.LoanType = row["LoanTypeName"].ToString();
-                    settingsModels.BorrowerCno = row["BorrowerCno"].ToString();
-                    settingsModels.CoBorrower = row["CoBorrower"].ToString();
-                    settingsModels.Co_Cno = row["Co_Cno"].ToString();
-                    list.Add(settingsModels);
+                    ApplicationVM application = new ApplicationVM();
+                    application.MemId = row["MemId"].ToString();
+                    application.DateCreated = DateCreated;
+                    application.DateApproval = DateApproval;
+                    application.Remarks = row["Remarks"].ToString();
+                    application.NAID = row["NAID"].ToString();
+                    application.Status = row["Status"].ToString();
+                    application.StatusId = row["StatusId"].ToString();
+                    application.Borrower = row["Borrower"].ToString();
+                    application.LoanAmount = row["LoanAmount"].ToString();
+                    application.LoanType = row["LoanTypeName"].ToString();
+                    application.BorrowerCno = row["BorrowerCno"].ToString();
+                    application.CoBorrower = row["CoBorrower"].ToString();
+                    application.Co_Cno = row["Co_Cno"].ToString();
+                    list.Add(application);
                 }
                 return list;
             }
@@ -336,19 +328,19 @@
                 {
                     var date_created = row["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(row["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
                     var date_updated = row["DateUpdated"].ToString() == "" ? "" : Convert.ToDateTime(row["DateUpdated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
-                    HolidayListVM category = new HolidayListVM();
-                    category.HolidayName = row["HolidayName"].ToString();
+                    HolidayListVM holiday = new HolidayListVM();
+                    holiday.HolidayName = row["HolidayName"].ToString();
                     // Unlike the audit dates, Date has no empty check. A holiday row with a null
                     // Date makes Convert.ToDateTime throw and fails the whole list.
-                    category.Date = Convert.ToDateTime(row["Date"].ToString()).ToString("yyyy-MM-dd");
-                    category.Location = row["Location"].ToString();
-                    category.RepeatYearly = row["RepeatYearly"].ToString();
+                    holiday.Date = Convert.ToDateTime(row["Date"].ToString()).ToString("yyyy-MM-dd");
+                    holiday.Location = row["Location"].ToString();
+                    holiday.RepeatYearly = row["RepeatYearly"].ToString();
                     // The property name DateCreatd is used as declared on HolidayListVM.
-                    category.DateCreatd = date_created;
-                    category.DateUpdated = date_updated;  
-                    category.Status = row["Status"].ToString();
-                    category.HolidayID = row["HolidayID"].ToString();
-                    list.Add(category);
+                    holiday.DateCreatd = date_created;
+                    holiday.DateUpdated = date_updated;  
+                    holiday.Status = row["Status"].ToString();
+                    holiday.HolidayID = row["HolidayID"].ToString();
+                    list.Add(holiday);
                 }
                 return list;
             }
@@ -382,12 +374,12 @@
                     // Both history procedures are run again for every approval row, so one call
                     // here makes 1 + 2N database round trips for N rows. The counts are matched by
                     // MemId only, across all of that member's loans and payments.
-                    var count_terms = GetLoanHistory().Where(a => a.MemId == row["MemId"].ToString()).ToList();
-                    var count_payment  = GetPaymentHistory().Where(a => a.MemId == row["MemId"].ToString()).ToList();
+                    var loans = GetLoanHistory().Where(a => a.MemId == row["MemId"].ToString()).ToList();
+                    var payments = GetPaymentHistory().Where(a => a.MemId == row["MemId"].ToString()).ToList();
                     // The value is always the count as text, so a member with no history shows
                     // "0".
-                    loanDetailsVM.No_of_Loans = count_terms.Count.ToString() == "0" ? "0" : count_terms.Count.ToString();
-                    loanDetailsVM.No_of_Payment = count_payment.Count.ToString() == "0" ?"0" : count_payment.Count.ToString();
+                    loanDetailsVM.No_of_Loans = loans.Count.ToString();
+                    loanDetailsVM.No_of_Payment = payments.Count.ToString();
                     list.Add(loanDetailsVM);
                 }
                 return list;
