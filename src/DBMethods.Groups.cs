@@ -72,7 +72,7 @@ namespace ObsaVel.Manager
                 dt = db.SelectDb_SP("[sp_groupdetaillist]", parameters).Tables[0];
 
 
-                List<Controllers.MemberController.GroupModelVM> list2 = new List<Controllers.MemberController.GroupModelVM>();
+                List<Controllers.MemberController.GroupModelVM> members = new List<Controllers.MemberController.GroupModelVM>();
 
                 foreach (DataRow dr2 in dt.Rows)
                 {
@@ -85,49 +85,47 @@ namespace ObsaVel.Manager
                     string BO_Status = dr2["BO_Status"].ToString() == "true" ? "1" : "0";
 
 
-                    Controllers.MemberController.GroupModelVM list3 = new();
+                    Controllers.MemberController.GroupModelVM member = new();
 
 
-                    list3.Fullname = dr2["Fullname"].ToString();
-                    list3.Fname = dr2["Fname"].ToString();
-                    list3.Lname = dr2["Lname"].ToString();
-                    list3.Mname = dr2["Mname"].ToString();
-                    list3.Suffix = dr2["Suffix"].ToString();
-                    list3.Age = dr2["Age"].ToString();
-                    list3.Barangay = dr2["Barangay"].ToString();
-                    list3.City = dr2["City"].ToString();
-                    list3.Civil_Status = dr2["Civil_Status"].ToString();
-                    list3.Cno = dr2["Cno"].ToString();
-                    list3.House_Stats = dr2["House_Stats"].ToString();
-                    list3.Country = dr2["Country"].ToString();
-                    list3.DOB = dr2["DOB"].ToString();
-                    list3.EmailAddress = dr2["EmailAddress"].ToString();
-                    list3.Gender = dr2["Gender"].ToString();
-                    list3.HouseNo = dr2["HouseNo"].ToString();
-                    list3.HouseStatusId = dr2["HouseStatusId"].ToString();
-                    list3.Co_HouseStatusId = dr2["Co_HouseStatusId"].ToString();
-                    list3.POB = dr2["POB"].ToString();
-                    list3.Province = dr2["Province"].ToString();
-                    list3.MemId = dr2["MemId"].ToString();
-                    list3.Status = dr2["MemberStatus"].ToString();
-                    list3.DateCreated = DateCreated2;
-                    list3.YearsStay = dr2["YearsStay"].ToString();
-                    list3.ZipCode = dr2["ZipCode"].ToString();
-                    list3.ElectricBill = dr2["ElectricBill"].ToString();
-                    list3.WaterBill = dr2["WaterBill"].ToString();
-                    list3.ElectricBill = dr2["ElectricBill"].ToString();
+                    member.Fullname = dr2["Fullname"].ToString();
+                    member.Fname = dr2["Fname"].ToString();
+                    member.Lname = dr2["Lname"].ToString();
+                    member.Mname = dr2["Mname"].ToString();
+                    member.Suffix = dr2["Suffix"].ToString();
+                    member.Age = dr2["Age"].ToString();
+                    member.Barangay = dr2["Barangay"].ToString();
+                    member.City = dr2["City"].ToString();
+                    member.Civil_Status = dr2["Civil_Status"].ToString();
+                    member.Cno = dr2["Cno"].ToString();
+                    member.House_Stats = dr2["House_Stats"].ToString();
+                    member.Country = dr2["Country"].ToString();
+                    member.DOB = dr2["DOB"].ToString();
+                    member.EmailAddress = dr2["EmailAddress"].ToString();
+                    member.Gender = dr2["Gender"].ToString();
+                    member.HouseNo = dr2["HouseNo"].ToString();
+                    member.HouseStatusId = dr2["HouseStatusId"].ToString();
+                    member.Co_HouseStatusId = dr2["Co_HouseStatusId"].ToString();
+                    member.POB = dr2["POB"].ToString();
+                    member.Province = dr2["Province"].ToString();
+                    member.MemId = dr2["MemId"].ToString();
+                    member.Status = dr2["MemberStatus"].ToString();
+                    member.DateCreated = DateCreated2;
+                    member.YearsStay = dr2["YearsStay"].ToString();
+                    member.ZipCode = dr2["ZipCode"].ToString();
+                    member.ElectricBill = dr2["ElectricBill"].ToString();
+                    member.WaterBill = dr2["WaterBill"].ToString();
 
-                    list3.OtherBills = dr2["OtherBills"].ToString();
-                    list3.DailyExpenses = dr2["DailyExpenses"].ToString();
-                    list3.Emp_Status = dr2["Emp_Status"].ToString();
-                    list3.BO_Status = BO_Status;
-                    list3.OtherSOC = dr2["OtherSOC"].ToString();
-                    list3.MonthlySalary = dr2["MonthlySalary"].ToString();
-                    list3.CompanyName = dr2["CompanyName"].ToString();
-                    list3.CompanyAddress = dr2["CompanyAddress"].ToString();
-                    list3.YOS = dr2["YOS"].ToString();
-                    list3.JobDescription = dr2["JobDescription"].ToString();
-                    list3.CompanyAddress = dr2["CompanyAddress"].ToString();
+                    member.OtherBills = dr2["OtherBills"].ToString();
+                    member.DailyExpenses = dr2["DailyExpenses"].ToString();
+                    member.Emp_Status = dr2["Emp_Status"].ToString();
+                    member.BO_Status = BO_Status;
+                    member.OtherSOC = dr2["OtherSOC"].ToString();
+                    member.MonthlySalary = dr2["MonthlySalary"].ToString();
+                    member.CompanyName = dr2["CompanyName"].ToString();
+                    member.CompanyAddress = dr2["CompanyAddress"].ToString();
+                    member.YOS = dr2["YOS"].ToString();
+                    member.JobDescription = dr2["JobDescription"].ToString();
                     //#Family
 
                     string F_NOD = dr2["Fam_NOD"].ToString() == "" ? "0" : dr2["Fam_NOD"].ToString();
@@ -136,57 +134,57 @@ namespace ObsaVel.Manager
                     string F_Emp_Status = dr2["Fam_EmpStatus"].ToString() == "" ? "0" : dr2["Fam_EmpStatus"].ToString();
                     string F_DOB = dr2["Fam_DOB"].ToString() == "" ? "" : Convert.ToDateTime(dr2["Fam_DOB"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
 
-                    list3.F_Fname = dr2["Fam_Fname"].ToString();
-                    list3.F_Lname = dr2["Fam_Lname"].ToString();
-                    list3.F_Mname = dr2["Fam_Mname"].ToString();
-                    list3.F_Suffix = dr2["Fam_Suffix"].ToString();
-                    list3.F_RTTB = dr2["Fam_RTTB"].ToString();
-                    list3.F_NOD = F_NOD.ToString();
-                    list3.F_CompanyName = dr2["Fam_CompanyName"].ToString();
-                    list3.F_YOS = F_YOS;
-                    list3.F_Job = dr2["Position"].ToString();
-                    list3.F_Emp_Status = F_Emp_Status;
-                    list3.F_Age = F_Age;
-                    list3.F_DOB = F_DOB;
-                    list3.FamId = dr2["FamId"].ToString();
+                    member.F_Fname = dr2["Fam_Fname"].ToString();
+                    member.F_Lname = dr2["Fam_Lname"].ToString();
+                    member.F_Mname = dr2["Fam_Mname"].ToString();
+                    member.F_Suffix = dr2["Fam_Suffix"].ToString();
+                    member.F_RTTB = dr2["Fam_RTTB"].ToString();
+                    member.F_NOD = F_NOD;
+                    member.F_CompanyName = dr2["Fam_CompanyName"].ToString();
+                    member.F_YOS = F_YOS;
+                    member.F_Job = dr2["Position"].ToString();
+                    member.F_Emp_Status = F_Emp_Status;
+                    member.F_Age = F_Age;
+                    member.F_DOB = F_DOB;
+                    member.FamId = dr2["FamId"].ToString();
 
 
 
                     // Children are looked up by the family id of this member row. An empty FamId
                     // matches only rows whose FamId is the empty string.
-                    string sql3 = @"SELECT        Id, Fname, Mname, Lname, Age, NOS, FamId, Status, DateCreated, DateUpdated
+                    string sqlChild = @"SELECT        Id, Fname, Mname, Lname, Age, NOS, FamId, Status, DateCreated, DateUpdated
                             FROM            tbl_ChildInfo_Model
                             WHERE        (FamId = '" + dr2["FamId"].ToString().Replace("'", "''") + "')";
 
 
-                    DataTable dt3 = db.SelectDb(sql3).Tables[0];
+                    DataTable dtChild = db.SelectDb(sqlChild).Tables[0];
 
 
-                    List<AuthSystem.Models.ChildModel> list4 = new List<AuthSystem.Models.ChildModel>();
+                    List<AuthSystem.Models.ChildModel> children = new List<AuthSystem.Models.ChildModel>();
 
-                    foreach (DataRow dr3 in dt3.Rows)
+                    foreach (DataRow drChild in dtChild.Rows)
                     {
 
-                        AuthSystem.Models.ChildModel item4 = new AuthSystem.Models.ChildModel();
-                        item4.Fname = dr3["Fname"].ToString();
-                        item4.Lname = dr3["Lname"].ToString();
-                        item4.Mname = dr3["Mname"].ToString();
+                        AuthSystem.Models.ChildModel child = new AuthSystem.Models.ChildModel();
+                        child.Fname = drChild["Fname"].ToString();
+                        child.Lname = drChild["Lname"].ToString();
+                        child.Mname = drChild["Mname"].ToString();
                         // A null Age is read as 0.
-                        item4.Age = dr3["Age"].ToString() == "" ? 0 : int.Parse(dr3["Age"].ToString());
-                        item4.NOS = dr3["NOS"].ToString();
-                        item4.FamId = dr3["FamId"].ToString();
-                        list4.Add(item4);
+                        child.Age = drChild["Age"].ToString() == "" ? 0 : int.Parse(drChild["Age"].ToString());
+                        child.NOS = drChild["NOS"].ToString();
+                        child.FamId = drChild["FamId"].ToString();
+                        children.Add(child);
                     }
 
 
 
-                    list3.Child = list4;
+                    member.Child = children;
 
 
 
                     // Both joins to tbl_Status_Model are inner joins. A business row whose
                     // B_status or Status has no matching status id is dropped from the result.
-                    string sql5 = @"SELECT        tbl_BusinessInformation_Model.Id, tbl_BusinessInformation_Model.BusinessName, tbl_BusinessInformation_Model.BusinessAddress, tbl_BusinessInformation_Model.YOB, tbl_BusinessInformation_Model.NOE, 
+                    string sqlBusiness = @"SELECT        tbl_BusinessInformation_Model.Id, tbl_BusinessInformation_Model.BusinessName, tbl_BusinessInformation_Model.BusinessAddress, tbl_BusinessInformation_Model.YOB, tbl_BusinessInformation_Model.NOE, 
                          tbl_BusinessInformation_Model.Salary, tbl_BusinessInformation_Model.VOS, tbl_BusinessInformation_Model.AOS, tbl_BusinessInformation_Model.DateCreated, tbl_BusinessInformation_Model.DateUpdated, 
                          tbl_BusinessInformation_Model.BIID, tbl_Status_Model.Name AS Business_Status, tbl_Status_Model_1.Name AS Status, tbl_BusinessInformation_Model.BusinessType,tbl_BusinessInformation_Model.B_status AS B_statusID,tbl_BusinessInformation_Model.FilesUploaded
 
@@ -197,183 +195,183 @@ namespace ObsaVel.Manager
 
 
 
-                    DataTable dt5 = db.SelectDb(sql5).Tables[0];
+                    DataTable dtBusiness = db.SelectDb(sqlBusiness).Tables[0];
 
 
 
 
 
-                    List<Controllers.MemberController.BusinessModelVM> list6 = new List<Controllers.MemberController.BusinessModelVM>();
+                    List<Controllers.MemberController.BusinessModelVM> businesses = new List<Controllers.MemberController.BusinessModelVM>();
 
-                    foreach (DataRow dr5 in dt5.Rows)
+                    foreach (DataRow drBusiness in dtBusiness.Rows)
                     {
 
-                        Controllers.MemberController.BusinessModelVM item6 = new();
-                        item6.BusinessName = dr5["BusinessName"].ToString();
-                        item6.BusinessType = dr5["BusinessType"].ToString();
+                        Controllers.MemberController.BusinessModelVM business = new();
+                        business.BusinessName = drBusiness["BusinessName"].ToString();
+                        business.BusinessType = drBusiness["BusinessType"].ToString();
 
 
-                        item6.BusinessAddress = dr5["BusinessAddress"].ToString();
-                        item6.B_statusID = dr5["B_statusID"].ToString();
+                        business.BusinessAddress = drBusiness["BusinessAddress"].ToString();
+                        business.B_statusID = drBusiness["B_statusID"].ToString();
                         // YOB and NOE go through int.Parse, and Salary, VOS and AOS go through
                         // decimal.Parse under the current culture. A null value is read as 0.
-                        item6.YOB = dr5["YOB"].ToString() == "" ? 0 : int.Parse(dr5["YOB"].ToString());
-                        item6.NOE = dr5["NOE"].ToString() == "" ? 0 : int.Parse(dr5["NOE"].ToString());
-                        item6.Salary = dr5["Salary"].ToString() == "" ? 0 : decimal.Parse(dr5["Salary"].ToString());
-                        item6.VOS = dr5["VOS"].ToString() == "" ? 0 : decimal.Parse(dr5["VOS"].ToString());
-                        item6.AOS = dr5["AOS"].ToString() == "" ? 0 : decimal.Parse(dr5["AOS"].ToString());
+                        business.YOB = drBusiness["YOB"].ToString() == "" ? 0 : int.Parse(drBusiness["YOB"].ToString());
+                        business.NOE = drBusiness["NOE"].ToString() == "" ? 0 : int.Parse(drBusiness["NOE"].ToString());
+                        business.Salary = drBusiness["Salary"].ToString() == "" ? 0 : decimal.Parse(drBusiness["Salary"].ToString());
+                        business.VOS = drBusiness["VOS"].ToString() == "" ? 0 : decimal.Parse(drBusiness["VOS"].ToString());
+                        business.AOS = drBusiness["AOS"].ToString() == "" ? 0 : decimal.Parse(drBusiness["AOS"].ToString());
                         List<AuthSystem.Models.FileModel> BusinessFiles = new List<AuthSystem.Models.FileModel>();
-                        item6.B_status = dr5["Business_Status"].ToString();
+                        business.B_status = drBusiness["Business_Status"].ToString();
                         // FilesUploaded holds several paths joined by '|'. For example,
                         // "a.jpg|b.pdf" gives two FileModel entries. The empty check keeps a blank
                         // column from producing one entry with an empty path.
-                        if (!string.IsNullOrEmpty(dr5["FilesUploaded"].ToString()))
+                        if (!string.IsNullOrEmpty(drBusiness["FilesUploaded"].ToString()))
                         {
-                            string[] FilesUploaded = dr5["FilesUploaded"].ToString().Split('|');
-                            for (int x = 0; x < FilesUploaded.ToList().Count; x++)
+                            string[] FilesUploaded = drBusiness["FilesUploaded"].ToString().Split('|');
+                            for (int x = 0; x < FilesUploaded.Length; x++)
                             {
                                 AuthSystem.Models.FileModel file = new AuthSystem.Models.FileModel();
                                 file.FilePath = FilesUploaded[x];
                                 BusinessFiles.Add(file);
                             }
                         }
-                        item6.BusinessFiles = BusinessFiles;
-                        list6.Add(item6);
+                        business.BusinessFiles = BusinessFiles;
+                        businesses.Add(business);
                     }
 
 
 
-                    string sql7 = @"SELECT        MotorVehicles FROM            tbl_AssetsProperties_Model
+                    string sqlAssets = @"SELECT        MotorVehicles FROM            tbl_AssetsProperties_Model
                                         WHERE        (MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
 
 
-                    DataTable dt7 = db.SelectDb(sql7).Tables[0];
+                    DataTable dtAssets = db.SelectDb(sqlAssets).Tables[0];
 
 
-                    List<AuthSystem.Models.AssetsModel> list8 = new List<AuthSystem.Models.AssetsModel>();
+                    List<AuthSystem.Models.AssetsModel> assets = new List<AuthSystem.Models.AssetsModel>();
 
 
-                    foreach (DataRow dr7 in dt7.Rows)
+                    foreach (DataRow drAsset in dtAssets.Rows)
                     {
 
-                        AuthSystem.Models.AssetsModel item8 = new AuthSystem.Models.AssetsModel();
+                        AuthSystem.Models.AssetsModel asset = new AuthSystem.Models.AssetsModel();
 
-                        item8.MotorVehicles = dr7["MotorVehicles"].ToString();
+                        asset.MotorVehicles = drAsset["MotorVehicles"].ToString();
 
 
-                        list8.Add(item8);
+                        assets.Add(asset);
                     }
 
 
 
 
-                    string sql9 = @"SELECT     Property  FROM   tbl_Property_Model
+                    string sqlProperty = @"SELECT     Property  FROM   tbl_Property_Model
                                         WHERE        (MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
 
 
-                    DataTable dt9 = db.SelectDb(sql9).Tables[0];
+                    DataTable dtProperty = db.SelectDb(sqlProperty).Tables[0];
 
 
 
 
-                    List<AuthSystem.Models.PropertyDetailsModel> list10 = new List<AuthSystem.Models.PropertyDetailsModel>();
+                    List<AuthSystem.Models.PropertyDetailsModel> properties = new List<AuthSystem.Models.PropertyDetailsModel>();
 
-                    foreach (DataRow dr9 in dt9.Rows)
+                    foreach (DataRow drProperty in dtProperty.Rows)
                     {
 
-                        AuthSystem.Models.PropertyDetailsModel item10 = new AuthSystem.Models.PropertyDetailsModel();
-                        item10.Property = dr9["Property"].ToString();
-                        list10.Add(item10);
+                        AuthSystem.Models.PropertyDetailsModel property = new AuthSystem.Models.PropertyDetailsModel();
+                        property.Property = drProperty["Property"].ToString();
+                        properties.Add(property);
                     }
 
-                    string sql11 = @"SELECT        BankName, Address, DateCreated, DateUpdated, BankID, Status, MemId
+                    string sqlBank = @"SELECT        BankName, Address, DateCreated, DateUpdated, BankID, Status, MemId
                                         FROM            tbl_BankAccounts_Model
                                         WHERE        (MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
 
 
-                    DataTable dt11 = db.SelectDb(sql11).Tables[0];
+                    DataTable dtBank = db.SelectDb(sqlBank).Tables[0];
 
 
 
 
-                    List<AuthSystem.Models.BankModel> list12 = new List<AuthSystem.Models.BankModel>();
+                    List<AuthSystem.Models.BankModel> banks = new List<AuthSystem.Models.BankModel>();
 
-                    foreach (DataRow dr11 in dt11.Rows)
+                    foreach (DataRow drBank in dtBank.Rows)
                     {
 
-                        AuthSystem.Models.BankModel item12 = new AuthSystem.Models.BankModel();
-                        item12.BankName = dr11["BankName"].ToString();
-                        item12.Address = dr11["Address"].ToString();
-                        list12.Add(item12);
+                        AuthSystem.Models.BankModel bank = new AuthSystem.Models.BankModel();
+                        bank.BankName = drBank["BankName"].ToString();
+                        bank.Address = drBank["Address"].ToString();
+                        banks.Add(bank);
                     }
 
                     // Appliances are reached through the member's applications by NAID. A member
                     // with several applications gets the appliances of each, and one with none
                     // gets an empty list.
-                    string sql13 = @"SELECT        tbl_Appliance_Model.Brand, tbl_Appliance_Model.Description, tbl_Appliance_Model.NAID
+                    string sqlAppliances = @"SELECT        tbl_Appliance_Model.Brand, tbl_Appliance_Model.Description, tbl_Appliance_Model.NAID
                          FROM            tbl_Application_Model INNER JOIN
                          tbl_Member_Model ON tbl_Application_Model.MemId = tbl_Member_Model.MemId INNER JOIN
                          tbl_Appliance_Model ON tbl_Application_Model.NAID = tbl_Appliance_Model.NAID
                                         WHERE        (tbl_Member_Model.MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
 
-                    DataTable dt13 = db.SelectDb(sql13).Tables[0];
+                    DataTable dtAppliances = db.SelectDb(sqlAppliances).Tables[0];
 
 
 
-                    List<AuthSystem.Models.ApplianceModel> list14 = new List<AuthSystem.Models.ApplianceModel>();
+                    List<AuthSystem.Models.ApplianceModel> appliances = new List<AuthSystem.Models.ApplianceModel>();
 
-                    foreach (DataRow dr13 in dt13.Rows)
+                    foreach (DataRow drAppliance in dtAppliances.Rows)
                     {
 
-                        AuthSystem.Models.ApplianceModel item14 = new AuthSystem.Models.ApplianceModel();
-                        item14.Appliances = dr13["Description"].ToString();
-                        item14.Brand = dr13["Brand"].ToString();
-                        item14.NAID = dr13["NAID"].ToString();
-                        list14.Add(item14);
+                        AuthSystem.Models.ApplianceModel appliance = new AuthSystem.Models.ApplianceModel();
+                        appliance.Appliances = drAppliance["Description"].ToString();
+                        appliance.Brand = drAppliance["Brand"].ToString();
+                        appliance.NAID = drAppliance["NAID"].ToString();
+                        appliances.Add(appliance);
                     }
 
 
                     // Inner joins on type and status mean only files with both a known type and a
                     // known status are listed.
-                    string sql15 = @"SELECT        tbl_fileupload_Model.MemId, tbl_fileupload_Model.FileName, tbl_fileupload_Model.FilePath, tbl_TypesModel.TypeName, tbl_Status_Model.Name AS Status
+                    string sqlFiles = @"SELECT        tbl_fileupload_Model.MemId, tbl_fileupload_Model.FileName, tbl_fileupload_Model.FilePath, tbl_TypesModel.TypeName, tbl_Status_Model.Name AS Status
                          FROM            tbl_fileupload_Model INNER JOIN
                          tbl_TypesModel ON tbl_fileupload_Model.Type = tbl_TypesModel.Id INNER JOIN
                          tbl_Status_Model ON tbl_fileupload_Model.Status = tbl_Status_Model.Id
                                         WHERE        (tbl_fileupload_Model.MemId = '" + dr2["MemId"].ToString().Replace("'", "''") + "')";
-                    DataTable dt15 = db.SelectDb(sql15).Tables[0];
+                    DataTable dtFiles = db.SelectDb(sqlFiles).Tables[0];
 
 
-                    List<AuthSystem.Models.FileModel> list16 = new List<AuthSystem.Models.FileModel>();
+                    List<AuthSystem.Models.FileModel> files = new List<AuthSystem.Models.FileModel>();
 
                     // This guard only skips the loop. An empty table already yields an empty list,
                     // never null.
-                    if (dt15.Rows.Count != 0)
+                    if (dtFiles.Rows.Count != 0)
                     {
-                        foreach (DataRow dr15 in dt15.Rows)
+                        foreach (DataRow drFile in dtFiles.Rows)
                         {
-                            AuthSystem.Models.FileModel item16 = new AuthSystem.Models.FileModel();
-                            item16.FileName = dr15["FileName"].ToString();
-                            item16.FilePath = dr15["FilePath"].ToString();
-                            item16.FileType = dr15["TypeName"].ToString();
-                            list16.Add(item16);
+                            AuthSystem.Models.FileModel memberFile = new AuthSystem.Models.FileModel();
+                            memberFile.FileName = drFile["FileName"].ToString();
+                            memberFile.FilePath = drFile["FilePath"].ToString();
+                            memberFile.FileType = drFile["TypeName"].ToString();
+                            files.Add(memberFile);
                         }
                     }
 
-                    list3.Files = list16;
+                    member.Files = files;
 
 
-                    list3.Property = list10;
-                    list3.Appliances = list14;
-                    list3.Bank = list12;
-                    list3.Assets = list8;
-                    list3.Business = list6;
+                    member.Property = properties;
+                    member.Appliances = appliances;
+                    member.Bank = banks;
+                    member.Assets = assets;
+                    member.Business = businesses;
 
 
 
                     // The filter uses the group's application (NAID), not anything about this
                     // member. Every member of the same group therefore receives the same GroupLoan
                     // list.
-                    var application = GetApplicationListFilter(dr["NAID"].ToString()).ToList();
+                    var application = GetApplicationListFilter(dr["NAID"].ToString());
 
 
                     List<Controllers.MemberController.ApplicationVM2> GroupLoan = new();
@@ -428,79 +426,79 @@ namespace ObsaVel.Manager
                         GroupLoan.Add(application1);
                     }
 
-                    list3.GroupLoan = GroupLoan;
-                    list3.Co_Fname = dr2["Co_Fname"].ToString();
-                    list3.Co_Mname = dr2["Co_Mname"].ToString();
+                    member.GroupLoan = GroupLoan;
+                    member.Co_Fname = dr2["Co_Fname"].ToString();
+                    member.Co_Mname = dr2["Co_Mname"].ToString();
                     // The co-maker's last name, civil status and province come from the columns
                     // Lnam, CivilStatus and Region, as the stored procedure names them.
-                    list3.Co_Lname = dr2["Lnam"].ToString();
-                    list3.Co_Suffix = dr2["Co_Suffix"].ToString();
-                    list3.Co_Gender = dr2["Co_Gender"].ToString();
+                    member.Co_Lname = dr2["Lnam"].ToString();
+                    member.Co_Suffix = dr2["Co_Suffix"].ToString();
+                    member.Co_Gender = dr2["Co_Gender"].ToString();
                     // An empty co-maker DOB becomes "0.00", and any other value is formatted as a
                     // date only, yyyy-MM-dd, without a time part.
                     var Co_DOB = dr2["Co_DOB"].ToString() == "" ? "0.00" : Convert.ToDateTime(dr2["Co_DOB"].ToString()).ToString("yyyy-MM-dd");
-                    list3.Co_DOB = Co_DOB;
-                    list3.Co_POB = dr2["Co_POB"].ToString();
-                    list3.Co_Age = dr2["Co_Age"].ToString();
-                    list3.Co_Cno = dr2["Co_Cno"].ToString();
-                    list3.Co_Civil_Status = dr2["CivilStatus"].ToString();
-                    list3.Co_EmailAddress = dr2["Co_EmailAddress"].ToString();
-                    list3.Co_HouseNo = dr2["Co_HouseNo"].ToString();
-                    list3.Co_Barangay = dr2["Co_Barangay"].ToString();
-                    list3.Co_City = dr2["Co_City"].ToString();
-                    list3.Co_Province = dr2["Region"].ToString();
-                    list3.Co_Country = dr2["Co_Country"].ToString();
-                    list3.Co_ZipCode = dr2["Co_ZipCode"].ToString();
+                    member.Co_DOB = Co_DOB;
+                    member.Co_POB = dr2["Co_POB"].ToString();
+                    member.Co_Age = dr2["Co_Age"].ToString();
+                    member.Co_Cno = dr2["Co_Cno"].ToString();
+                    member.Co_Civil_Status = dr2["CivilStatus"].ToString();
+                    member.Co_EmailAddress = dr2["Co_EmailAddress"].ToString();
+                    member.Co_HouseNo = dr2["Co_HouseNo"].ToString();
+                    member.Co_Barangay = dr2["Co_Barangay"].ToString();
+                    member.Co_City = dr2["Co_City"].ToString();
+                    member.Co_Province = dr2["Region"].ToString();
+                    member.Co_Country = dr2["Co_Country"].ToString();
+                    member.Co_ZipCode = dr2["Co_ZipCode"].ToString();
 
-                    list3.Co_YearsStay = dr2["Co_YOS"].ToString();
-                    list3.Co_RTTB = dr2["Co_RTTB"].ToString();
-                    list3.CMID = dr2["CMID"].ToString();
-                    list3.Co_JobDescription = dr2["Co_JobDescription"].ToString();
+                    member.Co_YearsStay = dr2["Co_YOS"].ToString();
+                    member.Co_RTTB = dr2["Co_RTTB"].ToString();
+                    member.CMID = dr2["CMID"].ToString();
+                    member.Co_JobDescription = dr2["Co_JobDescription"].ToString();
                   
-                    list3.Coj_YOS = dr2["Coj_YOS"].ToString();
+                    member.Coj_YOS = dr2["Coj_YOS"].ToString();
 
-                    list3.Co_CompanyName = dr2["Co_CompanyName"].ToString();
-                    list3.Co_CompanyAddress = dr2["Co_CompanyAddress"].ToString();
-                    list3.Co_MonthlySalary = dr2["Co_MonthlySalary"].ToString();
-                    list3.Co_OtherSOC = dr2["Co_OtherSOC"].ToString();
-                    list3.Co_Emp_Status = dr2["Co_Emp_Status"].ToString();
-                    list3.Co_BO_Status = dr2["Co_BO_Status"].ToString();
-                    list3.Co_House_Stats = dr2["Co_House_Stats"].ToString();
+                    member.Co_CompanyName = dr2["Co_CompanyName"].ToString();
+                    member.Co_CompanyAddress = dr2["Co_CompanyAddress"].ToString();
+                    member.Co_MonthlySalary = dr2["Co_MonthlySalary"].ToString();
+                    member.Co_OtherSOC = dr2["Co_OtherSOC"].ToString();
+                    member.Co_Emp_Status = dr2["Co_Emp_Status"].ToString();
+                    member.Co_BO_Status = dr2["Co_BO_Status"].ToString();
+                    member.Co_House_Stats = dr2["Co_House_Stats"].ToString();
 
                     //------- Co-Maker File
 
-                    string sql17 = @"SELECT        tbl_CoMakerFileUpload_Model.Id, tbl_CoMakerFileUpload_Model.CMID, tbl_CoMakerFileUpload_Model.FileName, tbl_CoMakerFileUpload_Model.FilePath, tbl_CoMakerFileUpload_Model.DateCreated, 
+                    string sqlCoMakerFiles = @"SELECT        tbl_CoMakerFileUpload_Model.Id, tbl_CoMakerFileUpload_Model.CMID, tbl_CoMakerFileUpload_Model.FileName, tbl_CoMakerFileUpload_Model.FilePath, tbl_CoMakerFileUpload_Model.DateCreated, 
                          tbl_TypesModel.TypeName, tbl_CoMakerFileUpload_Model.Status
                             FROM            tbl_CoMakerFileUpload_Model INNER JOIN
                          tbl_TypesModel ON tbl_CoMakerFileUpload_Model.Status = tbl_TypesModel.Id
                                         WHERE        (tbl_CoMakerFileUpload_Model.CMID = '" + dr2["CMID"].ToString().Replace("'", "''") + "')";
-                    DataTable dt17 = db.SelectDb(sql17).Tables[0];
+                    DataTable dtCoMakerFiles = db.SelectDb(sqlCoMakerFiles).Tables[0];
 
 
-                    List<AuthSystem.Models.FileModel> list18 = new List<AuthSystem.Models.FileModel>();
+                    List<AuthSystem.Models.FileModel> coMakerFiles = new List<AuthSystem.Models.FileModel>();
 
-                    if (dt17.Rows.Count != 0)
+                    if (dtCoMakerFiles.Rows.Count != 0)
                     {
-                        foreach (DataRow dr17 in dt17.Rows)
+                        foreach (DataRow drCoMakerFile in dtCoMakerFiles.Rows)
                         {
-                            AuthSystem.Models.FileModel item18 = new AuthSystem.Models.FileModel();
-                            item18.FileName = dr17["FileName"].ToString();
-                            item18.FilePath = dr17["FilePath"].ToString();
-                            item18.FileType = dr17["TypeName"].ToString();
-                            list18.Add(item18);
+                            AuthSystem.Models.FileModel coMakerFile = new AuthSystem.Models.FileModel();
+                            coMakerFile.FileName = drCoMakerFile["FileName"].ToString();
+                            coMakerFile.FilePath = drCoMakerFile["FilePath"].ToString();
+                            coMakerFile.FileType = drCoMakerFile["TypeName"].ToString();
+                            coMakerFiles.Add(coMakerFile);
                         }
                     }
 
-                    list3.Co_Files = list18;
+                    member.Co_Files = coMakerFiles;
 
 
 
                     // The member is added only after all its nested lists are filled. An exception
                     // in any sub-query therefore aborts the whole result, not just this member.
-                    list2.Add(list3);
+                    members.Add(member);
 
                 }
-                item.MemberList = list2;
+                item.MemberList = members;
 
                 list.Add(item);
             }
