@@ -58,9 +58,6 @@
                     allMemberModel.POB = row["POB"].ToString();
                     allMemberModel.Province = row["Province"].ToString();
                     allMemberModel.YearsStay = row["YearsStay"].ToString();
-                    // ZipCode is assigned a second time from the same column, so the result is
-                    // unchanged.
-                    allMemberModel.ZipCode = row["ZipCode"].ToString();
                     allMemberModel.STATUS = row["STATUS"].ToString();
                     allMemberModel.StatusID = row["StatusID"].ToString();
                     allMemberModel.DateCreated = DateCreated;
@@ -103,9 +100,7 @@
                     module.module_name = row["module_name"].ToString();
                     module.module_code = row["module_code"].ToString();
                     module.module_category = row["module_category"].ToString();
-                    // module_code is assigned twice from the same column with no effect. UserId
-                    // comes from the column user_id, not UserId.
-                    module.module_code = row["module_code"].ToString();
+                    // UserId comes from the column user_id, not UserId.
                     module.Fullname = row["Fullname"].ToString();
                     module.CreatedBy = row["CreatedBy"].ToString();
                     module.UserId = row["user_id"].ToString();
