@@ -40,7 +40,7 @@ namespace ObsaVel.Manager
                 // The literal "true" is mapped to "1". All other BO_Status text passes through
                 // unchanged, so a caller may receive "1", "True", "0" or "" depending on how the
                 // column is stored and converted.
-                var bostatus = dr["BO_Status"].ToString()=="true" ? "1" : dr["BO_Status"].ToString(); ;
+                var bostatus = dr["BO_Status"].ToString()=="true" ? "1" : dr["BO_Status"].ToString();
                 MemberModelVM vm = new MemberModelVM();
                 vm.Fullname = dr["Fullname"].ToString();
                 vm.Fname = dr["Fname"].ToString();
@@ -68,7 +68,6 @@ namespace ObsaVel.Manager
                 vm.ZipCode = dr["ZipCode"].ToString();
                 vm.ElectricBill = dr["ElectricBill"].ToString();
                 vm.WaterBill = dr["WaterBill"].ToString();
-                vm.ElectricBill = dr["ElectricBill"].ToString();
                 vm.OtherBills = dr["OtherBills"].ToString();
                 vm.DailyExpenses = dr["DailyExpenses"].ToString();
                 vm.Emp_Status = dr["Emp_Status"].ToString();
@@ -93,7 +92,7 @@ namespace ObsaVel.Manager
                 vm.F_Mname = dr["Fam_Mname"].ToString();
                 vm.F_Suffix = dr["Fam_Suffix"].ToString();
                 vm.F_RTTB = dr["Fam_RTTB"].ToString();
-                vm.F_NOD = F_nod.ToString();
+                vm.F_NOD = F_nod;
                 vm.F_CompanyName = dr["Fam_CompanyName"].ToString();
                 vm.F_YOS = F_Yos;
                 // The family job title is taken from the Position column.
@@ -159,11 +158,11 @@ namespace ObsaVel.Manager
                     {
                         // The FilesUploaded column is split on '|', as in GetBusinessMemberFiles.
                         // For example, "a.jpg|b.jpg" gives two paths. An empty column gives none.
-                        string[] stringSeparators = drbusiness["FilesUploaded"].ToString().Split('|');
-                        for (int i = 0; i < stringSeparators.ToList().Count; i++)
+                        string[] filePaths = drbusiness["FilesUploaded"].ToString().Split('|');
+                        for (int i = 0; i < filePaths.Length; i++)
                         {
                             FileModel modelbfiles = new FileModel();
-                            modelbfiles.FilePath = stringSeparators[i];
+                            modelbfiles.FilePath = filePaths[i];
                             listBusinessFiles.Add(modelbfiles);
                         }
                     }
@@ -222,7 +221,7 @@ namespace ObsaVel.Manager
                 var cmdAppliances = "SELECT        tbl_Appliance_Model.Brand, tbl_Appliance_Model.Description, tbl_Appliance_Model.NAID\n                         FROM            tbl_Application_Model INNER JOIN\n                         tbl_Member_Model ON tbl_Application_Model.MemId = tbl_Member_Model.MemId INNER JOIN\n                         tbl_Appliance_Model ON tbl_Application_Model.NAID = tbl_Appliance_Model.NAID\n                                        WHERE        (tbl_Member_Model.MemId = '" + safeMemId + "')";
                 DataTable dtappliances = db.SelectDb(cmdAppliances).Tables[0];
 
-                List<ApplianceModel> appliancestList = new List<ApplianceModel>();
+                List<ApplianceModel> appliancesList = new List<ApplianceModel>();
 
                 foreach (DataRow drappliance in dtappliances.Rows)
                 {
@@ -231,7 +230,7 @@ namespace ObsaVel.Manager
                     modela.Brand = drappliance["Brand"].ToString();
                     modela.NAID = drappliance["NAID"].ToString();
 
-                    appliancestList.Add(modela);
+                    appliancesList.Add(modela);
                 }
 
                 // The INNER joins drop uploaded files whose Type or Status does not match a row in
@@ -256,14 +255,11 @@ namespace ObsaVel.Manager
 
                 vm.Files = listFiles;
                 vm.Property = listProperty;
-                vm.Appliances = appliancestList;
+                vm.Appliances = appliancesList;
                 vm.Bank = bankList;
                 vm.Assets = assetList;
                 vm.Business = modelBusiness;
 
-                
-                // LoanAmount falls back to "0.00" when the column is empty.
-                var LoanAmount = dr["LoanAmount"].ToString() == "" ? "0.00" : dr["LoanAmount"].ToString();
 
                 // Both full application lists are fetched again for every member row and then
                 // filtered in memory by MemId, so the cost of this method grows with members times
@@ -331,7 +327,6 @@ namespace ObsaVel.Manager
                         vg.Remarks = grouplist[i].Loandetails[0].Remarks;
 
                         vg.ApprovedLoanAmount = grouplist[i].Loandetails[0].ApprovedLoanAmount;
-                        vg.ApprovedTermsOfPayment = grouplist[i].Loandetails[0].ApprovedTermsOfPayment;
                         vg.ApprovedTermsOfPayment = grouplist[i].Loandetails[0].ApprovedTermsOfPayment;
 
                         vg.Days = grouplist[i].Loandetails[0].Days;
@@ -478,11 +473,11 @@ namespace ObsaVel.Manager
                 {
                     // The FilesUploaded column is split on '|' here. For example, "a.jpg|b.jpg"
                     // gives two FileModel entries, and an empty column gives none.
-                    string[] stringSeparators = drbusiness["FilesUploaded"].ToString().Split('|');
-                    for (int i = 0; i < stringSeparators.ToList().Count; i++)
+                    string[] filePaths = drbusiness["FilesUploaded"].ToString().Split('|');
+                    for (int i = 0; i < filePaths.Length; i++)
                     {
                         FileModel modelbfiles = new FileModel();
-                        modelbfiles.FilePath = stringSeparators[i];
+                        modelbfiles.FilePath = filePaths[i];
                         listBusinessFiles.Add(modelbfiles);
                     }
                 }
