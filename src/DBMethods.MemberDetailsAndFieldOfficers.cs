@@ -82,7 +82,7 @@ namespace ObsaVel.Manager
                     F_Mname = dr["Fam_Mname"].ToString(),
                     F_Suffix = dr["Fam_Suffix"].ToString(),
                     F_RTTB = dr["Fam_RTTB"].ToString(),
-                    F_NOD = (dr["Fam_NOD"].ToString() == "" ? "0" : dr["Fam_NOD"].ToString()).ToString(),
+                    F_NOD = dr["Fam_NOD"].ToString() == "" ? "0" : dr["Fam_NOD"].ToString(),
                     F_CompanyName = dr["Fam_CompanyName"].ToString(),
                     F_YOS = dr["Fam_YOS"].ToString() == "" ? "0" : dr["Fam_YOS"].ToString(),
                     F_Job = dr["Position"].ToString(),
@@ -138,7 +138,7 @@ namespace ObsaVel.Manager
                         VOS = dr2["VOS"].ToString() == "" ? 0 : decimal.Parse(dr2["VOS"].ToString()),
                         AOS = dr2["AOS"].ToString() == "" ? 0 : decimal.Parse(dr2["AOS"].ToString())
                     };
-                    List<FileModel> list2 = new List<FileModel>();
+                    List<FileModel> businessFiles = new List<FileModel>();
                     businessModelVM.B_status = dr2["Business_Status"].ToString();
                     // FilesUploaded is split on '|' with StringSplitOptions.None, so empty pieces
                     // are kept. For example, "a.pdf||b.pdf" gives three FileModels, and the middle
@@ -147,12 +147,12 @@ namespace ObsaVel.Manager
                     {
                         if (dr2["FilesUploaded"].ToString().Contains("|"))
                         {
-                            string[] array = dr2["FilesUploaded"].ToString().Split('|', StringSplitOptions.None);
-                            for (int i = 0; i < array.ToList().Count; i++)
+                            string[] filePaths = dr2["FilesUploaded"].ToString().Split('|', StringSplitOptions.None);
+                            for (int i = 0; i < filePaths.Length; i++)
                             {
                                 FileModel fileModel = new FileModel();
-                                fileModel.FilePath = array[i];
-                                list2.Add(fileModel);
+                                fileModel.FilePath = filePaths[i];
+                                businessFiles.Add(fileModel);
                             }
                         }
                         else
@@ -161,11 +161,11 @@ namespace ObsaVel.Manager
                             {
                                 FilePath = dr2["FilesUploaded"].ToString()
                             };
-                            list2.Add(item);
+                            businessFiles.Add(item);
                         }
                     }
 
-                    businessModelVM.BusinessFiles = list2;
+                    businessModelVM.BusinessFiles = businessFiles;
                     Business.Add(businessModelVM);
                 }
 
@@ -207,12 +207,12 @@ tbl_Application_Model on tbl_LoanDetails_Model.NAID = tbl_Application_Model.NAID
                 List<BankModel> Bank = new List<BankModel>();
                 foreach (DataRow dr4 in dtBankDetails.Rows)
                 {
-                    BankModel bankModel2 = new BankModel()
+                    BankModel bankModel = new BankModel()
                     {
                         BankName = dr4["BankName"].ToString(),
                         Address = dr4["Address"].ToString()
                     };
-                    Bank.Add(bankModel2);
+                    Bank.Add(bankModel);
                 }
 
                 //Appliances
@@ -269,50 +269,50 @@ tbl_Application_Model on tbl_LoanDetails_Model.NAID = tbl_Application_Model.NAID
 
                 // GetApplicationListFilter gets the same ApplicationId on every pass, so every
                 // member row carries the same IndividualLoan list.
-                var member = GetApplicationListFilter(ApplicationId).ToList();
-                List<ApplicationVM2> list9 = new List<ApplicationVM2>();
-                for (int j = 0; j < member.Count; j++)
+                var applications = GetApplicationListFilter(ApplicationId);
+                List<ApplicationVM2> individualLoans = new List<ApplicationVM2>();
+                for (int j = 0; j < applications.Count; j++)
                 {
                     ApplicationVM2 applicationVM = new ApplicationVM2
                     {
-                        LoanAmount = member[j].LoanAmount,
-                        Terms = member[j].TermsOfPayment,
-                        InterestRate = member[j].Interest,
-                        LoanType = member[j].LoanType,
-                        LoanTypeID = member[j].LoanTypeID,
-                        LDID = member[j].LDID,
-                        CI_ApprovedBy = member[j].CI_ApprovedBy,
-                        CI_ApprovalDate = member[j].CI_ApprovalDate,
-                        ReleasingDate = member[j].ReleasingDate,
-                        DeclineDate = member[j].DeclineDate,
-                        DeclinedBy = member[j].DeclinedBy,
-                        App_ApprovedBy_1 = member[j].App_ApprovedBy_1,
-                        App_ApprovalDate_1 = member[j].App_ApprovalDate_1,
-                        App_ApprovedBy_2 = member[j].App_ApprovedBy_2,
-                        App_ApprovalDate_2 = member[j].App_ApprovalDate_2,
-                        App_Note = member[j].App_Note,
-                        App_Notedby = member[j].App_Notedby,
-                        App_NotedDate = member[j].App_NotedDate,
-                        CreatedBy = member[j].CreatedBy,
-                        SubmittedBy = member[j].SubmittedBy,
-                        DateSubmitted = member[j].DateSubmitted,
-                        ReleasedBy = member[j].ReleasedBy,
-                        NameOfTerms = member[j].NameOfTerms,
-                        ModeOfRelease = member[j].ModeOfRelease,
-                        ModeOfReleaseReference = member[j].ModeOfReleaseReference,
-                        Courerier = member[j].Courerier,
-                        CourierCNo = member[j].CourierCNo,
-                        CourerierName = member[j].CourerierName,
-                        Denomination = member[j].Denomination,
-                        AreaName = member[j].AreaName,
-                        Remarks = member[j].Remarks,
-                        ApprovedLoanAmount = member[j].ApprovedLoanAmount,
-                        ApprovedTermsOfPayment = member[j].ApprovedTermsOfPayment,
-                        Days = member[j].Days,
+                        LoanAmount = applications[j].LoanAmount,
+                        Terms = applications[j].TermsOfPayment,
+                        InterestRate = applications[j].Interest,
+                        LoanType = applications[j].LoanType,
+                        LoanTypeID = applications[j].LoanTypeID,
+                        LDID = applications[j].LDID,
+                        CI_ApprovedBy = applications[j].CI_ApprovedBy,
+                        CI_ApprovalDate = applications[j].CI_ApprovalDate,
+                        ReleasingDate = applications[j].ReleasingDate,
+                        DeclineDate = applications[j].DeclineDate,
+                        DeclinedBy = applications[j].DeclinedBy,
+                        App_ApprovedBy_1 = applications[j].App_ApprovedBy_1,
+                        App_ApprovalDate_1 = applications[j].App_ApprovalDate_1,
+                        App_ApprovedBy_2 = applications[j].App_ApprovedBy_2,
+                        App_ApprovalDate_2 = applications[j].App_ApprovalDate_2,
+                        App_Note = applications[j].App_Note,
+                        App_Notedby = applications[j].App_Notedby,
+                        App_NotedDate = applications[j].App_NotedDate,
+                        CreatedBy = applications[j].CreatedBy,
+                        SubmittedBy = applications[j].SubmittedBy,
+                        DateSubmitted = applications[j].DateSubmitted,
+                        ReleasedBy = applications[j].ReleasedBy,
+                        NameOfTerms = applications[j].NameOfTerms,
+                        ModeOfRelease = applications[j].ModeOfRelease,
+                        ModeOfReleaseReference = applications[j].ModeOfReleaseReference,
+                        Courerier = applications[j].Courerier,
+                        CourierCNo = applications[j].CourierCNo,
+                        CourerierName = applications[j].CourerierName,
+                        Denomination = applications[j].Denomination,
+                        AreaName = applications[j].AreaName,
+                        Remarks = applications[j].Remarks,
+                        ApprovedLoanAmount = applications[j].ApprovedLoanAmount,
+                        ApprovedTermsOfPayment = applications[j].ApprovedTermsOfPayment,
+                        Days = applications[j].Days,
                     };
-                    list9.Add(applicationVM);
+                    individualLoans.Add(applicationVM);
                 }
-                data.IndividualLoan = list9;
+                data.IndividualLoan = individualLoans;
                 data.TermsOfPayment = dr["TermsOfPayment"].ToString();
                 data.Purpose = dr["Purpose"].ToString();
 
@@ -355,7 +355,6 @@ tbl_Application_Model on tbl_LoanDetails_Model.NAID = tbl_Application_Model.NAID
                 data.CompanyAddress = dr["CompanyAddress"].ToString();
 
 
-                data.Co_CompanyAddress = dr["Co_CompanyAddress"].ToString();
                 data.Co_HouseStatusId = dr["Co_HouseStatusId"].ToString();
 
                 // Co-maker files are fetched by the CMID of the current row. A row with an empty
