@@ -112,7 +112,7 @@ namespace ObsaVel.Manager
                     string areaname="";
                     string apploanamount = "";
                     string approterms = "";
-                    string days3="";
+                    string days="";
                     string ldid = "";
                     string interestType = "";
                     string interestRate = "";
@@ -123,17 +123,15 @@ namespace ObsaVel.Manager
                     {
                        
                         GroupApplicationVM2 arr2 = new GroupApplicationVM2();
-                        // Both arms yield the same InterestType text.
-                        paytxt = dr["InterestType"].ToString() == "Percentage" ? "Percentage" : dr["InterestType"].ToString();
+                        paytxt = dr["InterestType"].ToString();
                             
                             // Composes the display terms from the terms name and day count, e.g.
                             // NameOfTerms "Monthly" and Days 30 give "Monthly 30 Days".
                             Termsnew = dr["TermsOfPayment"].ToString() + " " + dr["Days"].ToString()+" Days";
-                        string modetoms = dr["GroupId"].ToString();
                         ldid = dr["LDID"].ToString();
                         apploanamount = dr["ApprovedLoanAmount"].ToString();
                         approterms = dr["ApprovedTermsOfPayment"].ToString();
-                        days3 = dr["Days"].ToString();
+                        days = dr["Days"].ToString();
                         mor = dr["ModeOfRelease"].ToString();
                             cour = dr["Courerier"].ToString();
                             coucno = dr["CourierCNo"].ToString();
@@ -145,7 +143,7 @@ namespace ObsaVel.Manager
                         interestRate = dr["InterestRate"].ToString()+" Percentage";
                         arr2.LoanAmount = dr["LoanAmount"].ToString();
                        
-                        arr2.GroupId = modetoms;
+                        arr2.GroupId = dr["GroupId"].ToString();
                         arr2.LoanType = dr["LoanTypeName"].ToString();
                         arr2.Terms = Termsnew;
                         arr2.LDID = ldid;
@@ -159,7 +157,7 @@ namespace ObsaVel.Manager
                             arr2.AreaName = areaname;
                             arr2.ApprovedLoanAmount = apploanamount;
                             arr2.ApprovedTermsOfPayment = approterms;
-                            arr2.Days = days3;
+                            arr2.Days = days;
                             loandetails.Add(arr2);
                         }
                         
@@ -185,7 +183,7 @@ namespace ObsaVel.Manager
                             arr2.AreaName = areaname;
                         arr2.ApprovedLoanAmount = apploanamount;
                         arr2.ApprovedTermsOfPayment = approterms;
-                        arr2.Days =days3;
+                        arr2.Days =days;
                         loandetails.Add(arr2);
 
                     }
@@ -203,17 +201,17 @@ namespace ObsaVel.Manager
         public List<NewApplicationVM> GetNewApplicationList()
         {
             List<NewApplicationVM> arrlist = new List<NewApplicationVM>();
-            var ds = db.SelectDb_SP("sp_newapplication").Tables[0];
-            foreach (DataRow dr in ds.Rows)
+            var dt = db.SelectDb_SP("sp_newapplication").Tables[0];
+            foreach (DataRow dr in dt.Rows)
             {
                
                
                 // Same empty-to-empty date formatting as in GetGroupApplicationList.
-                string dtcreatedfinal1 = dr["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(dr["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                string DateCreated = dr["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(dr["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
                 string DateApproval = dr["DateApproval"].ToString() == "" ? "" : Convert.ToDateTime(dr["DateApproval"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
                 NewApplicationVM arr = new NewApplicationVM();
                 arr.MemId = dr["MemId"].ToString();
-                arr.DateCreated = dtcreatedfinal1;
+                arr.DateCreated = DateCreated;
                 arr.DateApproval = DateApproval;
                 arr.Remarks = dr["Remarks"].ToString();
                 arr.NAID = dr["NAID"].ToString();
@@ -276,7 +274,6 @@ namespace ObsaVel.Manager
                         arr2.AreaName = templgroup[i].Loandetails[0].AreaName;
                         arr2.Remarks = templgroup[i].Remarks;
                         arr2.ApprovedLoanAmount = templgroup[i].Loandetails[0].ApprovedLoanAmount;
-                        arr2.ApprovedTermsOfPayment = templgroup[i].Loandetails[0].ApprovedTermsOfPayment;
                         arr2.ApprovedTermsOfPayment = templgroup[i].Loandetails[0].ApprovedTermsOfPayment;
                         arr2.Days = templgroup[i].Loandetails[0].Days;
                         grouploan.Add(arr2);
