@@ -31,14 +31,14 @@ FROM            tbl_Area_Model INNER JOIN
                 // are lowercased before they go into the query. For example, "San
                 // Roque,Quezon|Poblacion,Quezon" yields two entries and therefore two queries for
                 // this area.
-                List<string> listOfTextsNoSpace = areaRow["City"].ToString().ToLower().Split("|").ToList();
-                for (int i = 0; i < listOfTextsNoSpace.Count; i++)
+                List<string> areaEntries = areaRow["City"].ToString().ToLower().Split("|").ToList();
+                for (int i = 0; i < areaEntries.Count; i++)
                 {
 
                     // Each entry must contain a comma. Without one, parts has a single element and
                     // reading parts[1] throws IndexOutOfRangeException, which ends the whole
                     // listing.
-                    var parts = listOfTextsNoSpace[i].Split(",");
+                    var parts = areaEntries[i].Split(",");
 
                     // Surrounding spaces are trimmed only where the value goes into the SQL, so "
                     // San Roque" and "San Roque" match the same members.
@@ -220,11 +220,11 @@ FROM            tbl_Area_Model INNER JOIN
                         string interest;
                         if (interestDecimal == 1)
                         {
-                            interest = 100.ToString() + " %";
+                            interest = "100 %";
                         }
                         else if (interestDecimal == 0.2)
                         {
-                            interest = 20.ToString() + " %";
+                            interest = "20 %";
                         }
                         else
                         {
@@ -237,7 +237,7 @@ FROM            tbl_Area_Model INNER JOIN
                         obj.LoanType = o["LoanTypeName"].ToString();
                         obj.LoanTypeID = o["LoanTypeID"].ToString();
 
-                        var interestType = o["InterestType"].ToString() == "Percentage" ? "Percentage" : o["InterestType"].ToString();
+                        var interestType = o["InterestType"].ToString();
                         obj.Interest = interest;
                         // This builds a display string from the terms name and its day count. For
                         // example, "Daily" with 60 gives "Daily 60 Days". An empty Days value
@@ -428,7 +428,7 @@ FROM            tbl_Area_Model INNER JOIN
                     //collection sp
                     IDataParameter[] sqlcol =
                         {
-                            new SqlParameter("@AreaId", (object)dr["AreaId"].ToString()),
+                            new SqlParameter("@AreaId", dr["AreaId"].ToString()),
                         };
 
                     // The stored procedure returns one row per member to collect in this area. The
@@ -461,13 +461,13 @@ FROM            tbl_Area_Model INNER JOIN
 
                             // The product is computed for every member, so both columns must hold
                             // parseable numbers for every row the procedure returns.
-                            var e = (double.Parse(data["LoanAmount"].ToString()) * double.Parse(data["InterestRate"].ToString()));
+                            var interestAmount = double.Parse(data["LoanAmount"].ToString()) * double.Parse(data["InterestRate"].ToString());
                             // When DeductInterest is "1", the principal shown is the loan amount
                             // less its interest, rounded up. For example, 5000 - 5000 × 0.2 = 4000,
                             // and 3333 - 3333 × 0.15 = 2833.05 becomes 2834. Otherwise the stored
                             // LoanAmount is shown as is. An empty LoanAmount or InterestRate makes
                             // double.Parse throw even when DeductInterest is not "1".
-                            collection.LoanPrincipal = data["DeductInterest"].ToString() == "1" ? Math.Ceiling(double.Parse(data["LoanAmount"].ToString()) - e).ToString():data["LoanAmount"].ToString();
+                            collection.LoanPrincipal = data["DeductInterest"].ToString() == "1" ? Math.Ceiling(double.Parse(data["LoanAmount"].ToString()) - interestAmount).ToString():data["LoanAmount"].ToString();
                             collection.ReleasingDate = data["ReleasingDate"].ToString();
                             collection.AreaName = data["AreaName"].ToString();
                             collection.AreaID = data["AreaID"].ToString();
@@ -519,9 +519,9 @@ FROM            tbl_Area_Model INNER JOIN
                             collection.LapsePayment = o_LapsePayment.ToString();
                             collection.AdvancePayment = o_AdvancePayment.ToString();
                             collection.Payment_Status_Id = o_Payment_StatusId;
-                            collection.Payment_Status = o_Payment_Status.ToString();
-                            collection.Payment_Method = o_Payment_Method.ToString();
-                            collection.DateCollected = o_DateCollected.ToString();
+                            collection.Payment_Status = o_Payment_Status;
+                            collection.Payment_Method = o_Payment_Method;
+                            collection.DateCollected = o_DateCollected;
 
                             collectionlist.Add(collection);
                         }
