@@ -195,10 +195,10 @@ namespace ObsaVel.Manager
 
                 String DateCreated = (dr["DateCreated"].ToString() == "") ? "" : Convert.ToDateTime(dr["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
                 String DateUpdated = (dr["DateUpdated"].ToString() == "") ? "" : Convert.ToDateTime(dr["DateUpdated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
-                String array = dr["City"].ToString();
+                String cities = dr["City"].ToString();
                 char charToReplace = '|';
                 char replacementChar = ',';
-                char[] charArray = array.ToCharArray();
+                char[] charArray = cities.ToCharArray();
                 // Turns "A|B|C" into "A,B,C". A city name that already contains a comma can no
                 // longer be told apart from the separator.
                 for (int i = 0; i < charArray.Length; i++)
@@ -245,11 +245,11 @@ namespace ObsaVel.Manager
 
             foreach (DataRow dr in dt.Rows)
             {
-                String array = dr["FieldExpenses"].ToString();
+                String expenses = dr["FieldExpenses"].ToString();
 
                 // "Gas,100|Food,50" yields two entries, ("Gas","100") and ("Food","50"). An empty
                 // column still yields one entry with an empty description and amount.
-                string[] split_array = array.Split('|');
+                string[] split_array = expenses.Split('|');
 
                 foreach (string item in split_array)
                 {
@@ -293,10 +293,10 @@ namespace ObsaVel.Manager
                 String suffix = dr["Suffix"].ToString();
                 String fullname = Fname + " " + Mname + " " + Lname + " " + suffix;
 
-                String array = dr["City"].ToString();
+                String cities = dr["City"].ToString();
                 // Splitting an empty City gives one empty string, so the area still carries a
                 // single location with an empty name.
-                string[] split_array = array.Split('|');
+                string[] split_array = cities.Split('|');
 
                 FieldAreaController.AreaVM2 obj = new FieldAreaController.AreaVM2();
                 obj.AreaName = dr["AreaName"].ToString();
