@@ -342,12 +342,12 @@ namespace ObsaVel.Manager
             foreach (var group in item)
             {
                 // Each sum covers this group's own rows.
-                double totalcollectible = group.Where(a => a.AdvancePayment != null && a.AdvancePayment != "").Select(a => double.Parse(a.AdvancePayment)).Sum();
+                double totalAdvancePayment = group.Where(a => a.AdvancePayment != null && a.AdvancePayment != "").Select(a => double.Parse(a.AdvancePayment)).Sum();
                 // Only this first filter also skips null AdvancePayment; the others skip only "",
                 // so a null field reaches double.Parse and throws.
-                double totalbalance = group.Where(a => a.ApprovedDailyAmountDue != "").Select(a => double.Parse(a.ApprovedDailyAmountDue)).Sum();
+                double totalCollectible = group.Where(a => a.ApprovedDailyAmountDue != "").Select(a => double.Parse(a.ApprovedDailyAmountDue)).Sum();
                 double totalsavings = group.Where(a => a.Savings != "").Select(a => double.Parse(a.Savings)).Sum();
-                double totalbalance1 = group.Where(a => a.OutstandingBalance != "").Select(a => double.Parse(a.OutstandingBalance)).Sum();
+                double totalOutstanding = group.Where(a => a.OutstandingBalance != "").Select(a => double.Parse(a.OutstandingBalance)).Sum();
                 double totaladvance = group.Where(a => a.ApprovedAdvancePayment != "").Select(a => double.Parse(a.ApprovedAdvancePayment)).Sum();
                 double totalapenalty = group.Where(a => a.LapsePayment != "").Select(a => double.Parse(a.LapsePayment)).Sum();
                 double totalcollectamount = group.Where(a => a.CollectedAmount != "").Select(a => double.Parse(a.CollectedAmount)).Sum();
@@ -357,16 +357,16 @@ namespace ObsaVel.Manager
                 // Every total is rounded up to a whole amount, e.g. 1250.10 becomes 1251, so the
                 // sheet totals can exceed the sum of the member amounts by less than one per
                 // total.
-                m1.TotalCollectible = Math.Ceiling(double.Parse(totalbalance.ToString()));
-                m1.Total_Balance = Math.Ceiling(double.Parse(totalbalance1.ToString()));
-                m1.OutstandingBalance = Math.Ceiling(double.Parse(totalbalance1.ToString())).ToString();
-                m1.Total_savings = Math.Ceiling(double.Parse(totalsavings.ToString()));
-                m1.Savings = Math.Ceiling(double.Parse(totalsavings.ToString())).ToString();
-                m1.Total_advance = Math.Ceiling(double.Parse(totaladvance.ToString()));
-                m1.FieldExpenses = Math.Ceiling(double.Parse(totalfieldexp.ToString())).ToString();
-                m1.Total_lapses = Math.Ceiling(double.Parse(totalapenalty.ToString()));
+                m1.TotalCollectible = Math.Ceiling(totalCollectible);
+                m1.Total_Balance = Math.Ceiling(totalOutstanding);
+                m1.OutstandingBalance = Math.Ceiling(totalOutstanding).ToString();
+                m1.Total_savings = Math.Ceiling(totalsavings);
+                m1.Savings = Math.Ceiling(totalsavings).ToString();
+                m1.Total_advance = Math.Ceiling(totaladvance);
+                m1.FieldExpenses = Math.Ceiling(totalfieldexp).ToString();
+                m1.Total_lapses = Math.Ceiling(totalapenalty);
                 m1.LapsePayment = Math.Ceiling(totalapenalty).ToString();
-                m1.Total_collectedAmount = Math.Ceiling(double.Parse(totalcollectamount.ToString()));
+                m1.Total_collectedAmount = Math.Ceiling(totalcollectamount);
                 m1.CollectedAmount = Math.Ceiling(totalcollectamount).ToString();
                 m1.AreaName = group.Key.AreaName;
                 m1.AreaID = group.Key.AreaID;
@@ -378,8 +378,8 @@ namespace ObsaVel.Manager
                 m1.DateCreated = group.Key.DateCreated;
                 // TotalItems is the count of the rows in this group.
                 m1.TotalItems = group.Count().ToString();
-                m1.ExpectedCollection = Math.Ceiling(double.Parse(totalbalance.ToString()));
-                m1.AdvancePayment = Math.Ceiling(totalcollectible).ToString();
+                m1.ExpectedCollection = Math.Ceiling(totalCollectible);
+                m1.AdvancePayment = Math.Ceiling(totalAdvancePayment).ToString();
                 smry.Add(m1);
             }
 
