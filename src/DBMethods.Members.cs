@@ -25,7 +25,7 @@ namespace ObsaVel.Manager
                 // An empty DateCreated stays empty. Otherwise the value is reparsed with the
                 // current culture and reformatted, for example to "2024-03-05 14:07:00". A
                 // non-empty value that does not parse throws.
-                string unixToDate = item["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(item["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
+                string DateCreated = item["DateCreated"].ToString() == "" ? "" : Convert.ToDateTime(item["DateCreated"].ToString()).ToString("yyyy-MM-dd HH:mm:ss");
                 // Only the exact text "true" maps to "1". Any other value, including an empty one,
                 // maps to "0".
                 string BO_Status = item["BO_Status"].ToString() == "true" ? "1" : "0";
@@ -56,13 +56,12 @@ namespace ObsaVel.Manager
                 x.Province = item["Province"].ToString();
                 x.MemId = item["MemId"].ToString();
                 x.Status = item["MemberStatus"].ToString();
-                x.DateCreated = unixToDate;
+                x.DateCreated = DateCreated;
                 x.YearsStay = item["YearsStay"].ToString();
                 x.ZipCode = item["ZipCode"].ToString();
                 x.ElectricBill = item["ElectricBill"].ToString();
                 x.WaterBill = item["WaterBill"].ToString();
 
-                x.ElectricBill = item["ElectricBill"].ToString();
                 x.OtherBills = item["OtherBills"].ToString();
                 x.DailyExpenses = item["DailyExpenses"].ToString();
                 x.Emp_Status = item["Emp_Status"].ToString();
@@ -73,7 +72,6 @@ namespace ObsaVel.Manager
                 x.CompanyAddress = item["CompanyAddress"].ToString();
                 x.YOS = item["YOS"].ToString();
                 x.JobDescription = item["JobDescription"].ToString();
-                x.CompanyAddress = item["CompanyAddress"].ToString();
 
                 // Empty family numeric fields default to "0" so clients always get a number. An
                 // empty family birth date stays empty instead.
@@ -88,7 +86,7 @@ namespace ObsaVel.Manager
                 x.F_Mname = item["Fam_Mname"].ToString();
                 x.F_Suffix = item["Fam_Suffix"].ToString();
                 x.F_RTTB = item["Fam_RTTB"].ToString();
-                x.F_NOD = Fam_NOD.ToString();
+                x.F_NOD = Fam_NOD;
                 x.F_CompanyName = item["Fam_CompanyName"].ToString();
                 x.F_YOS = Fam_YOS;
                 x.F_Job = item["Position"].ToString();
@@ -101,11 +99,11 @@ namespace ObsaVel.Manager
 
                 //GET Child
 
-                var Childlist = "SELECT        Id, Fname, Mname, Lname, Age, NOS, FamId, Status, DateCreated, DateUpdated\n" +
+                var childSql = "SELECT        Id, Fname, Mname, Lname, Age, NOS, FamId, Status, DateCreated, DateUpdated\n" +
                            "FROM            tbl_ChildInfo_Model\n" +
                             "WHERE        (FamId = '" + item["FamId"].ToString().Replace("'", "''") + "')";
 
-                var ChildDt = db.SelectDb(Childlist).Tables[0];
+                var ChildDt = db.SelectDb(childSql).Tables[0];
                 List<ChildModel> children = new List<ChildModel>();
 
                 foreach (DataRow ci in ChildDt.Rows)
@@ -127,14 +125,14 @@ namespace ObsaVel.Manager
 
                 //GET business
 
-                var businlist = "SELECT        tbl_BusinessInformation_Model.Id, tbl_BusinessInformation_Model.BusinessName, tbl_BusinessInformation_Model.BusinessAddress, tbl_BusinessInformation_Model.YOB, tbl_BusinessInformation_Model.NOE, \n" +
+                var businessSql = "SELECT        tbl_BusinessInformation_Model.Id, tbl_BusinessInformation_Model.BusinessName, tbl_BusinessInformation_Model.BusinessAddress, tbl_BusinessInformation_Model.YOB, tbl_BusinessInformation_Model.NOE, \n" +
                          "tbl_BusinessInformation_Model.Salary, tbl_BusinessInformation_Model.VOS, tbl_BusinessInformation_Model.AOS, tbl_BusinessInformation_Model.DateCreated, tbl_BusinessInformation_Model.DateUpdated, \n" +
                          "tbl_BusinessInformation_Model.BIID, tbl_Status_Model.Name AS Business_Status, tbl_Status_Model_1.Name AS Status, tbl_BusinessInformation_Model.BusinessType,tbl_BusinessInformation_Model.B_status AS B_statusID,tbl_BusinessInformation_Model.FilesUploaded\n\n" +
                          "FROM            tbl_BusinessInformation_Model INNER JOIN\n" +
                                                  "tbl_Status_Model ON tbl_BusinessInformation_Model.B_status = tbl_Status_Model.Id INNER JOIN\n" +
                          "tbl_Status_Model AS tbl_Status_Model_1 ON tbl_BusinessInformation_Model.Status = tbl_Status_Model_1.Id\n" +
                                         "WHERE        (MemId = '" + item["MemId"].ToString().Replace("'", "''") + "')";
-                var businDt = db.SelectDb(businlist).Tables[0];
+                var businDt = db.SelectDb(businessSql).Tables[0];
 
                 //bussiness list
                 List<MemberController.BusinessModelVM> blist = new List<MemberController.BusinessModelVM>();
@@ -181,9 +179,9 @@ namespace ObsaVel.Manager
                 }
 
                 //GET asset
-                var assetlist = "SELECT        MotorVehicles FROM            tbl_AssetsProperties_Model\n" +
+                var assetSql = "SELECT        MotorVehicles FROM            tbl_AssetsProperties_Model\n" +
                                         "WHERE        (MemId = '" + item["MemId"].ToString().Replace("'", "''") + "')";
-                var assettDt = db.SelectDb(assetlist).Tables[0];
+                var assettDt = db.SelectDb(assetSql).Tables[0];
                 List<AssetsModel> alist = new List<AssetsModel>();
 
                 // Only MotorVehicles is read, so the asset model carries no other column.
@@ -195,9 +193,9 @@ namespace ObsaVel.Manager
                 }
 
                 //GET property
-                var proplist = "SELECT     Property  FROM   tbl_Property_Model\n" +
+                var propertySql = "SELECT     Property  FROM   tbl_Property_Model\n" +
                                         "WHERE        (MemId = '" + item["MemId"].ToString().Replace("'", "''") + "')";
-                var propDt = db.SelectDb(proplist).Tables[0];
+                var propDt = db.SelectDb(propertySql).Tables[0];
                 List<PropertyDetailsModel> plist = new List<PropertyDetailsModel>();
 
                 foreach (DataRow pi in propDt.Rows)
@@ -208,10 +206,10 @@ namespace ObsaVel.Manager
                 }
 
                 //GET bank
-                var banklist = "SELECT        BankName, Address, DateCreated, DateUpdated, BankID, Status, MemId\n" +
+                var bankSql = "SELECT        BankName, Address, DateCreated, DateUpdated, BankID, Status, MemId\n" +
                                         "FROM            tbl_BankAccounts_Model\n" +
                                         "WHERE        (MemId = '" + item["MemId"].ToString().Replace("'", "''") + "')";
-                var bankDt = db.SelectDb(banklist).Tables[0];
+                var bankDt = db.SelectDb(bankSql).Tables[0];
                 List<BankModel> bklist = new List<BankModel>();
 
                 foreach (DataRow b in bankDt.Rows)
@@ -223,13 +221,13 @@ namespace ObsaVel.Manager
                 }
 
                 //GET Appliances
-                var appliancelist = "SELECT        tbl_Appliance_Model.Brand, tbl_Appliance_Model.Description, tbl_Appliance_Model.NAID\n" +
+                var applianceSql = "SELECT        tbl_Appliance_Model.Brand, tbl_Appliance_Model.Description, tbl_Appliance_Model.NAID\n" +
                          "FROM            tbl_Application_Model INNER JOIN\n" +
                          "tbl_Member_Model ON tbl_Application_Model.MemId = tbl_Member_Model.MemId INNER JOIN\n" +
                          "tbl_Appliance_Model ON tbl_Application_Model.NAID = tbl_Appliance_Model.NAID\n" +
                                         "WHERE        (tbl_Member_Model.MemId = '" + item["MemId"].ToString().Replace("'", "''") + "')";
 
-                var appliancesDt = db.SelectDb(appliancelist).Tables[0];
+                var appliancesDt = db.SelectDb(applianceSql).Tables[0];
 
                 //appliance list
                 List<ApplianceModel> aplist = new List<ApplianceModel>();
@@ -243,12 +241,12 @@ namespace ObsaVel.Manager
                 }
 
                 //GET UPLOADED Files
-                var uploadedFiles = "SELECT        tbl_fileupload_Model.MemId, tbl_fileupload_Model.FileName, tbl_fileupload_Model.FilePath, tbl_TypesModel.TypeName, tbl_Status_Model.Name AS Status\n" +
+                var fileSql = "SELECT        tbl_fileupload_Model.MemId, tbl_fileupload_Model.FileName, tbl_fileupload_Model.FilePath, tbl_TypesModel.TypeName, tbl_Status_Model.Name AS Status\n" +
                          "FROM            tbl_fileupload_Model INNER JOIN\n" +
                          "tbl_TypesModel ON tbl_fileupload_Model.Type = tbl_TypesModel.Id INNER JOIN\n" +
                          "tbl_Status_Model ON tbl_fileupload_Model.Status = tbl_Status_Model.Id\n" +
                                         "WHERE        (tbl_fileupload_Model.MemId = '" + item["MemId"].ToString().Replace("'", "''") + "')";
-                var uFilesDT = db.SelectDb(uploadedFiles).Tables[0];
+                var uFilesDT = db.SelectDb(fileSql).Tables[0];
 
                 //file list
                 List<FileModel> flist = new List<FileModel>();
