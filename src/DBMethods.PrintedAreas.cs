@@ -71,8 +71,7 @@ namespace ObsaVel.Manager
                 areaDetailsVMs.Add(area_Details);
             }
 
-            var cdb = areaDetailsVMs;
-            return (cdb);
+            return areaDetailsVMs;
         }
 
     }
