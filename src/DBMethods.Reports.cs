@@ -259,21 +259,21 @@ namespace ObsaVel.Manager
                 string Barangay = "";
                 string City = "";
                 // The City column holds "barangay,city" pairs separated by "|". They are
-                // lowercased before splitting. A pair without a comma makes diffSplit[1] throw.
-                var testss = areaList["City"].ToString().ToLower().Split("|").ToList();
-                for(int i=0; i < testss.Count; i++)
+                // lowercased before splitting. A pair without a comma makes parts[1] throw.
+                var areaEntries = areaList["City"].ToString().ToLower().Split("|").ToList();
+                for(int i=0; i < areaEntries.Count; i++)
                 {
-                    var diffSplit = testss[i].Split(",");
+                    var parts = areaEntries[i].Split(",");
                     // Only the last pair is kept once the loop ends, but the query below runs once
                     // for every pair.
-                    Barangay = diffSplit[0];
-                    City = diffSplit[1];
+                    Barangay = parts[0];
+                    City = parts[1];
                 // Single quotes are doubled before the values are embedded in the text. Only
                 // applications with status 14 are selected, and member barangay and city must
                 // match the trimmed values. Each match is repeated for every joined co-maker of
                 // the member, and carries its own loan's history row.
-                var sqlstringses = "SELECT        tbl_Status_Model.Name AS ApplicationStatus, tbl_Application_Model.NAID, tbl_Status_Model.Id AS ApplicationStatusId, tbl_Member_Model.Fname, tbl_Member_Model.Lname, tbl_Member_Model.Mname, \n                         tbl_Member_Model.Suffix, tbl_CoMaker_Model.Fname AS Co_Fname, tbl_CoMaker_Model.Mname AS Co_Mname, tbl_CoMaker_Model.Suffi AS Co_Suffix, tbl_CoMaker_Model.Lnam AS Co_Lname, \n                         tbl_LoanDetails_Model.LoanAmount, tbl_LoanType_Model.LoanTypeName, tbl_LoanDetails_Model.ApprovedAdvancePayment, tbl_Member_Model.MemId, tbl_Member_Model.Barangay, tbl_Member_Model.City, \n                         tbl_Application_Model.ReleasingDate, tbl_LoanHistory_Model.DueDate, tbl_TermsOfPayment_Model.NameOfTerms\n                         FROM            tbl_Status_Model INNER JOIN\n                         tbl_Application_Model ON tbl_Status_Model.Id = tbl_Application_Model.Status INNER JOIN\n                         tbl_Member_Model ON tbl_Application_Model.MemId = tbl_Member_Model.MemId INNER JOIN\n                         tbl_CoMaker_Model ON tbl_Member_Model.MemId = tbl_CoMaker_Model.MemId INNER JOIN\n                         tbl_LoanDetails_Model ON tbl_Application_Model.NAID = tbl_LoanDetails_Model.NAID INNER JOIN\n                         tbl_LoanType_Model ON tbl_LoanDetails_Model.LoanTypeID = tbl_LoanType_Model.LoanTypeID INNER JOIN\n                         tbl_LoanHistory_Model ON tbl_Application_Model.NAID = tbl_LoanHistory_Model.NAID INNER JOIN\n                         tbl_TermsOfPayment_Model ON tbl_LoanDetails_Model.TermsOfPayment = tbl_TermsOfPayment_Model.TopId\n                        WHERE        (tbl_Application_Model.Status = 14) and tbl_Member_Model.Barangay='" + Barangay.Trim().Replace("'", "''") + "' and tbl_Member_Model.City ='" + City.Trim().Replace("'", "''") + "'";
-                DataTable dt2 = db.SelectDb(sqlstringses).Tables[0];
+                var sql = "SELECT        tbl_Status_Model.Name AS ApplicationStatus, tbl_Application_Model.NAID, tbl_Status_Model.Id AS ApplicationStatusId, tbl_Member_Model.Fname, tbl_Member_Model.Lname, tbl_Member_Model.Mname, \n                         tbl_Member_Model.Suffix, tbl_CoMaker_Model.Fname AS Co_Fname, tbl_CoMaker_Model.Mname AS Co_Mname, tbl_CoMaker_Model.Suffi AS Co_Suffix, tbl_CoMaker_Model.Lnam AS Co_Lname, \n                         tbl_LoanDetails_Model.LoanAmount, tbl_LoanType_Model.LoanTypeName, tbl_LoanDetails_Model.ApprovedAdvancePayment, tbl_Member_Model.MemId, tbl_Member_Model.Barangay, tbl_Member_Model.City, \n                         tbl_Application_Model.ReleasingDate, tbl_LoanHistory_Model.DueDate, tbl_TermsOfPayment_Model.NameOfTerms\n                         FROM            tbl_Status_Model INNER JOIN\n                         tbl_Application_Model ON tbl_Status_Model.Id = tbl_Application_Model.Status INNER JOIN\n                         tbl_Member_Model ON tbl_Application_Model.MemId = tbl_Member_Model.MemId INNER JOIN\n                         tbl_CoMaker_Model ON tbl_Member_Model.MemId = tbl_CoMaker_Model.MemId INNER JOIN\n                         tbl_LoanDetails_Model ON tbl_Application_Model.NAID = tbl_LoanDetails_Model.NAID INNER JOIN\n                         tbl_LoanType_Model ON tbl_LoanDetails_Model.LoanTypeID = tbl_LoanType_Model.LoanTypeID INNER JOIN\n                         tbl_LoanHistory_Model ON tbl_Application_Model.NAID = tbl_LoanHistory_Model.NAID INNER JOIN\n                         tbl_TermsOfPayment_Model ON tbl_LoanDetails_Model.TermsOfPayment = tbl_TermsOfPayment_Model.TopId\n                        WHERE        (tbl_Application_Model.Status = 14) and tbl_Member_Model.Barangay='" + Barangay.Trim().Replace("'", "''") + "' and tbl_Member_Model.City ='" + City.Trim().Replace("'", "''") + "'";
+                DataTable dt2 = db.SelectDb(sql).Tables[0];
 
                     foreach(DataRow dtattrib in  dt2.Rows)
                     {
