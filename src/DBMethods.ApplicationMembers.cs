@@ -11,7 +11,6 @@ using static ObsaVel.Controllers.ApplicationController;
 using static ObsaVel.Controllers.GroupController;
 using static ObsaVel.Controllers.LoanPaymentController;
 using static ObsaVel.Controllers.MemberController;
-using static ObsaVel.Controllers.MemberController;
 using static ObsaVel.Controllers.NotificationController;
 
 namespace ObsaVel.Manager
