@@ -222,7 +222,6 @@ namespace ObsaVel.Manager
             // Groups are keyed by the AreaID and AreaName pair. An id that appears with two names
             // yields two entries, and each entry carries the full total for that id.
             var groupedList = getAreaLoanSummary_3().GroupBy(a => new { a.AreaID, a.AreaName }).ToList();
-            var gx = getAreaLoanSummary_3().ToList();
             List<AreaDetailsVM> AreaResult = new List<AreaDetailsVM>();
 
             foreach (var group in groupedList)
